@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Bear victim; all of its behaviour comes from BotVictim.
+/// </summary>
+public class BotVictimBear : BotVictim
+{
+
+}

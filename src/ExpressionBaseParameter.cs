@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Class of '$p' or '$p[a]' expression.
+/// </summary>
+public class ExpressionBaseParameter : ExpressionBase
+{
+    IParameter mParameter;
+
+    /// <summary>
+    /// When expression initializing
+    /// </summary>
+    protected override void OnParse(Expression.Interpreter interpreter)
+    {
+        // The parameter is bound once at parse time, and each execution reads its current value.
+        mParameter = interpreter.AsParameter();
+    }
+
+    /// <summary>
+    /// When expression executing
+    /// </summary>
+    protected override void OnExecute(IEnumerable<IParameter> input, IParameter result)
+    {
+        // The value is read fresh on every execution, so changes to the parameter show through.
+        result.Value = mParameter.Value;
+    }
+
+    public override string ToString()
+    {
+        // Only this node overrides ToString without executing children, so it has no side effects.
+        string result = string.Format("{0}({1})", GetType().Name, mParameter.Value ?? string.Empty);
+        return result;
+    }
+}

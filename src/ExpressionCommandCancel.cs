@@ -1,0 +1,15 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ExpressionCommandCancel : ExpressionCommandMessage
+{
+    /// <summary>
+    /// When expression executing
+    /// </summary>
+    protected override void OnExecute(IEnumerable<IParameter> input, IParameter result)
+    {
+        // Arguments are ignored; this only sends the "Cancel" message.
+        Message("Cancel");
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Disables the history collider once the collider-off notifier fires; it never re-enables it.
+/// </summary>
+public class OffColliderHistory : MonoBehaviour
+{
+    public BoxCollider HistoryCollider;
+    private TemplateNotifier mCollider;
+    public string NotifireCollider = "Gameplay.Collider.Off";
+
+    void Start ()
+    {
+        mCollider = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(NotifireCollider);
+        mCollider.OnNotify += new OnNotifyEvent(OffCollider);
+    }
+
+    private void OffCollider(IParameter parameter)
+    {
+        HistoryCollider.enabled = false;
+    }
+
+    /// <summary>
+    /// Unsubscribes so the notifier does not keep calling into a destroyed component.
+    /// </summary>
+    public void OnDestroy()
+    {
+        if (mCollider != null)
+            mCollider.OnNotify -= new OnNotifyEvent(OffCollider);
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// Persistent singleton: survives scene loads and destroys any later duplicate.
+/// </summary>
+public class PerksPauseController : PauseControll 
+{
+    static PerksPauseController instance;
+    public static PerksPauseController Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                // Lazily found in case it is used before Awake runs.
+                instance = FindObjectOfType<PerksPauseController>();
+            }
+
+            return instance;
+        }
+    }
+
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(this);
+        }
+        else if (this != instance)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    void Update()
+    {
+
+    }
+
+}

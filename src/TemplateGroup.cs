@@ -1,0 +1,9 @@
+/// <summary>
+/// Plain container that only groups child templates.
+/// </summary>
+public class TemplateGroup : TemplateBase
+{
+    public TemplateGroup()
+    {
+    }
+}

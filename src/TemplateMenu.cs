@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base type for menu templates; TemplateOptions derives from it.
+/// </summary>
+public class TemplateMenu : TemplateBase
+{
+}

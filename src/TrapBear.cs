@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Trap variant with no behaviour of its own.
+/// </summary>
+public class TrapBear : Trap {
+
+}
