@@ -1,5 +1,4 @@
 using UnityEngine;
-using TutorialsAPI;
 
 public class GUIController : MonoBehaviour
 {
@@ -96,7 +95,7 @@ public class GUIController : MonoBehaviour
             GUIWrapper.Instance.CommandPanelClientShow.Execute();
             GUIWrapper.Instance.CommandShowHud.Execute();
             ControllerButtonExitAndHome.Instance.StatusOption = StatusOptions.Game;
-            LevelGenerator.Instance.StatusGame = GameStatus.Playing;
+            LevelGenerator.Instance.StatusGame = GameStatus.Start;
             BotCatchController.Instance.Init();
 
             CreateHelicopter();
@@ -414,12 +413,12 @@ public class GUIController : MonoBehaviour
             Timer.Instance.SetPause(false);
             GUIWrapper.Instance.CommandShowPanelClient.Execute();
             ControllerButtonExitAndHome.Instance.StatusOption = StatusOptions.Game;
-            // Status goes to Start before the level loads, then Playing after.
+            // Status is Start before the level loads and again after.
             LevelGenerator.Instance.StatusGame = GameStatus.Start;
             GUIWrapper.Instance.CommandShowGamePlay.Execute();
             LevelGenerator.Instance.LoadLevel(GetLevel());
             GUIWrapper.Instance.CommandNumber.Execute();
-            LevelGenerator.Instance.StatusGame = GameStatus.Playing;
+            LevelGenerator.Instance.StatusGame = GameStatus.Start;
             BotCatchController.Instance.Init();
             PerkHideAnimation();
             // Perks hide at once and show again after half a second.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TutorialsAPI;
 
 public class GUICountControllerSardines : MonoBehaviour {
     #region VARIABLES

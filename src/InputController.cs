@@ -45,7 +45,7 @@ public class InputController : MonoBehaviour
         }
 
         // Outside gameplay only GUI objects react.
-        if (LevelGenerator.Instance.StatusGame != LevelGenerator.StatusGames.InGame)
+        if (LevelGenerator.Instance.StatusGame != GameStatus.Start)
         {
             return;
         }

@@ -169,7 +169,7 @@ public class PerkSlot : MonoBehaviour
 
 	public void OnTouchDown()
 	{
-		if (LevelGenerator.Instance.StatusGame != GameStatus.Play)
+		if (LevelGenerator.Instance.StatusGame != GameStatus.Start)
 			return;
         if (InputController.ActiveObjects[0] != gameObject)
             return;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Singleton entry point for one-shot perks; each perk is taken from the perk pool by hash and

@@ -87,7 +87,7 @@ public class RescueHelicopterController : MonoBehaviour
         RescueHelicopterBehavior = GoToNodeFrontBehavior;
 
         // If the game is no longer running, it leaves without delivering the victim.
-        if (LevelGenerator.Instance.StatusGame == LevelGenerator.StatusGames.InGame)
+        if (LevelGenerator.Instance.StatusGame == GameStatus.Start)
         {
             CreateRescueVictimProcess();
         }

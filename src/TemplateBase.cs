@@ -1,5 +1,4 @@
 using System;
-using Ute;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using OnePF;
 using System.Collections.Generic;
 using System.Linq;
-using UTemplate;
 using UnityEngine;
 
 /// <summary>

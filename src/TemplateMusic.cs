@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTemplate;
 
 /// <summary>
 /// Background music: only one instance is current at a time. Playing another one fades the current

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTemplate;
 
 /// <summary>
 /// Raises OnNotify to its subscribers; the overload without arguments passes a shared empty

@@ -1,5 +1,4 @@
 using System; 
-using UTemplate;
 using UnityEngine;
 
 /// <summary>

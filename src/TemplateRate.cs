@@ -1,4 +1,3 @@
-using UTemplate;
 using UnityEngine;
 
 /// <summary>

@@ -30,7 +30,7 @@ public class TemplateScores : TemplateMenu
 		}
 		else
 		{
-			UTIInterpolator linearInterpolator = new UTSplineInterpolator();
+			UTLinearInterpolator linearInterpolator = new UTLinearInterpolator();
 			linearInterpolator.Add(0, 0);
 			linearInterpolator.Add(1, 1);
 			mAnimator.Interpolator = linearInterpolator;

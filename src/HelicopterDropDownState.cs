@@ -1,0 +1,7 @@
+public enum HelicopterDropDownState
+{
+    Init,
+    Normal,
+    Dropping,
+    Dropped,
+}

@@ -1,0 +1,7 @@
+public enum HelicopterStates
+{
+    Init,
+    Down,
+    Drop,
+    Up,
+}

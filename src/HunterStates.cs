@@ -1,0 +1,12 @@
+public enum HunterStates
+{
+    Init,
+    Normal,
+    Slow,
+    TelephoneConversation,
+    PreCatch,
+    Catching,
+    Catch,
+    Fall,
+    Win,
+}

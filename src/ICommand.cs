@@ -1,0 +1,7 @@
+/// <summary>
+/// Action run later by TemplateBase.ExecuteAfter.
+/// </summary>
+public interface ICommand
+{
+    void Execute();
+}

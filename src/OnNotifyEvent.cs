@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by TemplateNotifier.
+/// </summary>
+public delegate void OnNotifyEvent(IParameter parameter);

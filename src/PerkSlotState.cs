@@ -1,0 +1,9 @@
+public enum PerkSlotState
+{
+    Init,
+    Empty,
+    Full,
+    Active,
+    Using,
+    Devastation,
+}

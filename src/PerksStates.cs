@@ -1,0 +1,8 @@
+public enum PerksStates
+{
+    Init,
+    Wait,
+    SetTarget,
+    Activate,
+    Destroy,
+}

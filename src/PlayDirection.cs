@@ -1,0 +1,5 @@
+public enum PlayDirection
+{
+    Forward,
+    Backward,
+}

@@ -1,0 +1,7 @@
+public enum RescueHelicopterStates
+{
+    Init,
+    GoToTrap,
+    GoToNode,
+    GoAway,
+}

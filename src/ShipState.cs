@@ -1,0 +1,8 @@
+public enum ShipState
+{
+    Init,
+    GoToNode,
+    CreateHunter,
+    Rotate,
+    GoTostart,
+}

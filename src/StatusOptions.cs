@@ -1,0 +1,5 @@
+public enum StatusOptions
+{
+    Menu,
+    Game,
+}

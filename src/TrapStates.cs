@@ -1,0 +1,6 @@
+public enum TrapStates
+{
+    Init,
+    Move,
+    Stop,
+}

@@ -1,0 +1,10 @@
+public enum VictimStates
+{
+    Init,
+    Normal,
+    Run,
+    RunToNormal,
+    Slow,
+    Fall,
+    Win,
+}

@@ -1,0 +1,108 @@
+// Stand-in for the NativeX ad SDK: NativeXCore. No ad network is reached: initialization succeeds
+// (unless a test sets FailInitialization), every fetch loads an ad, showing a loaded ad plays it
+// (audio on, action completed, audio off) and uses it up, and redeemRewards hands over only the
+// rewards a test queued. Callbacks are queued and delivered by NativeXHandler.Update.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class NativeXCore
+{
+    public static bool useGenericRedemptionAlerts;
+
+    /// <summary>Test entry point: while true, initialization reports failure.</summary>
+    public static bool FailInitialization;
+
+    public static bool IsInitialized { get; private set; }
+    public static NativeXAndroid Android { get; private set; }
+    public static NativeXiOS IOS { get; private set; }
+    /// <summary>Placements of the ads shown, in order.</summary>
+    public static readonly List<string> ShownAds = new List<string>();
+
+    private static readonly HashSet<string> sLoaded = new HashSet<string>();
+    private static readonly List<NativeXReward> sRewards = new List<NativeXReward>();
+    private static readonly Queue<Action> sPending = new Queue<Action>();
+
+    /// <summary>Test entry point: the next redeemRewards hands over this reward.</summary>
+    public static void AddRewardForTest(string rewardName, string rewardId, double amount)
+    {
+        sRewards.Add(new NativeXReward { RewardName = rewardName, RewardId = rewardId, Amount = amount });
+    }
+
+    /// <summary>Test entry point: whether an ad for the placement is loaded and not yet shown.</summary>
+    public static bool IsAdLoaded(string placement)
+    {
+        return sLoaded.Contains(placement);
+    }
+
+    /// <summary>Test entry point: forget all ad state and undelivered callbacks.</summary>
+    public static void ResetForTest()
+    {
+        FailInitialization = false;
+        IsInitialized = false;
+        Android = null;
+        IOS = null;
+        ShownAds.Clear();
+        sLoaded.Clear();
+        sRewards.Clear();
+        sPending.Clear();
+    }
+
+    /// <summary>
+    /// Raises the callbacks queued so far (not those queued by the handlers while this runs; they
+    /// wait for the next call). NativeXHandler calls this every frame.
+    /// </summary>
+    public static void DeliverPending()
+    {
+        int count = sPending.Count;
+        for (int i = 0; i < count && sPending.Count > 0; i++)
+        {
+            sPending.Dequeue()();
+        }
+    }
+
+    public static void initialization(NativeXAndroid android, NativeXiOS ios)
+    {
+        Android = android;
+        IOS = ios;
+        bool result = !FailInitialization;
+        IsInitialized = result;
+        Debug.Log("NativeXCore.initialization: " + (result ? "succeeded" : "failed"));
+        sPending.Enqueue(() => NativeXHandler.RaiseDidSDKInitialize(result));
+    }
+
+    public static void fetchAd(NativeXAdPlacement placement)
+    {
+        string name = placement;
+        if (!IsInitialized)
+        {
+            Debug.Log("NativeXCore.fetchAd: SDK not initialized, " + name + " not fetched");
+            return;
+        }
+        sLoaded.Add(name);
+        sPending.Enqueue(() => NativeXHandler.RaiseDidAdLoad(name));
+    }
+
+    public static void showReadyAd(NativeXAdPlacement placement)
+    {
+        string name = placement;
+        if (!IsInitialized || !sLoaded.Remove(name))
+        {
+            Debug.Log("NativeXCore.showReadyAd: no ad ready for " + name);
+            return;
+        }
+        ShownAds.Add(name);
+        Debug.Log("NativeXCore.showReadyAd: " + name);
+        sPending.Enqueue(() => NativeXHandler.RaiseWillPlayAudio(true));
+        sPending.Enqueue(() => NativeXHandler.RaiseActionCompleted(name));
+        sPending.Enqueue(() => NativeXHandler.RaiseWillPlayAudio(false));
+    }
+
+    public static void redeemRewards()
+    {
+        if (!IsInitialized || sRewards.Count == 0) return;
+        var data = new NativeXRewardData(sRewards);
+        sRewards.Clear();
+        sPending.Enqueue(() => NativeXHandler.RaiseRewardTransferred(data));
+    }
+}

@@ -1,0 +1,314 @@
+// Stand-in for the Unity engine's physics: box and sphere colliders, Rigidbody (velocity, gravity,
+// AddForce, isKinematic), raycasts with layer masks against active and enabled colliders, and
+// trigger enter/stay/exit and collision enter messages from collider overlaps in the fixed step.
+// Boxes are tested as oriented boxes for rays and spheres, and by their world bounds against boxes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        bool mEnabled = true;
+        public bool isTrigger;
+
+        public bool enabled
+        {
+            get { return mEnabled; }
+            set { mEnabled = value; }
+        }
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.mParent)
+                {
+                    Rigidbody r = t.gameObject.GetComponent<Rigidbody>();
+                    if (r != null) return r;
+                }
+                return null;
+            }
+        }
+
+        internal bool Live { get { return !mDestroyed && mEnabled && gameObject.activeInHierarchy; } }
+
+        internal virtual bool Raycast(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = 0;
+            normal = Vector3.zero;
+            return false;
+        }
+
+        internal virtual void Bounds(out Vector3 min, out Vector3 max)
+        {
+            min = max = transform.position;
+        }
+    }
+
+    public sealed class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        internal Vector3 HalfExtents { get { return Vector3.Scale(size, transform.lossyScale) * 0.5f; } }
+        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+
+        internal override bool Raycast(Ray ray, out float distance, out Vector3 normal)
+        {
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
+            Vector3 o = inv * (ray.origin - WorldCenter);
+            Vector3 d = inv * ray.direction;
+            Vector3 h = HalfExtents;
+            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+            int axis = -1;
+            float[] oa = { o.x, o.y, o.z }, da = { d.x, d.y, d.z }, ha = { Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z) };
+            distance = 0;
+            normal = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(da[i]) < 1e-9f)
+                {
+                    if (oa[i] < -ha[i] || oa[i] > ha[i]) return false;
+                    continue;
+                }
+                float t1 = (-ha[i] - oa[i]) / da[i], t2 = (ha[i] - oa[i]) / da[i];
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                if (t1 > tMin) { tMin = t1; axis = i; }
+                if (t2 < tMax) tMax = t2;
+                if (tMin > tMax) return false;
+            }
+            if (tMax < 0) return false;
+            distance = Math.Max(tMin, 0f);
+            if (axis >= 0)
+            {
+                float[] n = new float[3];
+                n[axis] = da[axis] > 0 ? -1 : 1;
+                normal = transform.rotation * new Vector3(n[0], n[1], n[2]);
+            }
+            return true;
+        }
+
+        internal override void Bounds(out Vector3 min, out Vector3 max)
+        {
+            Vector3 c = WorldCenter, h = HalfExtents;
+            Quaternion r = transform.rotation;
+            Vector3 ex = r * new Vector3(h.x, 0, 0), ey = r * new Vector3(0, h.y, 0), ez = r * new Vector3(0, 0, h.z);
+            Vector3 e = new Vector3(Math.Abs(ex.x) + Math.Abs(ey.x) + Math.Abs(ez.x), Math.Abs(ex.y) + Math.Abs(ey.y) + Math.Abs(ez.y), Math.Abs(ex.z) + Math.Abs(ey.z) + Math.Abs(ez.z));
+            min = c - e;
+            max = c + e;
+        }
+
+        /// <summary>The point of this box nearest to p.</summary>
+        internal Vector3 Closest(Vector3 p)
+        {
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
+            Vector3 l = inv * (p - WorldCenter);
+            Vector3 h = HalfExtents;
+            l = new Vector3(Mathf.Clamp(l.x, -Math.Abs(h.x), Math.Abs(h.x)), Mathf.Clamp(l.y, -Math.Abs(h.y), Math.Abs(h.y)), Mathf.Clamp(l.z, -Math.Abs(h.z), Math.Abs(h.z)));
+            return WorldCenter + transform.rotation * l;
+        }
+    }
+
+    public sealed class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+
+        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+
+        internal float WorldRadius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            }
+        }
+
+        internal override bool Raycast(Ray ray, out float distance, out Vector3 normal)
+        {
+            Vector3 c = WorldCenter;
+            float r = WorldRadius;
+            Vector3 oc = ray.origin - c;
+            float b = Vector3.Dot(oc, ray.direction);
+            float cc = oc.sqrMagnitude - r * r;
+            float disc = b * b - cc;
+            distance = 0;
+            normal = Vector3.zero;
+            if (disc < 0) return false;
+            float sq = (float)Math.Sqrt(disc);
+            float t = -b - sq;
+            if (t < 0) t = cc <= 0 ? 0 : -b + sq;
+            if (t < 0) return false;
+            distance = t;
+            normal = (ray.GetPoint(t) - c).normalized;
+            return true;
+        }
+
+        internal override void Bounds(out Vector3 min, out Vector3 max)
+        {
+            Vector3 r = Vector3.one * WorldRadius;
+            min = WorldCenter - r;
+            max = WorldCenter + r;
+        }
+    }
+
+    public sealed class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public float mass { get; set; } = 1f;
+
+        /// <summary>ForceMode.Force: the change of velocity is force / mass over one fixed step.</summary>
+        public void AddForce(Vector3 force)
+        {
+            velocity += force / mass * Time.fixedDeltaTime;
+        }
+
+        internal void Integrate(float dt)
+        {
+            if (isKinematic) return;
+            if (useGravity) velocity += Physics.gravity * dt;
+            transform.position += velocity * dt;
+        }
+    }
+
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+        static readonly HashSet<(Collider, Collider)> sIgnored = new HashSet<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> sTouching = new HashSet<(Collider, Collider)>();
+
+        internal static void Reset()
+        {
+            sIgnored.Clear();
+            sTouching.Clear();
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
+        {
+            sIgnored.Add((collider1, collider2));
+            sIgnored.Add((collider2, collider1));
+        }
+
+        static IEnumerable<Collider> Live()
+        {
+            return Object.FindObjectsOfType<Collider>().Where(c => c.Live);
+        }
+
+        static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Live())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                float d;
+                Vector3 n;
+                if (c.Raycast(ray, out d, out n) && d <= maxDistance)
+                {
+                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = n });
+                }
+            }
+            return hits.OrderBy(h => h.distance).ToList();
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            return Cast(new Ray(origin, direction), maxDistance, DefaultRaycastLayers).Count > 0;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            List<RaycastHit> hits = Cast(ray, maxDistance, layerMask);
+            hitInfo = hits.FirstOrDefault();
+            return hits.Count > 0;
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray)
+        {
+            return Cast(ray, float.PositiveInfinity, DefaultRaycastLayers).ToArray();
+        }
+
+        /// <summary>One fixed step: bodies move, then overlaps send the trigger and collision messages.</summary>
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) body.Integrate(dt);
+
+            List<Collider> all = Live().ToList();
+            List<Collider> moving = all.Where(c => c.attachedRigidbody != null).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider a in moving)
+            {
+                Vector3 amin, amax;
+                a.Bounds(out amin, out amax);
+                foreach (Collider b in all)
+                {
+                    if (a == b || sIgnored.Contains((a, b))) continue;
+                    if (b.attachedRigidbody != null && b.attachedRigidbody == a.attachedRigidbody) continue;
+                    // A pair of two bodies is tested once.
+                    if (b.attachedRigidbody != null && now.Contains((b, a))) continue;
+                    if (Overlap(a, b, amin, amax)) now.Add((a, b));
+                }
+            }
+            foreach (var pair in now)
+            {
+                bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
+                bool began = !sTouching.Contains(pair);
+                if (trigger)
+                {
+                    Notify(pair, began ? "OnTriggerEnter" : "OnTriggerStay");
+                }
+                else if (began)
+                {
+                    Notify(pair, "OnCollisionEnter");
+                }
+            }
+            foreach (var pair in sTouching)
+            {
+                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                {
+                    Notify(pair, "OnTriggerExit");
+                }
+            }
+            sTouching = now;
+        }
+
+        static void Notify((Collider, Collider) pair, string message)
+        {
+            Send(pair.Item1, pair.Item2, message);
+            Send(pair.Item2, pair.Item1, message);
+        }
+
+        static void Send(Collider self, Collider other, string message)
+        {
+            if (Object.IsDead(self) || Object.IsDead(other)) return;
+            foreach (MonoBehaviour b in self.gameObject.GetComponents<MonoBehaviour>())
+            {
+                Messages.Send(b, message, message == "OnCollisionEnter" ? null : other);
+            }
+        }
+
+        static bool Overlap(Collider a, Collider b, Vector3 amin, Vector3 amax)
+        {
+            Vector3 bmin, bmax;
+            b.Bounds(out bmin, out bmax);
+            if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) return false;
+            SphereCollider sa = a as SphereCollider, sb = b as SphereCollider;
+            if (sa != null && sb != null) return Vector3.Distance(sa.WorldCenter, sb.WorldCenter) <= sa.WorldRadius + sb.WorldRadius;
+            if (sa != null && b is BoxCollider) return Vector3.Distance(((BoxCollider)b).Closest(sa.WorldCenter), sa.WorldCenter) <= sa.WorldRadius;
+            if (sb != null && a is BoxCollider) return Vector3.Distance(((BoxCollider)a).Closest(sb.WorldCenter), sb.WorldCenter) <= sb.WorldRadius;
+            return true;
+        }
+    }
+}
