@@ -10,6 +10,8 @@ public class InternetConnection : MonoBehaviour
     public static InternetConnection Instance;
     public float TimeCheckConnection = 2f;
     public bool IsConnection;
+    public string TestUrl = "https://www.google.com";
+    public string TestAddress = "74.125.79.99";
 
 
     private bool thereIsConnection;
@@ -28,7 +30,7 @@ public class InternetConnection : MonoBehaviour
     {
         // Re-runs itself through Invoke, so a new request and ping start every interval even if
         // the previous ones have not finished.
-        WWW testWWW = new WWW("https://www.google.com");
+        WWW testWWW = new WWW(TestUrl);
         StartCoroutine(GetBonusCall(testWWW));
         StartCoroutine(TestConnection());
         Invoke("CheckInternetConnection", TimeCheckConnection);
@@ -63,7 +65,7 @@ public class InternetConnection : MonoBehaviour
         float timeTaken = 0.0f;
         float maxTime = 2f;
 
-        Ping testPing = new Ping("74.125.79.99");
+        Ping testPing = new Ping(TestAddress);
         timeTaken = 0.0f;
         while (testPing != null && !testPing.isDone)
         {

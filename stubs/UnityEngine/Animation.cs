@@ -116,6 +116,7 @@ namespace UnityEngine
     public sealed class Animation : Behaviour
     {
         public List<AnimationClip> clips = new List<AnimationClip>();
+        public bool playAutomatically = true;
 
         [NonSerialized]
         Dictionary<string, AnimationState> mStates;
@@ -147,10 +148,12 @@ namespace UnityEngine
 
         public bool isPlaying { get { return States.Values.Any(s => s.Playing); } }
 
+        /// <summary>A name already held keeps its clip: the start attaches the clips that carry events.</summary>
         public void AddClip(AnimationClip clip, string newName)
         {
-            if (!clips.Contains(clip)) clips.Add(clip);
-            if (!States.ContainsKey(newName)) States[newName] = new AnimationState(clip, newName);
+            if (States.ContainsKey(newName)) return;
+            clips.Add(clip);
+            States[newName] = new AnimationState(clip, newName);
         }
 
         public AnimationClip GetClip(string name)
@@ -185,6 +188,11 @@ namespace UnityEngine
                 s.Playing = false;
                 s.time = 0;
             }
+        }
+
+        internal override void OnActiveChanged(bool active)
+        {
+            if (active && playAutomatically && clip != null && enabled) Play();
         }
 
         internal override void EngineUpdate(float deltaTime)
@@ -258,9 +266,9 @@ namespace UnityEngine
             if (mCurrent != null) mTime = normalizedTime * mCurrent.Clip.length;
         }
 
+        /// <summary>Leaves the recorder's playback mode; nothing is recorded here, so the states play on.</summary>
         public void StopPlayback()
         {
-            mPlaying = false;
         }
 
         void Enter(StateEntry state)

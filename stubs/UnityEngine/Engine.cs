@@ -74,6 +74,12 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Physics.Reset();
             Debug.Messages.Clear();
+            Social.ResetForTest();
+            NativeXCore.ResetForTest();
+            OnePF.OpenIAB.ResetForTest();
+            GoogleAnalytics.Events.Clear();
+            AndroidJavaObject.Calls.Clear();
+            AndroidJavaObject.MoveTaskToBackCount = 0;
         }
 
         public static void Frame()

@@ -246,6 +246,13 @@ namespace UnityEngine
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) body.Integrate(dt);
 
             List<Collider> all = Live().ToList();
+            foreach (SphereCollider sphere in all.OfType<SphereCollider>().Where(c => !c.isTrigger && c.attachedRigidbody != null && !c.attachedRigidbody.isKinematic))
+            {
+                foreach (BoxCollider box in all.OfType<BoxCollider>().Where(c => !c.isTrigger && c.attachedRigidbody == null && !sIgnored.Contains((sphere, c))))
+                {
+                    PushOut(sphere, box);
+                }
+            }
             List<Collider> moving = all.Where(c => c.attachedRigidbody != null).ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider a in moving)
@@ -269,7 +276,7 @@ namespace UnityEngine
                 {
                     Notify(pair, began ? "OnTriggerEnter" : "OnTriggerStay");
                 }
-                else if (began)
+                else if (began && (Dynamic(pair.Item1) || Dynamic(pair.Item2)))
                 {
                     Notify(pair, "OnCollisionEnter");
                 }
@@ -282,6 +289,33 @@ namespace UnityEngine
                 }
             }
             sTouching = now;
+        }
+
+        /// <summary>A moving sphere does not stay inside a solid box: it is moved out the shortest way.</summary>
+        static void PushOut(SphereCollider sphere, BoxCollider box)
+        {
+            Vector3 c = sphere.WorldCenter;
+            float r = sphere.WorldRadius;
+            Vector3 closest = box.Closest(c);
+            Vector3 away = c - closest;
+            float d = away.magnitude;
+            if (d >= r) return;
+            Vector3 push;
+            if (d > 1e-5f)
+            {
+                push = away / d * (r - d);
+            }
+            else
+            {
+                // The centre is inside: leave through the nearest face.
+                Vector3 l = Quaternion.Inverse(box.transform.rotation) * (c - box.WorldCenter);
+                Vector3 h = box.HalfExtents;
+                float px = Math.Abs(h.x) - Math.Abs(l.x), py = Math.Abs(h.y) - Math.Abs(l.y), pz = Math.Abs(h.z) - Math.Abs(l.z);
+                Vector3 local = px <= py && px <= pz ? new Vector3(Math.Sign(l.x) * (px + r), 0, 0)
+                    : py <= pz ? new Vector3(0, Math.Sign(l.y) * (py + r), 0) : new Vector3(0, 0, Math.Sign(l.z) * (pz + r));
+                push = box.transform.rotation * local;
+            }
+            sphere.attachedRigidbody.transform.position += push;
         }
 
         static void Notify((Collider, Collider) pair, string message)
@@ -297,6 +331,11 @@ namespace UnityEngine
             {
                 Messages.Send(b, message, message == "OnCollisionEnter" ? null : other);
             }
+        }
+
+        static bool Dynamic(Collider c)
+        {
+            return c.attachedRigidbody != null && !c.attachedRigidbody.isKinematic;
         }
 
         static bool Overlap(Collider a, Collider b, Vector3 amin, Vector3 amax)

@@ -1,0 +1,691 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The "Screen" scene: what the game scene and its prefabs would hold, built in code. The singletons
+/// with the references and data the code reads, the interface root with the template configuration,
+/// the cameras, the pools with blank placeholder prefabs (components, colliders, animators and the
+/// children the code looks up) and the level and wave data. Only the animation clips whose events
+/// carry game outcomes have events; the rest are blank.
+/// </summary>
+public static class ScreenScene
+{
+    public const string Name = "Screen";
+
+    /// <summary>The layer the victims' obstacle raycast looks at.</summary>
+    const int ObstacleLayer = 8;
+
+    static Transform sPrefabs;
+    static Camera sMainCamera;
+
+    public static void Create()
+    {
+        // Prefabs live under an inactive holder, so only their copies ever wake.
+        GameObject holder = Build.Node("Prefabs");
+        holder.SetActive(false);
+        sPrefabs = holder.transform;
+
+        GameObject uiRoot = Interface();
+        Cameras(uiRoot);
+        World();
+        Controllers(uiRoot);
+        Store(uiRoot);
+        PerkManagers(uiRoot);
+        // Last, so every other Start has run when it initialises the game.
+        Build.Add<Initializator>("Initializator");
+    }
+
+    // Interface
+
+    static GameObject Interface()
+    {
+        GameObject uiRoot = Build.Node("UI Root");
+        InterfaceNodes.Build(uiRoot.transform);
+        Build.Add<TemplateRoot>(uiRoot).Configuration = Resources.Load<TextAsset>("Configuration");
+        return uiRoot;
+    }
+
+    static void Cameras(GameObject uiRoot)
+    {
+        GameObject gui = Build.Node("Camera", uiRoot.transform);
+        Camera camera2D = Build.Add<Camera>(gui);
+        camera2D.orthographic = true;
+        camera2D.orthographicSize = 1f;
+        gui.transform.position = new Vector3(0, 0, -10);
+        Build.Add<UICamera>(gui);
+        Build.Add<CameraActivator>(gui).camera2D = camera2D;
+    }
+
+    // The world: camera controller at the root, so pausing freezes what lies under it.
+
+    static void World()
+    {
+        GameObject world = Build.Node("World");
+        CameraController cameraController = Build.Add<CameraController>(world);
+        cameraController.DefaultEulerAngleX = 60f;
+        cameraController.CameraAngles = new[] { new CameraAngle { AngleX = 55f, CameraAspect = 1.5f } };
+
+        GameObject main = Build.Node("Main Camera");
+        main.tag = "MainCamera";
+        sMainCamera = Build.Add<Camera>(main);
+        sMainCamera.fieldOfView = 60f;
+        CameraCatchingController catching = Build.Add<CameraCatchingController>(main);
+        catching.rote = 2f;
+        catching.DelayRotate = 0.1f;
+        catching.CountTurns = 4;
+
+        Build.Add<NodesGenerator>("NodesGenerator", world.transform);
+        Build.Add<EnvironmentGenerator>("EnvironmentGenerator", world.transform);
+        SurfaceGenerator surface = Build.Add<SurfaceGenerator>("SurfaceGenerator", world.transform);
+        surface.NodesFrontPrefabsDark = new[] { IceNode("NodeDark") };
+        surface.NodesFrontPrefabsLight = new[] { IceNode("NodeLight") };
+        surface.NodesPrefabsBack = new GameObject[0];
+
+        ObstaclesGenerator obstacles = Build.Add<ObstaclesGenerator>("ObstaclesGenerator", world.transform);
+        obstacles.HashesObstacles = new[] { "Yurt", "Tree", "IceHummock" };
+        Build.Add<ZoneGenerator>(obstacles.gameObject);
+        Build.Add<EdgesGenerator>("EdgesGenerator", world.transform).HashEdge = "Edge";
+        Build.Add<BotsGenerator>("BotsGenerator", world.transform);
+        Build.Add<BotCatchController>("BotCatchController", world.transform);
+        Build.Add<WaveGenerator>("WaveGenerator", world.transform).LevelWave = Waves();
+
+        LevelGenerator level = Build.Add<LevelGenerator>("LevelGenerator", world.transform);
+        level.LevelsGenerationData = Levels();
+
+        Build.Add<InputController>("InputController", world.transform);
+        Build.Add<SplitController>("SplitController", world.transform).MaxAreaNodeCounts = 6;
+
+        foreach (System.Type pause in new[] { typeof(BotsPauseControll), typeof(HelicopterPauseController), typeof(NodePauseController),
+            typeof(OtherPauseController), typeof(PerksPauseController), typeof(TutorialPauseController), typeof(WavePauseController) })
+        {
+            Build.Node(pause.Name, world.transform).AddComponent(pause);
+        }
+
+        Build.Add<PoolsInit>("PoolsInit", world.transform);
+        Pools(world.transform);
+
+        BlizzardController blizzard = Build.Add<BlizzardController>("Blizzard", world.transform);
+        blizzard.particleBlizzard = Build.Add<ParticleSystem>("ParticleBlizzard", blizzard.transform);
+        blizzard.particleSnowBlizzard = Build.Add<ParticleSystem>("ParticleSnowBlizzard", blizzard.transform);
+        blizzard.particleSnow = Build.Add<ParticleSystem>("ParticleSnow", blizzard.transform);
+
+        GameObject light = Build.Node("Directional Light", world.transform);
+        Build.Add<DayAndNightController>(light).DirectionalLight = Build.Add<Light>(light);
+    }
+
+    static LevelGenerationData[] Levels()
+    {
+        return new[]
+        {
+            Level(0, 120, 3, 3, 1, 1),
+            Level(5, 180, 4, 5, 2, 2),
+            Level(1000, 240, 5, 6, 3, 3),
+        };
+    }
+
+    static LevelGenerationData Level(int toLevel, int nodes, int victims, int hunters, int obstacles, int faults)
+    {
+        var objects = new List<LevelObjectsData>
+        {
+            Count("Victims", victims, victims), Count("Hunter", hunters - 1, hunters), Count("FaultSide", faults, faults * 2),
+            Count("FaultInternal", faults, faults * 2), Count("Yurt", 0, obstacles), Count("Tree", 0, obstacles), Count("IceHummock", 1, obstacles),
+        };
+        // Victims are not made ahead: a victim placing itself needs the surface, which pools precede.
+        foreach (string hash in new[] { "Hunter", "Poacher", "Edge" }) objects.Add(Count(hash, 0, 0, 4));
+        return new LevelGenerationData { ToLevel = toLevel, NodeCount = nodes, Objects = objects.ToArray() };
+    }
+
+    static LevelObjectsData Count(string hash, int min, int max, int pool = 2)
+    {
+        return new LevelObjectsData { Hash = hash, CountMin = min, CountMax = max, CountPool = pool };
+    }
+
+    /// <summary>Every level entry has two waves at least: one alone makes GetNextRandomWave recurse forever.</summary>
+    static LevelWave[] Waves()
+    {
+        return new[]
+        {
+            new LevelWave { MaxLevel = 0, BotsNumberK = 2, Wave = new[] { Wave("Helicopter", 1, 1), Wave("Paratroopers", 1, 1) } },
+            new LevelWave { MaxLevel = 1000, BotsNumberK = 1.5f, Wave = new[] { Wave("Helicopter", 1, 2), Wave("Paratroopers", 1, 2), Wave("Ship", 2, 3) } },
+        };
+    }
+
+    static Wave Wave(string transport, int min, int max)
+    {
+        return new Wave
+        {
+            SubWave = new[] { new SubWave { HashOfTransport = transport, MinCountBots = min, MaxCountBots = max, DelayToNextSubWave = 3f } },
+            MinCountBotsBeforeNextWave = 1,
+            DelayBeforeThisWave = 8f,
+        };
+    }
+
+    // Pools and their placeholder prefabs
+
+    static T Pool<T>(Transform parent, params Pool[] pools) where T : PoolManager
+    {
+        T manager = Build.Add<T>(typeof(T).Name, parent);
+        manager.Pools = pools;
+        return manager;
+    }
+
+    static Pool Entry(string hash, params GameObject[] prefabs)
+    {
+        return new Pool { Hash = hash, Prefabs = prefabs, Objects = new List<MonoBehaviour>() };
+    }
+
+    /// <summary>A prefab under the holder; pooled ones are inactive, as the pools activate them after Init.</summary>
+    static GameObject Prefab(string name, bool active = false)
+    {
+        GameObject go = Build.Node(name, sPrefabs);
+        go.SetActive(active);
+        return go;
+    }
+
+    static void Pools(Transform world)
+    {
+        Pool<PoolManagerVictim>(world,
+            Entry("Penguin", Victim<BotVictimPinguin>("Penguin", "TrapPenguin", "CagePenguin")),
+            Entry("Seal", Victim<BotVictimSeal>("Seal", "TrapSeal", "CageSeal")),
+            Entry("Fox", Victim<BotVictimFox>("Fox", "TrapFox", "CageFox")),
+            Entry("Bear", Victim<BotVictimBear>("Bear", "TrapBear", "CageBear")));
+        Pool<PoolManagerHunter>(world, Entry("Hunter", Hunter("Hunter")), Entry("Poacher", Hunter("Poacher")));
+        Pool<PoolManagerTrap>(world,
+            Entry("TrapPenguin", Trap<TrapPinguin>("TrapPenguin", "Penguin")), Entry("TrapSeal", Trap<TrapSeal>("TrapSeal", "Seal")),
+            Entry("TrapFox", Trap<TrapFox>("TrapFox", "Fox")), Entry("TrapBear", Trap<TrapBear>("TrapBear", "Bear")),
+            Entry("TrapPoacher", Trap<TrapPoacher>("TrapPoacher", "")));
+        Pool<PoolManagerCage>(world,
+            Entry("CagePenguin", Cage("CagePenguin", "Penguin", "TrapPenguin")), Entry("CageSeal", Cage("CageSeal", "Seal", "TrapSeal")),
+            Entry("CageFox", Cage("CageFox", "Fox", "TrapFox")), Entry("CageBear", Cage("CageBear", "Bear", "TrapBear")));
+        Pool<PoolManagerCell>(world, Entry("Cell", Cell()));
+        Pool<PoolManagerSplitPrototype>(world);
+        Pool<PoolManagerSplitPrototypeGenerator>(world);
+        Pool<PoolManagerObstacle>(world,
+            Entry("Yurt", Obstacle("Yurt", 2, 2, "DropYurt", "PerkLive", "BonusSlowDown")),
+            Entry("Tree", Obstacle("Tree", 1, 1, "FailTree", "BonusPhone", "BonusRescue")),
+            Entry("IceHummock", Obstacle("IceHummock", 2, 1, "FallingIceFloes", "BonusExemption", "BonusHelicopterDropDown")));
+        Pool<PoolManagerBonuses>(world,
+            Entry("PerkLive", Bonus("PerkLive", "Heart")), Entry("BonusSlowDown", Bonus("BonusSlowDown", "SlowDown", (ManagerType)1)),
+            Entry("BonusPhone", Bonus("BonusPhone", "Phone")), Entry("BonusRescue", Bonus("BonusRescue", "Rescue")),
+            Entry("BonusExemption", Bonus("BonusExemption", "Exemption")),
+            Entry("BonusHelicopterDropDown", Bonus("BonusHelicopterDropDown", "HelicopterDropDown", (ManagerType)1)));
+        Pool<PoolManagerEdge>(world, Entry("Edge", Edge()));
+        Pool<PoolManagerWaterSplash>(world, Entry("WaterSplash", WaterSplash()));
+        Pool<PoolManagerSlowdown>(world, Entry("Step_Right", Step("Step_Right")), Entry("Step_Left", Step("Step_Left")));
+        Pool<PoolManagerPerk>(world,
+            Entry("SlowDown", Perk<PerkSlowDown>("SlowDown")), Entry("Exemption", Perk<PerkExemption>("Exemption")),
+            Entry("Phone", Perk<PerkPhone>("Phone")), Entry("Rescue", Perk<PerkRescue>("Rescue")),
+            Entry("HelicopterDropDown", Perk<PerkHelicopterDropDown>("HelicopterDropDown")));
+        Pool<PoolManagerSardines>(world, Entry("Sardines", Sardines()));
+        Pool<PoolManagerParatrooper>(world, Entry("Paratrooper", Paratrooper()));
+        Pool<PoolManagerWave>(world, Entry("Helicopter", WaveHelicopter()), Entry("Paratroopers", Paratroopers()), Entry("Ship", Ship()));
+        Pool<PoolManagerGUICouneSardines>(world, Entry("CountAddSardines", Counter("CountAddSardines")), Entry("CountTakeSardines", Counter("CountTakeSardines")));
+        Pool<PoolManagerHelicopter>(world, Entry("RescueHelicopter 2", RescueHelicopter()), Entry("HelicopterDropDown", DropHelicopter()));
+    }
+
+    /// <summary>An ice tile: a unit box whose breaking, sinking and re-forming clips end in the state events.</summary>
+    static GameObject IceNode(string name)
+    {
+        GameObject node = Prefab(name, true);
+        // Broken ice turns solid, and the victims' forward ray turns them from it.
+        node.layer = ObstacleLayer;
+        Build.Add<NodeFront>(node);
+        Build.Box(node, Vector3.one);
+        Build.Add<MeshRenderer>(node);
+        Build.Add<MeshRenderer>(Build.Node("HighPoly", node.transform));
+        foreach (string destroying in new[] { "Destroing", "Destroing_2", "Destroing_3" })
+        {
+            Build.State(node, destroying, 1f, 0f, "ColliderPositionUp", 1f, "SetDestroyedState");
+        }
+        Build.State(node, "Destroyed", 0.5f);
+        Build.State(node, "Emersion", 1f, 0f, "ColliderPositionDefault", 1f, "SetNormalState");
+        return node;
+    }
+
+    static Rigidbody Body(GameObject go)
+    {
+        Rigidbody body = Build.Add<Rigidbody>(go);
+        body.useGravity = false;
+        return body;
+    }
+
+    static GameObject Victim<T>(string hash, string trap, string cage) where T : BotVictim
+    {
+        GameObject go = Prefab(hash);
+        go.transform.position = new Vector3(0, 0.5f, 0);
+        T victim = Build.Add<T>(go);
+        victim.HashIceBlock = trap;
+        victim.HashCage = cage;
+        victim.LifeTime = 20;
+        victim.BonusLevelForSardines = 10;
+        Build.Sphere(go, 0.5f);
+        Body(go);
+        foreach (string state in new[] { "Init", "Walk", "Run", "Win" }) Build.State(go, state, 1f);
+        Build.State(go, "Death", 1f, 0.2f, "WaterSplashStart", 1f, "CreateTrap");
+        return go;
+    }
+
+    static GameObject Hunter(string hash)
+    {
+        GameObject go = Prefab(hash);
+        go.transform.position = new Vector3(0, 0.5f, 0);
+        BotHunter hunter = Build.Add<BotHunter>(go);
+        hunter.HashIceBlock = "TrapPoacher";
+        Build.Sphere(go, 0.5f);
+        Body(go);
+        foreach (string state in new[] { "Init", "Walk", "Slow", "PreCatch", "Catching", "Phone", "Win", "Win2" }) Build.State(go, state, 1f);
+        Build.State(go, "Catch", 1f, 0.5f, "CatchVictimSoundStart", 1f, "MarkInCage");
+        Build.State(go, "Death", 1f, 0.2f, "WaterSplashStart", 1f, "CreateTrap");
+        return go;
+    }
+
+    static GameObject Trap<T>(string hash, string bot) where T : Trap
+    {
+        GameObject go = Prefab(hash);
+        Build.Add<T>(go).BotHash = bot;
+        Build.Box(go, Vector3.one);
+        GameObject model = Build.Node("Model", go.transform);
+        Build.Entry(model, "Undulation", 2f, 1f, "UndulationFloe");
+        Build.Add<SoundTrap>(model);
+        return go;
+    }
+
+    static GameObject Cage(string hash, string bot, string trap)
+    {
+        GameObject go = Prefab(hash);
+        go.transform.position = new Vector3(0, 0.5f, 0);
+        global::Cage cage = Build.Add<global::Cage>(go);
+        cage.HashBot = bot;
+        cage.HashIceBlock = trap;
+        Build.Box(go, Vector3.one);
+        Body(go);
+        Build.State(go, "CellSinks", 1f, 1f, "CreateIceTrap");
+        return go;
+    }
+
+    static GameObject Cell()
+    {
+        GameObject go = Prefab("Cell");
+        Build.Add<global::Cell>(go);
+        Build.Entry(go, "Open", 1f, 0.2f, "DestroyCell", 1f, "OffCell");
+        return go;
+    }
+
+    static GameObject Obstacle(string hash, int sizeX, int sizeZ, string sound, params string[] bonuses)
+    {
+        GameObject go = Prefab(hash);
+        go.layer = ObstacleLayer;
+        global::Obstacle obstacle = Build.Add<global::Obstacle>(go);
+        obstacle.SizeObstacleX = sizeX;
+        obstacle.SizeObstacleZ = sizeZ;
+        obstacle.CountSardinesForDestroy = 20;
+        obstacle.Bonuses = new BonusData[bonuses.Length];
+        for (int i = 0; i < bonuses.Length; i++) obstacle.Bonuses[i] = new BonusData { Hash = bonuses[i], Probability = 50 };
+        Build.Box(go, new Vector3(sizeX, 1, sizeZ));
+        Build.State(go, "Init", 0.5f);
+        Build.State(go, "Fall", 1f, 0.3f, sound, 1f, "DestroyThisObject");
+        return go;
+    }
+
+    static GameObject Bonus(string hash, string perk, ManagerType type = ManagerType.Target)
+    {
+        GameObject go = Prefab(hash);
+        global::Bonus bonus = Build.Add<global::Bonus>(go);
+        bonus.HashOfPerk = perk;
+        bonus.TypeOfPerk = type;
+        bonus.MeshBonus = Build.Node("Mesh", go.transform);
+        bonus.ParticleSystem = Build.Node("Particles", go.transform);
+        Build.Box(go, Vector3.one);
+        Build.State(go, "Emersion", 1f, 0.5f, "AppearancePerk", 1f, "SetNormalState");
+        return go;
+    }
+
+    static GameObject Edge()
+    {
+        GameObject go = Prefab("Edge");
+        go.layer = ObstacleLayer;
+        Build.Add<EdgeGeneric>(go);
+        Build.Box(go, new Vector3(1, 2, 1));
+        go.transform.position = new Vector3(0, 0.5f, 0);
+        return go;
+    }
+
+    static GameObject WaterSplash()
+    {
+        GameObject go = Prefab("WaterSplash");
+        Build.Add<global::WaterSplash>(go).LiveTime = 1f;
+        return go;
+    }
+
+    static GameObject Step(string hash)
+    {
+        GameObject go = Prefab(hash);
+        Build.Add<StepController>(go);
+        Build.Entry(go, "Step", 3f, 3f, "DestroyStep");
+        return go;
+    }
+
+    static GameObject Perk<T>(string hash) where T : PerkGeneric
+    {
+        GameObject go = Prefab(hash);
+        Build.Add<T>(go).CanCrashIce = typeof(T) == typeof(PerkHelicopterDropDown);
+        return go;
+    }
+
+    static GameObject Sardines()
+    {
+        GameObject go = Prefab("Sardines");
+        Build.Add<SardinesController>(go);
+        Build.Entry(go, "Jump", 1f, 1f, "DisabledObject");
+        return go;
+    }
+
+    static GameObject Counter(string hash)
+    {
+        GameObject go = Prefab(hash);
+        Build.Add<GUICountControllerSardines>(go).text = Build.Add<TextMesh>(go);
+        go.transform.position = new Vector3(0, 2f, 0);
+        Build.Entry(go, "Show", 1f, 1f, "DasableObject");
+        return go;
+    }
+
+    static GameObject Paratrooper()
+    {
+        GameObject go = Prefab("Paratrooper");
+        Build.Add<global::Paratrooper>(go);
+        Build.Entry(go, "Fall", 2f, 1.5f, "CreatePoacher", 2f, "DisableParatrooper");
+        return go;
+    }
+
+    static GameObject Shadow(string name)
+    {
+        return Prefab(name, true);
+    }
+
+    static GameObject WaveHelicopter()
+    {
+        GameObject go = Prefab("Helicopter");
+        Build.Add<HelicopterController>(go).Shadow = Shadow("HelicopterShadow");
+        foreach (string state in new[] { "Move", "Stop" }) Build.State(go, state, 1f);
+        return go;
+    }
+
+    static GameObject Paratroopers()
+    {
+        GameObject go = Prefab("Paratroopers");
+        Build.Add<ParatrooperGeherator>(go).ParatrooperHash = new[] { "Paratrooper" };
+        return go;
+    }
+
+    static GameObject Ship()
+    {
+        GameObject go = Prefab("Ship");
+        ShipController ship = Build.Add<ShipController>(go);
+        ship.Speed = 3f;
+        ship.RotationSpeed = 2f;
+        Build.Node("RayStart", go.transform).transform.position = new Vector3(0, 0.5f, 1.5f);
+        Build.Box(go, new Vector3(1.5f, 1, 3), true);
+        Body(go);
+        Build.Add<Animator>(go);
+        return go;
+    }
+
+    static GameObject RescueHelicopter()
+    {
+        GameObject go = Prefab("RescueHelicopter 2");
+        RescueHelicopterController helicopter = Build.Add<RescueHelicopterController>(go);
+        helicopter.Hash = "RescueHelicopter 2";
+        helicopter.Shadow = Shadow("RescueHelicopterShadow");
+        GameObject cross = Prefab("Cross", true);
+        Build.Add<CrossController>(cross);
+        helicopter.Cross = cross;
+        foreach (string state in new[] { "Move", "Stop" }) Build.State(go, state, 1f);
+        return go;
+    }
+
+    static GameObject DropHelicopter()
+    {
+        GameObject go = Prefab("HelicopterDropDown");
+        Build.Add<HelicopterDropDownController>(go);
+        Build.Add<EllipsoidParticleEmitter>(go);
+        Rigidbody body = Build.Add<Rigidbody>(go);
+        body.useGravity = false;
+        Build.State(go, "Dropping", 1f);
+        return go;
+    }
+
+    // Controllers
+
+    static void Controllers(GameObject uiRoot)
+    {
+        GameObject game = Build.Node("Game");
+        Build.Add<GUIWrapper>(game).Camera3D = sMainCamera;
+        AudioController audio = Build.Add<AudioController>(game);
+        audio.Audios = Sounds();
+        GUIController gui = Build.Add<GUIController>(game);
+        gui.HelicopterForFirstGame = FirstGameHelicopter();
+        Build.Add<Timer>(game);
+        Build.Add<TutorialsController>(game);
+        Build.Add<ResultController>(game);
+        Build.Add<ScoresController>(game).LabelSardinesDialogWin = Build.Node("LabelSardinesDialogWin", uiRoot.transform);
+        Build.Add<AchievementsController>(game);
+        Build.Add<CheckBuyController>(game);
+        InternetConnection connection = Build.Add<InternetConnection>(game);
+        connection.TestUrl = "http://127.0.0.1/";
+        connection.TestAddress = "127.0.0.1";
+        Build.Add<TurnOffMusicForAdvertising>(game);
+        Build.Add<MarketSoldForAnalytics>(game);
+        Build.Add<Perks>(game);
+        Build.Add<LivesPosition>("LivesPosition", uiRoot.transform);
+
+        GameObject countdown = InterfaceNodes.Countdown(uiRoot.transform);
+        Build.Add<GameStartController>(countdown);
+        Animation number = Build.Legacy(countdown, "Number", 3f, 3f, "ShowTutorial");
+        number.playAutomatically = false;
+
+        GameObject nextWave = Build.Node("PanelNextWave", uiRoot.transform);
+        Build.Add<PanelNextWaveController>(nextWave).anim = Build.State(nextWave, "NextWave", 5f);
+        Build.State(nextWave, "StopNextWave", 0.5f);
+
+        GameObject exitHome = Build.Node("ExitAndHome", uiRoot.transform);
+        ControllerButtonExitAndHome buttons = Build.Add<ControllerButtonExitAndHome>(exitHome);
+        buttons.ButtonExit = InterfaceNodes.Find(uiRoot.transform, "Button.Exit");
+        buttons.ButtonHome = InterfaceNodes.Find(uiRoot.transform, "Button.Home");
+
+        GameObject client = Build.Node("ClientPanel", uiRoot.transform);
+        ControllerPanelClient panelClient = Build.Add<ControllerPanelClient>(client);
+        panelClient.PanelClient = Build.Node("PanelClient", client.transform);
+        panelClient.AnimationPanelClient = Build.Add<Animation>(client);
+
+        GameObject block = Build.Node("BlockButtons", uiRoot.transform);
+        BlockButtons blockButtons = Build.Add<BlockButtons>(block);
+        blockButtons.ColliderButtonGeneral = Build.Box(Build.Node("ColliderButtonGeneral", block.transform), Vector3.one);
+        blockButtons.ColliderButtonPlay = Build.Box(Build.Node("ColliderButtonPlay", block.transform), Vector3.one);
+        blockButtons.ColliderButtonPlay.enabled = false;
+        DelayStartGame delay = Build.Add<DelayStartGame>(block);
+        delay.DelayOnCollider = 1f;
+        delay.ColliderButtonGeneral = blockButtons.ColliderButtonGeneral;
+
+        GameObject hearts = Build.Node("Hearts", uiRoot.transform);
+        HeartManager heartManager = Build.Add<HeartManager>(hearts);
+        heartManager.HeartSlider = InterfaceNodes.LivesSlider(uiRoot.transform);
+        heartManager.OutputLabel = Build.Add<UILabel>("HeartTimerLabel", hearts.transform);
+        heartManager.TimerPanel = Build.Add<UIPanel>("HeartTimerPanel", hearts.transform);
+        heartManager.TimerName = InterfaceNodes.LivesTimer;
+
+        GameObject more = Build.Node("ButtonMoreSardines", uiRoot.transform);
+        ControllerButtonMoreSardines moreSardines = Build.Add<ControllerButtonMoreSardines>(more);
+        moreSardines.AnimButton = Build.Add<Animator>(more);
+        moreSardines.Button = Build.Add<UIImageButton>(more);
+        Build.Add<ButtonMoreSardinesOnPress>(more);
+
+        GameObject bonusPrices = Build.Node("BonusPrices", uiRoot.transform);
+        BonusPriceController prices = Build.Add<BonusPriceController>(bonusPrices);
+        prices.LabelsPriceDialogTanks = Build.Add<UILabel>("LabelThanks", bonusPrices.transform);
+        prices.LabelsPriceShare = Label("LabelPriceShare", bonusPrices.transform, "Share: +<price>");
+        prices.LabelsPriceSubscribe = Label("LabelPriceSubscribe", bonusPrices.transform, "Subscribe: +<price>");
+        prices.LabelsPriceFeedback = Label("LabelPriceFeedback", bonusPrices.transform, "Feedback: +<price>");
+    }
+
+    static UILabel Label(string name, Transform parent, string text)
+    {
+        UILabel label = Build.Add<UILabel>(name, parent);
+        label.text = text;
+        return label;
+    }
+
+    static AudioGeneric[] Sounds()
+    {
+        string[] hashes =
+        {
+            "AppearancePerk", "ArcticFoxHappy", "ArcticFoxRun", "ArcticFoxWalk", "AscentFloe", "BearRun", "BearWalk", "ButtonClick3", "Buy",
+            "DestroyCell", "FallIceFloes", "FallTree", "FallYurt", "GrandmaAngry", "HelicopterCrush", "HelicopterFlight", "IceCrack",
+            "InundationArea", "PenguinHappy", "PenguinReadyToRun", "PenguinRun", "PenguinWalk", "PerkNormalState", "PoacherAngrySound",
+            "PoacherCatchByCage", "PoacherHappy", "PoacherHappy2", "PoacherRun", "PoacherSlowDown", "PoacherTakePhone", "PoacherWalk",
+            "Scores", "SealHappy", "SealRun", "SealWalk", "ShipSound", "UndulationFloeTrap", "WaterSplash",
+        };
+        var audios = new AudioGeneric[hashes.Length];
+        for (int i = 0; i < hashes.Length; i++)
+        {
+            audios[i] = new AudioGeneric { Hash = hashes[i], Clip = new AudioClip(hashes[i], 1f), Volume = 0.8f, IsSingleMode = true };
+        }
+        return audios;
+    }
+
+    static GameObject FirstGameHelicopter()
+    {
+        GameObject go = Prefab("HelicopterFirstGame", true);
+        Build.Add<HelicopterFirstGame>(go).Shadow = Shadow("HelicopterFirstGameShadow");
+        Build.State(go, "Move", 1f, 0.1f, "HelicopterFlightAudioPlay");
+        return go;
+    }
+
+    // The sardine shop
+
+    static void Store(GameObject uiRoot)
+    {
+        GameObject market = Build.Node("Market", uiRoot.transform);
+        ControllerPricesInTheStore prices = Build.Add<ControllerPricesInTheStore>(market);
+        GameObject target = Build.Node("PerkManagerTarget", uiRoot.transform);
+        GameObject environment = Build.Node("PerkManagerEnviroment", uiRoot.transform);
+        target.SetActive(false);
+        environment.SetActive(false);
+
+        prices.ButtonDivert = BuyPerk<ButtonBuyDivert>(market, "ButtonBuyDivert", target);
+        prices.ButtonHit = BuyPerk<ButtonBuyHit>(market, "ButtonBuyHit", environment);
+        prices.ButtonKey = BuyPerk<ButtonBuyKey>(market, "ButtonBuyKey", target);
+        prices.ButtonBlizzard = BuyPerk<ButtonBuyBlizzard>(market, "ButtonBuyBlizzard", environment);
+        prices.ButtonHelp = BuyPerk<ButtonBuyHelp>(market, "ButtonBuyHelp", target);
+        prices.ButtonLive = Buy<ButtonBuyLive>(market, "ButtonBuyLive");
+        prices.ButtonLive2 = Buy<ButtonBuyLive>(market, "ButtonBuyLive2");
+
+        GameObject view = Build.Node("MarketView", market.transform);
+        Build.Add<UIScrollView>(view);
+        Build.Add<UIGrid>(view);
+        Build.Add<MoveScrollController>(view).View = view.GetComponent<UIScrollView>();
+        MarketContainerScrollController scroll = Build.Add<MarketContainerScrollController>(market);
+        scroll.View = view;
+        scroll.ContainerButtonOffADS = Build.Node("ContainerOffADS", view.transform);
+        scroll.ContainerButtonBear = Build.Node("ContainerBear", view.transform);
+        scroll.ContainerButtonPolarFox = Build.Node("ContainerPolarFox", view.transform);
+        prices.ButtonOffADS = Buy<ButtonBuyOffADS>(scroll.ContainerButtonOffADS, "ButtonBuyOffADS");
+        prices.ButtonBear = Buy<ButtonBuyBear>(scroll.ContainerButtonBear, "ButtonBuyBear");
+        prices.ButtonFox = Buy<ButtonBayArcticFox>(scroll.ContainerButtonPolarFox, "ButtonBayArcticFox");
+
+        prices.LabelDivert = Build.Add<UILabel>("LabelDivert", market.transform);
+        prices.LabelHit = Build.Add<UILabel>("LabelHit", market.transform);
+        prices.LabelKey = Build.Add<UILabel>("LabelKey", market.transform);
+        prices.LabelBlizzard = Build.Add<UILabel>("LabelBlizzard", market.transform);
+        prices.LabelHelp = Build.Add<UILabel>("LabelHelp", market.transform);
+        prices.LabelHeart = Build.Add<UILabel>("LabelHeart", market.transform);
+        prices.LabelHeart2 = Build.Add<UILabel>("LabelHeart2", market.transform);
+        prices.LabelOffAds = Build.Add<UILabel>("LabelOffAds", market.transform);
+        prices.LabelBear = Build.Add<UILabel>("LabelBear", market.transform);
+        prices.LabelFox = Build.Add<UILabel>("LabelFox", market.transform);
+        prices.PriceDivert = 300;
+        prices.PriceHit = 500;
+        prices.PriceKey = 400;
+        prices.PriceBlizzard = 300;
+        prices.PriceHelp = 400;
+        prices.PriceHeart = 200;
+        prices.PriceOffAds = 5000;
+        prices.PriceBear = 3000;
+        prices.PriceFox = 2000;
+
+        foreach (string hash in new[] { "Junior", "Midle", "Expert" })
+        {
+            GameObject button = Build.Node("ButtonBuySardines" + hash, market.transform);
+            Build.Add<ButtonBuySardines>(button).Hash = hash;
+            Build.Box(button, Vector3.one);
+        }
+    }
+
+    static T Buy<T>(GameObject parent, string name) where T : MonoBehaviour
+    {
+        GameObject button = Build.Node(name, parent.transform);
+        Build.Box(button, Vector3.one);
+        T buy = Build.Add<T>(button);
+        typeof(T).GetField("IssuePurchase").SetValue(buy, name.Replace("ButtonBuy", "").Replace("ButtonBay", ""));
+        typeof(T).GetField("LabelDialogCheck").SetValue(buy, InterfaceNodes.CheckLabel(parent.transform.root));
+        return buy;
+    }
+
+    static T BuyPerk<T>(GameObject parent, string name, GameObject manager) where T : MonoBehaviour
+    {
+        T buy = Buy<T>(parent, name);
+        typeof(T).GetField("MyPerkManager").SetValue(buy, manager);
+        return buy;
+    }
+
+    // Perk managers: the slots they lay out from the slot prefab, and the saved perks refilling them.
+
+    static void PerkManagers(GameObject uiRoot)
+    {
+        Camera camera2D = uiRoot.GetComponentInChildren<Camera>();
+        GameObject slot = Prefab("Slot", true);
+        Build.Add<PerkSlot>(slot).Shadow = Build.Node("Shadow", slot.transform);
+        Build.Add<Animator>(slot.GetComponent<PerkSlot>().Shadow);
+        Build.Add<SpriteRenderer>(slot);
+        Build.Box(slot, new Vector3(0.2f, 0.2f, 0.1f));
+        foreach (string perk in new[] { "SlowDown", "Exemption", "Phone", "Rescue", "HelicopterDropDown", "PerkWasUsed", "UsePerk" })
+        {
+            Build.State(slot, perk, 0.5f);
+        }
+
+        GameObject target = FindInactive(uiRoot.transform, "PerkManagerTarget");
+        GameObject environment = FindInactive(uiRoot.transform, "PerkManagerEnviroment");
+        Manager(target, camera2D, slot, ManagerType.Target, PerkManager.HorizontalPosition.Left);
+        Manager(environment, camera2D, slot, (ManagerType)1, PerkManager.HorizontalPosition.Right);
+        target.SetActive(true);
+        environment.SetActive(true);
+
+        PerksSaveController saved = Build.Add<PerksSaveController>("PerksSave", uiRoot.transform);
+        saved.MyPerkManagerTarget = target;
+        saved.MyPerkManagerEnviroment = environment;
+    }
+
+    static GameObject FindInactive(Transform parent, string name)
+    {
+        foreach (Transform child in parent)
+        {
+            if (child.name == name) return child.gameObject;
+        }
+        return null;
+    }
+
+    static void Manager(GameObject go, Camera camera2D, GameObject slot, ManagerType type, PerkManager.HorizontalPosition side)
+    {
+        PerkManager manager = Build.Add<PerkManager>(go);
+        manager.Camera2D = camera2D;
+        manager.Slot = slot;
+        manager.SlotSprite = new Sprite();
+        manager.TypeOfManager = type;
+        manager.SlotsCountX = 1;
+        manager.SlotsCountY = 2;
+        manager.SlotsPaddingX = 0.05f;
+        manager.SlotsPaddingY = 0.05f;
+        manager.HorizontalPos = side;
+        manager.VerticalPos = PerkManager.VerticalPosition.Middle;
+        manager.CameraAspect = new[] { new CameraAspect { Aspect = 10f, Size = 20, XMargin = 0.1f } };
+    }
+}

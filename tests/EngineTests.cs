@@ -1,0 +1,117 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The engine's part as the game's own code relies on it: Invoke timing, pools, the game clock, coroutines with WWW.</summary>
+public class EngineTests
+{
+    [Fact]
+    public void DisableAfterWaitsItsTimeAndShownAfterCancelsIt()
+    {
+        Scenes.MainMenu();
+        TemplateBase menu = Scenes.Template<TemplateBase>("Menu.Main");
+
+        menu.DisableAfter(1f);
+        Engine.Run(1.06f);
+        Assert.True(menu.gameObject.activeSelf);
+        Engine.Run(0.1f);
+        Assert.False(menu.gameObject.activeSelf);
+
+        menu.ShownAfter(0.5f);
+        menu.DisableAfter(1f);
+        menu.ShownAfter(0.5f);
+        Engine.Run(2f);
+        Assert.True(menu.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PoolsHandOutFreeObjectsReuseThemAndGrowWhenAllAreInUse()
+    {
+        Scenes.MainMenu();
+        PoolManager pool = PoolManagerCage.Instance;
+        int count = pool.Pools.Sum(p => p.Objects.Count);
+
+        Cage first = (Cage)pool.GetObjectByHash("CageSeal");
+        Assert.True(first.gameObject.activeSelf);
+        Assert.Equal(count + 1, pool.Pools.Sum(p => p.Objects.Count));
+        Cage second = (Cage)pool.GetObjectByHash("CageSeal");
+        Assert.NotSame(first, second);
+        Assert.True(pool.IsObjectActiveByHash("CageSeal"));
+
+        first.gameObject.SetActive(false);
+        Assert.Same(first, pool.GetObjectByHash("CageSeal"));
+        Assert.Equal(count + 2, pool.Pools.Sum(p => p.Objects.Count));
+        Assert.Null(pool.GetObjectByHash("NoSuchHash"));
+    }
+
+    [Fact]
+    public void PauseStopsTheGameClockThePausableQueuesAndTheBodies()
+    {
+        Scenes.Fresh();
+        Scenes.Screen();
+        int calls = 0;
+        OtherPauseController.Instance.InvokeTimer(Timer.Instance.gameObject, () => calls++, 1f);
+        BotHunter hunter = BotHunter.GetHunters()[0];
+        Rigidbody body = hunter.GetComponent<Rigidbody>();
+        body.velocity = new Vector3(0, 0, 0.5f);
+
+        Timer.Instance.SetPause(true);
+        float clock = Timer.Instance.time;
+        Vector3 where = hunter.transform.position;
+        Engine.Run(3f);
+        Assert.Equal(clock, Timer.Instance.time);
+        Assert.Equal(0, calls);
+        Assert.Equal(where, hunter.transform.position);
+        Assert.False(hunter.GetComponent<Animator>().enabled);
+        Assert.True(body.isKinematic);
+        Assert.Equal(GameStatus.Pause, LevelGenerator.Instance.StatusGame);
+
+        Timer.Instance.SetPause(false);
+        Assert.Equal(0.5f, body.velocity.z);
+        Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
+        Engine.Run(1.1f);
+        Assert.Equal(1, calls);
+        Assert.True(Timer.Instance.time > clock + 1f);
+    }
+
+    [Fact]
+    public void ConnectionFollowsALocalServerGoingAwayAndComingBack()
+    {
+        Scenes.MainMenu();
+        InternetConnection connection = InternetConnection.Instance;
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        connection.TestUrl = "http://127.0.0.1:" + port + "/";
+
+        Assert.True(Scenes.RunUntil(() => !ControllerButtonMoreSardines.Instance.ButtonFlag, 10f));
+        using (var server = new HttpListener())
+        {
+            server.Prefixes.Add(connection.TestUrl);
+            server.Start();
+            server.BeginGetContext(Reply, server);
+            Assert.True(Scenes.RunUntil(() => connection.IsConnection, 10f));
+            Assert.True(ControllerButtonMoreSardines.Instance.ButtonFlag);
+        }
+        Assert.True(Scenes.RunUntil(() => !connection.IsConnection, 10f));
+        Assert.False(ControllerButtonMoreSardines.Instance.ButtonFlag);
+    }
+
+    static void Reply(System.IAsyncResult result)
+    {
+        var server = (HttpListener)result.AsyncState;
+        try
+        {
+            HttpListenerContext context = server.EndGetContext(result);
+            context.Response.StatusCode = 200;
+            context.Response.Close();
+            server.BeginGetContext(Reply, server);
+        }
+        catch (System.Exception)
+        {
+        }
+    }
+}

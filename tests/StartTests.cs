@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start: the intro scenes, the first game of a new install, the main menu, level loads.</summary>
+public class StartTests
+{
+    [Fact]
+    public void IntroChainReachesTheGameAfterAPressOnTheStory()
+    {
+        Scenes.Fresh();
+        Application.LoadLevel(IntroScenes.First);
+        Engine.Run(5f);
+        Assert.Equal("Prehistory", Application.loadedLevelName);
+        Engine.Run(3f);
+        Assert.Equal("History", Application.loadedLevelName);
+        Engine.Run(5f);
+        Assert.Equal("History", Application.loadedLevelName);
+
+        Scenes.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+        Engine.Run(1.5f);
+        Assert.Equal("LoadImage", Application.loadedLevelName);
+        Engine.Run(2.5f);
+        Assert.Equal(ScreenScene.Name, Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void FirstInstallPlaysTheFirstGameLevel()
+    {
+        Scenes.Fresh();
+        Scenes.Screen();
+
+        Assert.Equal(5000, Scenes.Parameter("Parameter.Gameplay.TotalSardins").Value);
+        Assert.Equal(0, Scenes.Parameter("Parameter.Gameplay.Level").Value);
+        Assert.Equal(false, Scenes.Parameter("Parameter.FirstGame").Value);
+        Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
+        Assert.False(Timer.Instance.Pause);
+        Assert.NotNull(Object.FindObjectOfType<HelicopterFirstGame>());
+        Assert.True(Scenes.Shown("Panel.Client"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SavedSettingsOpenTheMainMenu()
+    {
+        Scenes.MainMenu();
+
+        Assert.Equal("Menu.Main", ExpressionCommandShowMenu.CurrentMenu.name);
+        Assert.True(Scenes.Shown("Menu.Main"));
+        Assert.True(Timer.Instance.Pause);
+        Assert.Null(Object.FindObjectOfType<HelicopterFirstGame>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelLoadBuildsTheIceAndTheBotsFromThePoolsAndReusesThem()
+    {
+        Scenes.MainMenu();
+        Scenes.Parameter("Parameter.Gameplay.Level").Value = 3;
+        Scenes.Press("Button.Continue");
+        Scenes.Press("Button.Market.Play");
+
+        SurfaceGenerator surface = SurfaceGenerator.Instance;
+        Assert.Equal(surface.NodesCountX, surface.NodesMapFront.GetLength(0));
+        Assert.Equal(surface.NodesCountZ, surface.NodesMapFront.GetLength(1));
+        Assert.InRange(surface.NodesCountX * surface.NodesCountZ, 170, 190);
+        Assert.Contains(surface.NodesMapFront.Cast<NodeFront>(), n => n.mNodeState == NodeStates.Obstacle);
+        Assert.Contains(surface.NodesMapFront.Cast<NodeFront>(), n => n.IsDestroyed);
+        Assert.Equal(4, Object.FindObjectsOfType<EdgeGeneric>().Length);
+        Assert.Equal(4, BotVictim.GetVictims().Count);
+        Assert.InRange(BotHunter.GetHunters().Count, 4, 5);
+        Assert.True(Camera.main.transform.position.z < surface.NodesStartPosition.z);
+
+        int pooled = PoolManagerVictim.Instance.Pools.Sum(p => p.Objects.Count);
+        LevelGenerator.Instance.LoadLevel(3);
+        Engine.Run(0.1f);
+        Assert.Equal(pooled, PoolManagerVictim.Instance.Pools.Sum(p => p.Objects.Count));
+        Assert.Equal(4, BotVictim.GetVictims().Count);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
