@@ -29,6 +29,9 @@ public static class InterfaceNodes
             Node(window, uiRoot).SetActive(false);
         }
 
+        // Background behind the menus: ShowBackground/HideBackground set its alpha.
+        Widget<UIPanel>("Background", uiRoot);
+
         // Main menu. GUIController.NewGameOn finds it by name and plays this clip on it.
         Find(uiRoot, "Menu.Main").AddComponent<Animation>().AddClip(Resources.Load<AnimationClip>("Animations/MenuMain1Hide_NewGame"), "MenuMain1Hide_NewGame");
 
@@ -44,12 +47,15 @@ public static class InterfaceNodes
         options.SetActive(false);
         Widget<UISlider>("Slider.Sound", options.transform);
         Widget<UISlider>("Slider.Music", options.transform);
+        Widget<UIToggle>("Toggle.Mute", options.transform);
 
-        // Top list, inactive until shown (TemplateTop fills it in OnEnable); the item prototype has
-        // one label per column of Top.txt.
+        // Top list, inactive until shown (TemplateTop fills it in OnEnable); the item prototype
+        // (cloned as "Top.Item") has one label per column of Top.txt; a picture and a sprite.
         GameObject top = Node("Menu.Top", uiRoot);
         top.SetActive(false);
-        GameObject item = Node("Top.Item", top.transform);
+        Widget<UITexture>("Texture.Top", top.transform);
+        Widget<UISprite>("Sprite.Top", top.transform);
+        GameObject item = Node("Item", top.transform);
         Widget<UILabel>("Name", item.transform);
         Widget<UILabel>("Score", item.transform);
     }

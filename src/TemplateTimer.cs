@@ -134,7 +134,9 @@ public class TemplateTimer : TemplateBase
 
 	public override void OnStart()
 	{
-		SetAuto();
+		// Deferred one frame, so the handlers subscribed after the template tree starts get the
+		// replayed actions.
+		Invoke("SetAuto", 0f);
 	}
 
     public TemplateStorage Storage

@@ -37,20 +37,6 @@ public class TemplateToggle : TemplateBase, IParameter
             mInverted = paramInverted.Value.Equals("true", StringComparison.OrdinalIgnoreCase);
         }
 
-        var attrParameter = tag.FindAttribute("parameter");
-        if (attrParameter != null)
-        {
-            var parameter = ResolveTemplate<TemplateParameter>(attrParameter.Value);
-
-            // True and false values take the bound parameter's type before the binding copies
-            // values across.
-            mParameterTrue.Value = CreateTrueValue(parameter);
-            mParameterFalse.Value = CreateFalseValue(parameter);
-
-            mBinding = new BindingAuto(parameter, this);
-            mBinding.ApplyPrimary();
-        }
-
         // OnEnabled
         var paramOnEnabled = tag.FindAttribute("onenabled");
         if (paramOnEnabled != null)
@@ -71,6 +57,21 @@ public class TemplateToggle : TemplateBase, IParameter
         else
         {
             mOnDisabled = Expression.Create(this);
+        }
+
+        // Bound after the expressions exist, as the initial push can already run the handler.
+        var attrParameter = tag.FindAttribute("parameter");
+        if (attrParameter != null)
+        {
+            var parameter = ResolveTemplate<TemplateParameter>(attrParameter.Value);
+
+            // True and false values take the bound parameter's type before the binding copies
+            // values across.
+            mParameterTrue.Value = CreateTrueValue(parameter);
+            mParameterFalse.Value = CreateFalseValue(parameter);
+
+            mBinding = new BindingAuto(parameter, this);
+            mBinding.ApplyPrimary();
         }
 
         // Runs the handler once so the value and the on/off expression match the toggle's starting
