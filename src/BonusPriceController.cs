@@ -43,6 +43,7 @@ public class BonusPriceController : MonoBehaviour {
         // here stops repeat presses.
         ScoresController.Instance.SetTotalSardins(ScoresController.Instance.GetTotalSardins() + PriceShare);
         LabelsPriceDialogTanks.text = PriceShare.ToString();
+        AchievementsController.Instance.UpParameterForPosts();
     }
 
     public void ButtonSubscribe() {

@@ -108,4 +108,29 @@ public static class Scenes
         TemplateBase t = Template<TemplateBase>(template);
         return t != null && t.gameObject.activeSelf;
     }
+
+    /// <summary>
+    /// Online: once the loaded offers and the failed check of the start's address have turned the
+    /// "more sardines" button off, the connection check is pointed at a local web server and frames
+    /// run until the game counts itself online. Disposing the server takes the game offline.
+    /// </summary>
+    public static System.Net.HttpListener Online()
+    {
+        RunUntil(() => Template<TemplateAdvertiserInitialize>("Services.Advertiser").IsOffersReady && !ControllerButtonMoreSardines.Instance.ButtonFlag, 10f);
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        var server = new System.Net.HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            try { while (true) (await server.GetContextAsync()).Response.Close(); }
+            catch (Exception) { }
+        });
+        InternetConnection.Instance.TestUrl = url;
+        RunUntil(() => InternetConnection.Instance.IsConnection, 10f);
+        return server;
+    }
 }

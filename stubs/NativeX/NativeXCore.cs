@@ -1,7 +1,8 @@
 // Stand-in for the NativeX ad SDK: NativeXCore. No ad network is reached: initialization succeeds
 // (unless a test sets FailInitialization), every fetch loads an ad, showing a loaded ad plays it
-// (audio on, action completed, audio off) and uses it up, and redeemRewards hands over only the
-// rewards a test queued. Callbacks are queued and delivered by NativeXHandler.Update.
+// (audio on; AdSeconds of game time later, as the player closes it: action completed, audio off)
+// and uses it up, and redeemRewards hands over only the rewards a test queued. Callbacks are queued
+// and delivered by NativeXHandler.Update.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,9 @@ using UnityEngine;
 public static class NativeXCore
 {
     public static bool useGenericRedemptionAlerts;
+
+    /// <summary>Game seconds a shown ad stays on screen before the player closes it.</summary>
+    public const float AdSeconds = 5f;
 
     /// <summary>Test entry point: while true, initialization reports failure.</summary>
     public static bool FailInitialization;
@@ -22,6 +26,7 @@ public static class NativeXCore
     private static readonly HashSet<string> sLoaded = new HashSet<string>();
     private static readonly List<NativeXReward> sRewards = new List<NativeXReward>();
     private static readonly Queue<Action> sPending = new Queue<Action>();
+    private static readonly List<KeyValuePair<float, Action>> sLater = new List<KeyValuePair<float, Action>>();
 
     /// <summary>Test entry point: the next redeemRewards hands over this reward.</summary>
     public static void AddRewardForTest(string rewardName, string rewardId, double amount)
@@ -35,9 +40,10 @@ public static class NativeXCore
         return sLoaded.Contains(placement);
     }
 
-    /// <summary>Test entry point: forget all ad state and undelivered callbacks.</summary>
+    /// <summary>Test entry point: forget all ad state, undelivered callbacks and subscribers.</summary>
     public static void ResetForTest()
     {
+        NativeXHandler.ClearForTest();
         FailInitialization = false;
         IsInitialized = false;
         Android = null;
@@ -46,6 +52,7 @@ public static class NativeXCore
         sLoaded.Clear();
         sRewards.Clear();
         sPending.Clear();
+        sLater.Clear();
     }
 
     /// <summary>
@@ -54,6 +61,11 @@ public static class NativeXCore
     /// </summary>
     public static void DeliverPending()
     {
+        foreach (var later in sLater.FindAll(l => l.Key <= Time.time))
+        {
+            sLater.Remove(later);
+            sPending.Enqueue(later.Value);
+        }
         int count = sPending.Count;
         for (int i = 0; i < count && sPending.Count > 0; i++)
         {
@@ -94,8 +106,8 @@ public static class NativeXCore
         ShownAds.Add(name);
         Debug.Log("NativeXCore.showReadyAd: " + name);
         sPending.Enqueue(() => NativeXHandler.RaiseWillPlayAudio(true));
-        sPending.Enqueue(() => NativeXHandler.RaiseActionCompleted(name));
-        sPending.Enqueue(() => NativeXHandler.RaiseWillPlayAudio(false));
+        sLater.Add(new KeyValuePair<float, Action>(Time.time + AdSeconds, () => NativeXHandler.RaiseActionCompleted(name)));
+        sLater.Add(new KeyValuePair<float, Action>(Time.time + AdSeconds, () => NativeXHandler.RaiseWillPlayAudio(false)));
     }
 
     public static void redeemRewards()

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class NativeXHandler : MonoBehaviour
 {
-#pragma warning disable 0067 // raised only by a real SDK (no fill, expiry, leaving the app, failures)
+#pragma warning disable 0067, 0414 // raised only by a real SDK (no fill, expiry, leaving the app, failures)
     public static event Action<bool> e_didSDKinitialize;
     public static event Action<NativeXRewardData> e_rewardTransferred;
     public static event Action<string> e_didAdLoad;
@@ -16,7 +16,15 @@ public class NativeXHandler : MonoBehaviour
     public static event Action<bool> e_userLeavingApplication;
     public static event Action<string> e_adDidExpire;
     public static event Action<bool> e_willPlayAudio;
-#pragma warning restore 0067
+#pragma warning restore 0067, 0414
+
+    /// <summary>Drops every subscriber, as a new program start has none.</summary>
+    internal static void ClearForTest()
+    {
+        e_didSDKinitialize = null; e_rewardTransferred = null; e_didAdLoad = null;
+        e_noAdLoaded = null; e_actionCompleted = null; e_actionFailed = null;
+        e_userLeavingApplication = null; e_adDidExpire = null; e_willPlayAudio = null;
+    }
 
     internal static void RaiseDidSDKInitialize(bool result) { e_didSDKinitialize?.Invoke(result); }
     internal static void RaiseRewardTransferred(NativeXRewardData data) { e_rewardTransferred?.Invoke(data); }

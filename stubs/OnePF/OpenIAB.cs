@@ -40,9 +40,10 @@ namespace OnePF
             return sInventory.GetAllPurchases().ConvertAll(p => p.Sku);
         }
 
-        /// <summary>Test entry point: forget all billing state.</summary>
+        /// <summary>Test entry point: forget all billing state and the event subscribers.</summary>
         public static void ResetForTest()
         {
+            OpenIABEventManager.ClearForTest();
             sInventory.Clear();
             MappedSkus.Clear();
             SucceedNextPurchase = false;

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class OpenIABEventManager : MonoBehaviour
 {
-#pragma warning disable 0067 // restore events: the Google store flow never restores transactions
+#pragma warning disable 0067, 0414 // restore events: the Google store flow never restores transactions
     public static event Action billingSupportedEvent;
     public static event Action<string> billingNotSupportedEvent;
     public static event Action<Inventory> queryInventorySucceededEvent;
@@ -18,7 +18,17 @@ public class OpenIABEventManager : MonoBehaviour
     public static event Action<string> transactionRestoredEvent;
     public static event Action restoreSucceededEvent;
     public static event Action<string> restoreFailedEvent;
-#pragma warning restore 0067
+#pragma warning restore 0067, 0414
+
+    /// <summary>Drops every subscriber, as a new program start has none.</summary>
+    internal static void ClearForTest()
+    {
+        billingSupportedEvent = null; billingNotSupportedEvent = null;
+        queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
+        purchaseSucceededEvent = null; purchaseFailedEvent = null;
+        consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null;
+        transactionRestoredEvent = null; restoreSucceededEvent = null; restoreFailedEvent = null;
+    }
 
     internal static void RaiseBillingSupported() { billingSupportedEvent?.Invoke(); }
     internal static void RaiseBillingNotSupported(string error) { billingNotSupportedEvent?.Invoke(error); }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms and its
 // GameCenter platform). No online service: every platform talks to one in-memory sign-in and
-// leaderboard service. A local user signs in at once; scores and achievement progress reported
-// while signed in are kept in Social's dictionaries, and opening a UI is counted.
+// leaderboard service. A local user signs in at once (unless a test set RefuseSignIn); scores and
+// achievement progress reported while signed in are kept in Social's dictionaries, and opening a
+// UI is counted.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -48,6 +49,9 @@ namespace UnityEngine
         /// <summary>Id of the last single leaderboard opened; null when the all-boards UI was last.</summary>
         public static string LastLeaderboardId;
 
+        /// <summary>Test entry point: while true, a sign-in is refused (the player cancels it).</summary>
+        public static bool RefuseSignIn;
+
         internal static readonly LocalUser User = new LocalUser();
 
         /// <summary>Test entry point: sign out, forget reports and UI openings, back to the local platform.</summary>
@@ -55,6 +59,7 @@ namespace UnityEngine
         {
             sActive = null;
             User.SignOut();
+            RefuseSignIn = false;
             ReportedScores.Clear();
             ReportedProgress.Clear();
             AchievementsUIOpened = 0;
@@ -88,8 +93,8 @@ namespace UnityEngine.SocialPlatforms
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
-            if (callback != null) callback(true);
+            if (!Social.RefuseSignIn) authenticated = true;
+            if (callback != null) callback(authenticated);
         }
 
         public void SignOut()
