@@ -31,6 +31,9 @@ public static class ScreenScene
         Controllers(uiRoot);
         Store(uiRoot);
         PerkManagers(uiRoot);
+        // The interface lies above the world, as a separate layer would: the interface camera's rays
+        // meet no ice, bot or obstacle, and its boxes are no walls on the ice.
+        uiRoot.transform.position = new Vector3(0, 100, 0);
         // Last, so every other Start has run when it initialises the game.
         Build.Add<Initializator>("Initializator");
     }
@@ -499,7 +502,9 @@ public static class ScreenScene
 
         GameObject block = Build.Node("BlockButtons", uiRoot.transform);
         BlockButtons blockButtons = Build.Add<BlockButtons>(block);
-        blockButtons.ColliderButtonGeneral = Build.Box(Build.Node("ColliderButtonGeneral", block.transform), Vector3.one);
+        blockButtons.ColliderButtonGeneral = Build.Box(Build.Node("ColliderButtonGeneral", block.transform), new Vector3(0.2f, 0.2f, 1));
+        // The general button sits in the top right corner of the interface camera's view, off the ice.
+        blockButtons.ColliderButtonGeneral.transform.position = new Vector3(1.4f, 0.8f, 0);
         blockButtons.ColliderButtonPlay = Build.Box(Build.Node("ColliderButtonPlay", block.transform), Vector3.one);
         blockButtons.ColliderButtonPlay.enabled = false;
         DelayStartGame delay = Build.Add<DelayStartGame>(block);
@@ -618,6 +623,8 @@ public static class ScreenScene
             Build.Add<ButtonBuySardines>(button).Hash = hash;
             Build.Box(button, Vector3.one);
         }
+        // The shop's buttons wait below the interface camera's view, so they do not cover the ice.
+        market.transform.position = new Vector3(0, -3, 0);
     }
 
     static T Buy<T>(GameObject parent, string name) where T : MonoBehaviour

@@ -116,7 +116,7 @@ public class SplitAreaGenerator : MonoBehaviour
 
         // An area larger than MaxAreaNodeCounts counts as open surface and is not sunk; the limit
         // also bounds the recursion depth.
-        if(mRecursionExitCounter > mMaxAreaNodeCounts) 
+        if(mRecursionExitCounter >= mMaxAreaNodeCounts) 
 		{
             IsExit = true;
             mAreaList[mAreaNumberOf - 1].ElementCount = 0;

@@ -26,6 +26,9 @@ public class SplitController : MonoBehaviour{
     /// level disables this object through OnDisable.
     /// </summary>
     public void Init () {
+        // Every level load calls Init again: the previous subscriptions go first, so a touch
+        // reaches this controller once and a drag keeps its start node.
+        OnDestroy();
         InputController.Instance.OnTouchDown += OnTouchDown;
         InputController.Instance.OnTouchStay += OnTouchStay;
         InputController.Instance.OnTouchUp += OnTouchUp;
