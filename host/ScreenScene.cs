@@ -30,6 +30,10 @@ public static class ScreenScene
         World();
         Controllers(uiRoot);
         Store(uiRoot);
+        // The interface stands above the ice, so the UI camera's rays meet only interface colliders
+        // (InputController takes a UI hit before the board); moved before the perk managers wake,
+        // as they place themselves from that camera.
+        uiRoot.transform.position = new Vector3(0, 30f, 0);
         PerkManagers(uiRoot);
         // Last, so every other Start has run when it initialises the game.
         Build.Add<Initializator>("Initializator");
@@ -206,9 +210,9 @@ public static class ScreenScene
             Entry("IceHummock", Obstacle("IceHummock", 2, 1, "FallingIceFloes", "BonusExemption", "BonusHelicopterDropDown")));
         Pool<PoolManagerBonuses>(world,
             Entry("PerkLive", Bonus("PerkLive", "Heart")), Entry("BonusSlowDown", Bonus("BonusSlowDown", "SlowDown", (ManagerType)1)),
-            Entry("BonusPhone", Bonus("BonusPhone", "Phone")), Entry("BonusRescue", Bonus("BonusRescue", "Rescue")),
+            Entry("BonusPhone", Bonus("BonusPhone", "Phone", (ManagerType)1)), Entry("BonusRescue", Bonus("BonusRescue", "Rescue")),
             Entry("BonusExemption", Bonus("BonusExemption", "Exemption")),
-            Entry("BonusHelicopterDropDown", Bonus("BonusHelicopterDropDown", "HelicopterDropDown", (ManagerType)1)));
+            Entry("BonusHelicopterDropDown", Bonus("BonusHelicopterDropDown", "HelicopterDropDown")));
         Pool<PoolManagerEdge>(world, Entry("Edge", Edge()));
         Pool<PoolManagerWaterSplash>(world, Entry("WaterSplash", WaterSplash()));
         Pool<PoolManagerSlowdown>(world, Entry("Step_Right", Step("Step_Right")), Entry("Step_Left", Step("Step_Left")));
@@ -365,10 +369,11 @@ public static class ScreenScene
         return go;
     }
 
+    /// <summary>CanCrashIce stays false: an armed target perk holds the ice still until its target is chosen.</summary>
     static GameObject Perk<T>(string hash) where T : PerkGeneric
     {
         GameObject go = Prefab(hash);
-        Build.Add<T>(go).CanCrashIce = typeof(T) == typeof(PerkHelicopterDropDown);
+        Build.Add<T>(go);
         return go;
     }
 
@@ -499,8 +504,11 @@ public static class ScreenScene
 
         GameObject block = Build.Node("BlockButtons", uiRoot.transform);
         BlockButtons blockButtons = Build.Add<BlockButtons>(block);
-        blockButtons.ColliderButtonGeneral = Build.Box(Build.Node("ColliderButtonGeneral", block.transform), Vector3.one);
-        blockButtons.ColliderButtonPlay = Build.Box(Build.Node("ColliderButtonPlay", block.transform), Vector3.one);
+        // The general button sits in the top right corner, the play button's block at the bottom right.
+        blockButtons.ColliderButtonGeneral = Build.Box(Build.Node("ColliderButtonGeneral", block.transform), new Vector3(0.1f, 0.1f, 0.1f));
+        blockButtons.ColliderButtonGeneral.transform.position = new Vector3(1.5f, 0.9f, 0);
+        blockButtons.ColliderButtonPlay = Build.Box(Build.Node("ColliderButtonPlay", block.transform), new Vector3(0.1f, 0.1f, 0.1f));
+        blockButtons.ColliderButtonPlay.transform.position = new Vector3(1.5f, -0.9f, 0);
         blockButtons.ColliderButtonPlay.enabled = false;
         DelayStartGame delay = Build.Add<DelayStartGame>(block);
         delay.DelayOnCollider = 1f;
@@ -566,20 +574,24 @@ public static class ScreenScene
     {
         GameObject market = Build.Node("Market", uiRoot.transform);
         ControllerPricesInTheStore prices = Build.Add<ControllerPricesInTheStore>(market);
+        // The buttons and the scrolled view belong to the market menu, shown and hidden with it.
+        GameObject menu = InterfaceNodes.Find(uiRoot.transform, "Menu.Market");
+        sButtons = 0;
         GameObject target = Build.Node("PerkManagerTarget", uiRoot.transform);
         GameObject environment = Build.Node("PerkManagerEnviroment", uiRoot.transform);
         target.SetActive(false);
         environment.SetActive(false);
 
-        prices.ButtonDivert = BuyPerk<ButtonBuyDivert>(market, "ButtonBuyDivert", target);
-        prices.ButtonHit = BuyPerk<ButtonBuyHit>(market, "ButtonBuyHit", environment);
-        prices.ButtonKey = BuyPerk<ButtonBuyKey>(market, "ButtonBuyKey", target);
-        prices.ButtonBlizzard = BuyPerk<ButtonBuyBlizzard>(market, "ButtonBuyBlizzard", environment);
-        prices.ButtonHelp = BuyPerk<ButtonBuyHelp>(market, "ButtonBuyHelp", target);
-        prices.ButtonLive = Buy<ButtonBuyLive>(market, "ButtonBuyLive");
-        prices.ButtonLive2 = Buy<ButtonBuyLive>(market, "ButtonBuyLive2");
+        // Phone (Divert) and SlowDown (Blizzard) go to the environment panel, as PerksSaveController places them.
+        prices.ButtonDivert = BuyPerk<ButtonBuyDivert>(menu, "ButtonBuyDivert", environment);
+        prices.ButtonHit = BuyPerk<ButtonBuyHit>(menu, "ButtonBuyHit", target);
+        prices.ButtonKey = BuyPerk<ButtonBuyKey>(menu, "ButtonBuyKey", target);
+        prices.ButtonBlizzard = BuyPerk<ButtonBuyBlizzard>(menu, "ButtonBuyBlizzard", environment);
+        prices.ButtonHelp = BuyPerk<ButtonBuyHelp>(menu, "ButtonBuyHelp", target);
+        prices.ButtonLive = Buy<ButtonBuyLive>(menu, "ButtonBuyLive");
+        prices.ButtonLive2 = Buy<ButtonBuyLive>(menu, "ButtonBuyLive2");
 
-        GameObject view = Build.Node("MarketView", market.transform);
+        GameObject view = Build.Node("MarketView", menu.transform);
         Build.Add<UIScrollView>(view);
         Build.Add<UIGrid>(view);
         Build.Add<MoveScrollController>(view).View = view.GetComponent<UIScrollView>();
@@ -608,22 +620,31 @@ public static class ScreenScene
         prices.PriceBlizzard = 300;
         prices.PriceHelp = 400;
         prices.PriceHeart = 200;
-        prices.PriceOffAds = 5000;
+        prices.PriceOffAds = 15000;
         prices.PriceBear = 3000;
         prices.PriceFox = 2000;
 
         foreach (string hash in new[] { "Junior", "Midle", "Expert" })
         {
-            GameObject button = Build.Node("ButtonBuySardines" + hash, market.transform);
-            Build.Add<ButtonBuySardines>(button).Hash = hash;
-            Build.Box(button, Vector3.one);
+            Build.Add<ButtonBuySardines>(ShopButton("ButtonBuySardines" + hash, menu)).Hash = hash;
         }
+    }
+
+    static int sButtons;
+
+    /// <summary>A shop button with its own place on the screen: five to a row across the middle.</summary>
+    static GameObject ShopButton(string name, GameObject parent)
+    {
+        GameObject button = Build.Node(name, parent.transform);
+        button.transform.position = new Vector3(-0.6f + 0.3f * (sButtons % 5), 0.6f - 0.3f * (sButtons / 5), 0);
+        sButtons++;
+        Build.Box(button, new Vector3(0.2f, 0.2f, 0.1f));
+        return button;
     }
 
     static T Buy<T>(GameObject parent, string name) where T : MonoBehaviour
     {
-        GameObject button = Build.Node(name, parent.transform);
-        Build.Box(button, Vector3.one);
+        GameObject button = ShopButton(name, parent);
         T buy = Build.Add<T>(button);
         typeof(T).GetField("IssuePurchase").SetValue(buy, name.Replace("ButtonBuy", "").Replace("ButtonBay", ""));
         typeof(T).GetField("LabelDialogCheck").SetValue(buy, InterfaceNodes.CheckLabel(parent.transform.root));
@@ -643,10 +664,13 @@ public static class ScreenScene
     {
         Camera camera2D = uiRoot.GetComponentInChildren<Camera>();
         GameObject slot = Prefab("Slot", true);
-        Build.Add<PerkSlot>(slot).Shadow = Build.Node("Shadow", slot.transform);
+        PerkSlot perkSlot = Build.Add<PerkSlot>(slot);
+        perkSlot.Shadow = Build.Node("Shadow", slot.transform);
+        // A saved prefab holds an empty string, never null: GetEmptySlot looks for string.Empty.
+        perkSlot.PerkHash = string.Empty;
         Build.Add<Animator>(slot.GetComponent<PerkSlot>().Shadow);
         Build.Add<SpriteRenderer>(slot);
-        Build.Box(slot, new Vector3(0.2f, 0.2f, 0.1f));
+        Build.Box(slot, new Vector3(1f, 1f, 0.1f));
         foreach (string perk in new[] { "SlowDown", "Exemption", "Phone", "Rescue", "HelicopterDropDown", "PerkWasUsed", "UsePerk" })
         {
             Build.State(slot, perk, 0.5f);
@@ -682,8 +706,11 @@ public static class ScreenScene
         manager.TypeOfManager = type;
         manager.SlotsCountX = 1;
         manager.SlotsCountY = 2;
-        manager.SlotsPaddingX = 0.05f;
-        manager.SlotsPaddingY = 0.05f;
+        manager.SlotsPaddingX = 0.2f;
+        manager.SlotsPaddingY = 0.2f;
+        // In play the grid is scaled to 10% of the view, in the market to CameraAspect's 20%.
+        manager.Width = 10;
+        manager.Height = 10;
         manager.HorizontalPos = side;
         manager.VerticalPos = PerkManager.VerticalPosition.Middle;
         manager.CameraAspect = new[] { new CameraAspect { Aspect = 10f, Size = 20, XMargin = 0.1f } };
