@@ -242,17 +242,18 @@ public class IceTests
 
         Scenes.Press("Button.Continue");
         Scenes.Press("Button.Market.Play");
-        // The play button's blocking collider covers the middle of the screen for a second.
-        NodeFront node = SurfaceGenerator.Instance.NodesMapFront.Cast<NodeFront>().Where(Free)
-            .OrderBy(n => ((Vector3)(Scenes.OnScreen(n.transform.position) - new Vector2(Screen.width / 2f, Screen.height / 2f))).magnitude).First();
-        Tap(node);
-        Assert.True(node.IsNormalState());
+        // For a second after Play its blocking collider takes the touch: the ice under it is not touched.
+        Camera camera2D = GameObject.Find("Camera").GetComponent<Camera>();
+        Vector3 block = camera2D.WorldToScreenPoint(BlockButtons.Instance.ColliderButtonPlay.transform.position);
+        before = broken();
+        Scenes.Tap(new Vector2(block.x, block.y));
+        Assert.Equal(before, broken());
         Assert.Equal("ColliderButtonPlay", InputController.ActiveObjects.Single().name);
 
         // The first tutorial pauses the game; closing it resumes.
         Assert.True(Until(() => Timer.Instance.Pause, 8f));
         Assert.True(Scenes.Shown("Dialog.Tutorial.PanicAnimals"));
-        node = FreeNode();
+        NodeFront node = FreeNode();
         Tap(node);
         Assert.True(node.IsNormalState());
         Scenes.Press("Button.Tutorial.PanicAnimals.Close");

@@ -74,6 +74,7 @@ public class ServiceTests
     public void SignedOutPurchaseSignsInFirstAndBuysNothingWhenSignInIsRefused()
     {
         Scenes.MainMenu();
+        Scenes.Press("Button.Continue");
         GooglePlayGames.PlayGamesPlatform.Activate().SignOut();
         int sardines = Sardines.ValueAsInteger;
 
