@@ -17,6 +17,7 @@ namespace UnityEngine
 
         static readonly List<GameObject> sObjects = new List<GameObject>();
         static readonly List<Component> sComponents = new List<Component>();
+        static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
         static readonly List<Object> sToDestroy = new List<Object>();
         static readonly List<InvokeEntry> sInvokes = new List<InvokeEntry>();
         static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
@@ -60,6 +61,7 @@ namespace UnityEngine
             foreach (Component c in sComponents) c.mDestroyed = true;
             sObjects.Clear();
             sComponents.Clear();
+            sBehaviours.Clear();
             sToDestroy.Clear();
             sInvokes.Clear();
             sCoroutines.Clear();
@@ -88,7 +90,9 @@ namespace UnityEngine
             sFrame++;
             Time.BeginFrame(FrameTime);
 
-            foreach (MonoBehaviour b in Behaviours())
+            // Scripts added during this frame start on the next one, so one list serves the frame.
+            MonoBehaviour[] behaviours = Behaviours();
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (!b.mStarted && b.mAwoken && b.isActiveAndEnabled && !b.mDestroyed)
                 {
@@ -98,14 +102,14 @@ namespace UnityEngine
             }
 
             sInFixedStep = true;
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (b.mStarted && b.isActiveAndEnabled && !b.mDestroyed) Messages.Call(b, "FixedUpdate");
             }
             Physics.Step(FrameTime);
             sInFixedStep = false;
 
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (b.mStarted && b.isActiveAndEnabled && !b.mDestroyed) Messages.Call(b, "Update");
             }
@@ -125,7 +129,7 @@ namespace UnityEngine
 
         static MonoBehaviour[] Behaviours()
         {
-            return sComponents.OfType<MonoBehaviour>().ToArray();
+            return sBehaviours.ToArray();
         }
 
         // Registry
@@ -138,6 +142,12 @@ namespace UnityEngine
         internal static void Register(Component c)
         {
             sComponents.Add(c);
+            if (c is MonoBehaviour) sBehaviours.Add((MonoBehaviour)c);
+        }
+
+        internal static IEnumerable<Component> Components()
+        {
+            return sComponents;
         }
 
         internal static IEnumerable<GameObject> AllObjects()
@@ -289,6 +299,7 @@ namespace UnityEngine
             sComponents.Remove(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b == null) return;
+            sBehaviours.Remove(b);
             sInvokes.RemoveAll(i => i.Target == b);
             StopCoroutines(b);
         }

@@ -199,7 +199,11 @@ namespace UnityEngine
 
         static IEnumerable<Collider> Live()
         {
-            return Object.FindObjectsOfType<Collider>().Where(c => c.Live);
+            foreach (Component c in Engine.Components())
+            {
+                Collider collider = c as Collider;
+                if (collider != null && collider.Live) yield return collider;
+            }
         }
 
         static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
@@ -245,27 +249,36 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) body.Integrate(dt);
 
-            List<Collider> all = Live().ToList();
-            foreach (SphereCollider sphere in all.OfType<SphereCollider>().Where(c => !c.isTrigger && c.attachedRigidbody != null && !c.attachedRigidbody.isKinematic))
+            Collider[] all = Live().ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
+            for (int i = 0; i < all.Length; i++)
             {
-                foreach (BoxCollider box in all.OfType<BoxCollider>().Where(c => !c.isTrigger && c.attachedRigidbody == null && !sIgnored.Contains((sphere, c))))
+                SphereCollider sphere = all[i] as SphereCollider;
+                if (sphere == null || sphere.isTrigger || bodies[i] == null || bodies[i].isKinematic) continue;
+                for (int j = 0; j < all.Length; j++)
                 {
-                    PushOut(sphere, box);
+                    BoxCollider box = all[j] as BoxCollider;
+                    if (box != null && !box.isTrigger && bodies[j] == null && !sIgnored.Contains((sphere, box))) PushOut(sphere, box);
                 }
             }
-            List<Collider> moving = all.Where(c => c.attachedRigidbody != null).ToList();
+
+            var min = new Vector3[all.Length];
+            var max = new Vector3[all.Length];
+            for (int i = 0; i < all.Length; i++) all[i].Bounds(out min[i], out max[i]);
             var now = new HashSet<(Collider, Collider)>();
-            foreach (Collider a in moving)
+            for (int i = 0; i < all.Length; i++)
             {
-                Vector3 amin, amax;
-                a.Bounds(out amin, out amax);
-                foreach (Collider b in all)
+                if (bodies[i] == null) continue;
+                Collider a = all[i];
+                for (int j = 0; j < all.Length; j++)
                 {
-                    if (a == b || sIgnored.Contains((a, b))) continue;
-                    if (b.attachedRigidbody != null && b.attachedRigidbody == a.attachedRigidbody) continue;
+                    Collider b = all[j];
+                    if (i == j || bodies[j] == bodies[i]) continue;
+                    if (min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y || min[i].z > max[j].z || min[j].z > max[i].z) continue;
                     // A pair of two bodies is tested once.
-                    if (b.attachedRigidbody != null && now.Contains((b, a))) continue;
-                    if (Overlap(a, b, amin, amax)) now.Add((a, b));
+                    if (bodies[j] != null && now.Contains((b, a))) continue;
+                    if (sIgnored.Contains((a, b))) continue;
+                    if (Overlap(a, b)) now.Add((a, b));
                 }
             }
             foreach (var pair in now)
@@ -338,11 +351,9 @@ namespace UnityEngine
             return c.attachedRigidbody != null && !c.attachedRigidbody.isKinematic;
         }
 
-        static bool Overlap(Collider a, Collider b, Vector3 amin, Vector3 amax)
+        /// <summary>Exact for spheres; boxes against boxes by their world bounds, already found to meet.</summary>
+        static bool Overlap(Collider a, Collider b)
         {
-            Vector3 bmin, bmax;
-            b.Bounds(out bmin, out bmax);
-            if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) return false;
             SphereCollider sa = a as SphereCollider, sb = b as SphereCollider;
             if (sa != null && sb != null) return Vector3.Distance(sa.WorldCenter, sb.WorldCenter) <= sa.WorldRadius + sb.WorldRadius;
             if (sa != null && b is BoxCollider) return Vector3.Distance(((BoxCollider)b).Closest(sa.WorldCenter), sa.WorldCenter) <= sa.WorldRadius;
