@@ -31,6 +31,8 @@ public static class ScreenScene
         Controllers(uiRoot);
         Store(uiRoot);
         PerkManagers(uiRoot);
+        // The interface stands apart from the ice, so the GUI camera's ray meets only the interface.
+        uiRoot.transform.position = new Vector3(1000, 0, 0);
         // Last, so every other Start has run when it initialises the game.
         Build.Add<Initializator>("Initializator");
     }
@@ -51,7 +53,8 @@ public static class ScreenScene
         Camera camera2D = Build.Add<Camera>(gui);
         camera2D.orthographic = true;
         camera2D.orthographicSize = 1f;
-        gui.transform.position = new Vector3(0, 0, -10);
+        // Aside from the blocking and shop colliders at the root, which no touch reaches in play.
+        gui.transform.position = new Vector3(5, 0, -10);
         Build.Add<UICamera>(gui);
         Build.Add<CameraActivator>(gui).camera2D = camera2D;
     }
@@ -146,16 +149,17 @@ public static class ScreenScene
         return new[]
         {
             new LevelWave { MaxLevel = 0, BotsNumberK = 2, Wave = new[] { Wave("Helicopter", 1, 1), Wave("Paratroopers", 1, 1) } },
-            new LevelWave { MaxLevel = 1000, BotsNumberK = 1.5f, Wave = new[] { Wave("Helicopter", 1, 2), Wave("Paratroopers", 1, 2), Wave("Ship", 2, 3) } },
+            // From level 1 the first wave is a ship, which comes whatever the starting hunters.
+            new LevelWave { MaxLevel = 1000, BotsNumberK = 1.5f, Wave = new[] { Wave("Ship", 2, 3, 10), Wave("Helicopter", 1, 2), Wave("Paratroopers", 1, 2) } },
         };
     }
 
-    static Wave Wave(string transport, int min, int max)
+    static Wave Wave(string transport, int min, int max, int botsBefore = 1)
     {
         return new Wave
         {
             SubWave = new[] { new SubWave { HashOfTransport = transport, MinCountBots = min, MaxCountBots = max, DelayToNextSubWave = 3f } },
-            MinCountBotsBeforeNextWave = 1,
+            MinCountBotsBeforeNextWave = botsBefore,
             DelayBeforeThisWave = 8f,
         };
     }
@@ -423,7 +427,10 @@ public static class ScreenScene
         ShipController ship = Build.Add<ShipController>(go);
         ship.Speed = 3f;
         ship.RotationSpeed = 2f;
-        Build.Node("RayStart", go.transform).transform.position = new Vector3(0, 0.5f, 1.5f);
+        // It sails at the ice's height, so its trigger box touches the tiles and its ray, just ahead
+        // of the box, meets their thin triggers.
+        ship.SwimHeight = 0f;
+        Build.Node("RayStart", go.transform).transform.position = new Vector3(0, 0.025f, 1.6f);
         Build.Box(go, new Vector3(1.5f, 1, 3), true);
         Body(go);
         Build.Add<Animator>(go);
@@ -644,6 +651,8 @@ public static class ScreenScene
         Camera camera2D = uiRoot.GetComponentInChildren<Camera>();
         GameObject slot = Prefab("Slot", true);
         Build.Add<PerkSlot>(slot).Shadow = Build.Node("Shadow", slot.transform);
+        // A serialized string is empty, never null: an empty hash marks a free slot.
+        slot.GetComponent<PerkSlot>().PerkHash = "";
         Build.Add<Animator>(slot.GetComponent<PerkSlot>().Shadow);
         Build.Add<SpriteRenderer>(slot);
         Build.Box(slot, new Vector3(0.2f, 0.2f, 0.1f));

@@ -79,8 +79,9 @@ namespace UnityEngine
                 if (t2 < tMax) tMax = t2;
                 if (tMin > tMax) return false;
             }
-            if (tMax < 0) return false;
-            distance = Math.Max(tMin, 0f);
+            // As in Unity, a ray starting inside a collider does not hit it.
+            if (tMax < 0 || tMin < 0) return false;
+            distance = tMin;
             if (axis >= 0)
             {
                 float[] n = new float[3];
@@ -140,7 +141,6 @@ namespace UnityEngine
             if (disc < 0) return false;
             float sq = (float)Math.Sqrt(disc);
             float t = -b - sq;
-            if (t < 0) t = cc <= 0 ? 0 : -b + sq;
             if (t < 0) return false;
             distance = t;
             normal = (ray.GetPoint(t) - c).normalized;
