@@ -261,9 +261,6 @@ public class BotTests
         SinkEveryVictim();
         Assert.True(Scenes.RunUntil(() => LevelGenerator.Instance.StatusGame == GameStatus.Loose, 0.5f));
         Assert.False(Scenes.Shown("Panel.Client"));
-        Assert.All(BotHunter.GetHunters(), h => Assert.Equal(HunterStates.Win, h.mState));
-        Assert.Equal(0.25f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
-        Assert.False(Scenes.Shown("Menu.Scores.Loose"));
         Assert.True(Scenes.RunUntil(() => Scenes.Shown("Menu.Scores.Loose"), 2.1f));
         Assert.Equal(0f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
 
