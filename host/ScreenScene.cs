@@ -150,16 +150,17 @@ public static class ScreenScene
         return new[]
         {
             new LevelWave { MaxLevel = 0, BotsNumberK = 2, Wave = new[] { Wave("Helicopter", 1, 1), Wave("Paratroopers", 1, 1) } },
-            new LevelWave { MaxLevel = 1000, BotsNumberK = 1.5f, Wave = new[] { Wave("Helicopter", 1, 2), Wave("Paratroopers", 1, 2), Wave("Ship", 2, 3) } },
+            // From level 1 the first wave is a ship, which comes whatever the starting hunters.
+            new LevelWave { MaxLevel = 1000, BotsNumberK = 1.5f, Wave = new[] { Wave("Ship", 2, 3, 10), Wave("Helicopter", 1, 2), Wave("Paratroopers", 1, 2) } },
         };
     }
 
-    static Wave Wave(string transport, int min, int max)
+    static Wave Wave(string transport, int min, int max, int botsBefore = 1)
     {
         return new Wave
         {
             SubWave = new[] { new SubWave { HashOfTransport = transport, MinCountBots = min, MaxCountBots = max, DelayToNextSubWave = 3f } },
-            MinCountBotsBeforeNextWave = 1,
+            MinCountBotsBeforeNextWave = botsBefore,
             DelayBeforeThisWave = 8f,
         };
     }
@@ -428,7 +429,10 @@ public static class ScreenScene
         ShipController ship = Build.Add<ShipController>(go);
         ship.Speed = 3f;
         ship.RotationSpeed = 2f;
-        Build.Node("RayStart", go.transform).transform.position = new Vector3(0, 0.5f, 1.5f);
+        // It sails at the ice's height, so its trigger box touches the tiles and its ray, just ahead
+        // of the box, meets their thin triggers.
+        ship.SwimHeight = 0f;
+        Build.Node("RayStart", go.transform).transform.position = new Vector3(0, 0.025f, 1.6f);
         Build.Box(go, new Vector3(1.5f, 1, 3), true);
         Body(go);
         Build.Add<Animator>(go);
