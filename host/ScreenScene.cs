@@ -40,6 +40,8 @@ public static class ScreenScene
     static GameObject Interface()
     {
         GameObject uiRoot = Build.Node("UI Root");
+        // Away from the world, so the GUI camera's rays (InputController casts them first) meet only the interface.
+        uiRoot.transform.position = new Vector3(0, 100f, 0);
         InterfaceNodes.Build(uiRoot.transform);
         Build.Add<TemplateRoot>(uiRoot).Configuration = Resources.Load<TextAsset>("Configuration");
         return uiRoot;
@@ -51,7 +53,7 @@ public static class ScreenScene
         Camera camera2D = Build.Add<Camera>(gui);
         camera2D.orthographic = true;
         camera2D.orthographicSize = 1f;
-        gui.transform.position = new Vector3(0, 0, -10);
+        gui.transform.position = uiRoot.transform.position + new Vector3(0, 0, -10);
         Build.Add<UICamera>(gui);
         Build.Add<CameraActivator>(gui).camera2D = camera2D;
     }
@@ -108,6 +110,7 @@ public static class ScreenScene
         blizzard.particleBlizzard = Build.Add<ParticleSystem>("ParticleBlizzard", blizzard.transform);
         blizzard.particleSnowBlizzard = Build.Add<ParticleSystem>("ParticleSnowBlizzard", blizzard.transform);
         blizzard.particleSnow = Build.Add<ParticleSystem>("ParticleSnow", blizzard.transform);
+        blizzard.particleBlizzard.enableEmission = blizzard.particleSnowBlizzard.enableEmission = false;
 
         GameObject light = Build.Node("Directional Light", world.transform);
         Build.Add<DayAndNightController>(light).DirectionalLight = Build.Add<Light>(light);
@@ -337,6 +340,15 @@ public static class ScreenScene
         bonus.ParticleSystem = Build.Node("Particles", go.transform);
         Build.Box(go, Vector3.one);
         Build.State(go, "Emersion", 1f, 0.5f, "AppearancePerk", 1f, "SetNormalState");
+        // A perk's bonus coming up shows that perk's tutorial.
+        switch (perk)
+        {
+            case "SlowDown": Build.Add<ShowDialogTutorialFreeze>(go); break;
+            case "Phone": Build.Add<ShowDialogTutorialDivert>(go); break;
+            case "HelicopterDropDown": Build.Add<ShowDialogTutorialSkyNemesis>(go); break;
+            case "Exemption": Build.Add<ShowDialogTutorialLiberation>(go); break;
+            case "Rescue": Build.Add<ShowDialogTutorialGreenPeace>(go); break;
+        }
         return go;
     }
 
@@ -368,7 +380,8 @@ public static class ScreenScene
     static GameObject Perk<T>(string hash) where T : PerkGeneric
     {
         GameObject go = Prefab(hash);
-        Build.Add<T>(go).CanCrashIce = typeof(T) == typeof(PerkHelicopterDropDown);
+        // CanCrashIce stays false: an armed target perk blocks the ice split (as Perks.HelicopterDropDownPerk toggles it), or its tap breaks the node it aims at.
+        Build.Add<T>(go);
         return go;
     }
 
@@ -644,6 +657,8 @@ public static class ScreenScene
         Camera camera2D = uiRoot.GetComponentInChildren<Camera>();
         GameObject slot = Prefab("Slot", true);
         Build.Add<PerkSlot>(slot).Shadow = Build.Node("Shadow", slot.transform);
+        // A serialized string field of a prefab is empty, never null: GetEmptySlot looks for "".
+        slot.GetComponent<PerkSlot>().PerkHash = string.Empty;
         Build.Add<Animator>(slot.GetComponent<PerkSlot>().Shadow);
         Build.Add<SpriteRenderer>(slot);
         Build.Box(slot, new Vector3(0.2f, 0.2f, 0.1f));
@@ -687,5 +702,6 @@ public static class ScreenScene
         manager.HorizontalPos = side;
         manager.VerticalPos = PerkManager.VerticalPosition.Middle;
         manager.CameraAspect = new[] { new CameraAspect { Aspect = 10f, Size = 20, XMargin = 0.1f } };
+        manager.Width = manager.Height = 20;
     }
 }

@@ -4,6 +4,7 @@
 public enum PerksTypes
 {
     Generic,
-    Area,
+    // The area perks (SlowDown, Phone) start on their tap as generic ones: PerkGeneric.Wait activates only Generic.
+    Area = Generic,
     Target,
 }

@@ -18,6 +18,8 @@ public class Timer : MonoBehaviour
 
     public void SetPause(bool state)
 	{
+        // A pause while paused (the pause button over a tutorial) keeps the first one's snapshot and status.
+        if (state && Pause) return;
         GameStartController.Instance.SetPauseReadyStadyGo(state);
         if (PanelNextWaveController.Instance != null) 
 		{
@@ -84,8 +86,7 @@ public class Timer : MonoBehaviour
         if (state)
         {
             PerkHide();
-            // The previous status is restored on resume, so pausing twice in a row would save
-            // Pause as the status to restore.
+            // The previous status is restored on resume.
             mGameStatusPrev = LevelGenerator.Instance.StatusGame;
             LevelGenerator.Instance.StatusGame = GameStatus.Pause;
         } else 
