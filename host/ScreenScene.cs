@@ -30,9 +30,9 @@ public static class ScreenScene
         World();
         Controllers(uiRoot);
         Store(uiRoot);
-        // The interface stands above the ice, so the UI camera's rays meet only interface colliders
-        // (InputController takes a UI hit before the board); moved before the perk managers wake,
-        // as they place themselves from that camera.
+        // The interface stands above the ice, so the UI camera's rays (InputController casts them
+        // first) meet only the interface; near enough to the origin for the perk managers' slide
+        // to settle, and moved before they wake, as they place themselves from that camera.
         uiRoot.transform.position = new Vector3(0, 30f, 0);
         PerkManagers(uiRoot);
         // Last, so every other Start has run when it initialises the game.
@@ -112,6 +112,7 @@ public static class ScreenScene
         blizzard.particleBlizzard = Build.Add<ParticleSystem>("ParticleBlizzard", blizzard.transform);
         blizzard.particleSnowBlizzard = Build.Add<ParticleSystem>("ParticleSnowBlizzard", blizzard.transform);
         blizzard.particleSnow = Build.Add<ParticleSystem>("ParticleSnow", blizzard.transform);
+        blizzard.particleBlizzard.enableEmission = blizzard.particleSnowBlizzard.enableEmission = false;
 
         GameObject light = Build.Node("Directional Light", world.transform);
         Build.Add<DayAndNightController>(light).DirectionalLight = Build.Add<Light>(light);
@@ -342,6 +343,15 @@ public static class ScreenScene
         bonus.ParticleSystem = Build.Node("Particles", go.transform);
         Build.Box(go, Vector3.one);
         Build.State(go, "Emersion", 1f, 0.5f, "AppearancePerk", 1f, "SetNormalState");
+        // A perk's bonus coming up shows that perk's tutorial.
+        switch (perk)
+        {
+            case "SlowDown": Build.Add<ShowDialogTutorialFreeze>(go); break;
+            case "Phone": Build.Add<ShowDialogTutorialDivert>(go); break;
+            case "HelicopterDropDown": Build.Add<ShowDialogTutorialSkyNemesis>(go); break;
+            case "Exemption": Build.Add<ShowDialogTutorialLiberation>(go); break;
+            case "Rescue": Build.Add<ShowDialogTutorialGreenPeace>(go); break;
+        }
         return go;
     }
 

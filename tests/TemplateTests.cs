@@ -428,8 +428,8 @@ public class TemplateTests
         TemplateMusic first = Scenes.Template<TemplateMusic>("Music.GP_1"), second = Scenes.Template<TemplateMusic>("Music.GP_2");
         AudioSource one = first.GetComponent<AudioSource>(), two = second.GetComponent<AudioSource>();
         first.Play();
-        Engine.Run(0.6f);
-        Assert.Equal(0.5f, one.volume, 3);
+        // The menu's music fades out first.
+        Assert.True(Scenes.RunUntil(() => one.volume == 0.5f, 2f));
         second.Play();
         Engine.Run(0.3f);
         Assert.InRange(one.volume, 0.1f, 0.4f);
