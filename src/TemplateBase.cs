@@ -78,7 +78,11 @@ public abstract class TemplateBase : MonoBehaviour
 			
 		foreach (UTXmlParser.Tag child in tag.Children)
 		{
-			if (Type.GetType("Template" + child.Name, false, true) == null) { Debug.LogError(string.Format("Template can't be instantiated: {0}", child.Name)); continue; }
+			if (Type.GetType("Template" + child.Name, false, true) == null)
+			{
+				Debug.LogError(string.Format("Template can't be instantiated: {0}", child.Name));
+				continue;
+			}
 			UTXmlParser.Attribute attributeName = child.FindAttribute("name");
 			UTXmlParser.Attribute attributeBind = child.FindAttribute("bind");
 			

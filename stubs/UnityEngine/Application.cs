@@ -59,7 +59,6 @@ namespace UnityEngine
         static float sDeltaTime;
 
         public static float time { get; private set; }
-        public static int frameCount { get; private set; }
 
         /// <summary>The fixed step inside FixedUpdate, the frame's time elsewhere.</summary>
         public static float deltaTime { get { return Engine.InFixedStep ? fixedDeltaTime : sDeltaTime; } }
@@ -68,13 +67,11 @@ namespace UnityEngine
         {
             sDeltaTime = dt;
             time += dt;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             time = 0;
-            frameCount = 0;
         }
     }
 
@@ -158,7 +155,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(Convert.ToString(message)); }
         public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args)); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: " + string.Format(format, args)); }
 

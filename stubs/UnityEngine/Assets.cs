@@ -159,8 +159,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
 
-        public static void DeleteAll() { Values.Clear(); }
-
         public static void Save()
         {
             if (FilePath == null) return;

@@ -30,7 +30,6 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by game code inside messages; logged and kept, as Unity logs them.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        public static int FrameCount { get { return sFrame; } }
         internal static bool InFixedStep { get { return sInFixedStep; } }
 
         class InvokeEntry

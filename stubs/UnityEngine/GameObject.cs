@@ -96,11 +96,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return mComponents.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.mDestroyed);
-        }
-
         public T[] GetComponents<T>()
         {
             return mComponents.Where(c => c is T && !c.mDestroyed).Cast<T>().ToArray();
@@ -115,24 +110,17 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             var result = new List<T>();
-            Collect(this, result, false);
+            Collect(this, result);
             return result.ToArray();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        static void Collect<T>(GameObject go, List<T> result)
         {
-            var result = new List<T>();
-            Collect(this, result, includeInactive);
-            return result.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, List<T> result, bool includeInactive)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             result.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.mChildren.ToList())
             {
-                Collect(child.gameObject, result, includeInactive);
+                Collect(child.gameObject, result);
             }
         }
 

@@ -55,8 +55,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return mChildren.Count; } }
-
         public Transform GetChild(int index) { return mChildren[index]; }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(mChildren).GetEnumerator(); }
