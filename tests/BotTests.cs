@@ -6,39 +6,49 @@ using Xunit;
 
 /// <summary>
 /// The bots and the round: hunters, victims, waves, the rescue helicopter, sardines, lives, the win
-/// and loss of a level and the level that follows. Every level is started as the player starts it.
+/// and loss of a level and the level that follows. Every level is started as the player starts it,
+/// the engine's random numbers seeded, so it plays the same way every run.
 /// </summary>
 public class BotTests
 {
     const string Sardines = "Parameter.Gameplay.TotalSardins";
+    int mFled, mCaught;
 
-    /// <summary>Saved settings with the first game played and the tutorials seen, then Play from the main menu.</summary>
-    static void Play(int level, params object[] saved)
+    /// <summary>Saved settings with the first game played and the tutorials seen, then Play in the main menu.</summary>
+    static void Play(int seed, int level, params object[] saved)
     {
         Scenes.Fresh();
+        UnityEngine.Random.InitState(seed);
         PlayerPrefs.SetString("Parameter.FirstGame", "True");
-        foreach (string seen in new[] { "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce", "Dialog.WatchOut" })
-        {
-            PlayerPrefs.SetString("Parameter." + seen, "False");
-        }
+        foreach (string seen in new[] { "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce", "Dialog.WatchOut", "Dialog.Freeze",
+            "Dialog.Divert", "Dialog.SkyNemesis", "Dialog.Liberation", "Dialog.GreenPeace" }) PlayerPrefs.SetString("Parameter." + seen, "False");
         PlayerPrefs.SetInt("Parameter.Gameplay.Level", level);
         for (int i = 0; i + 1 < saved.Length; i += 2)
         {
-            string key = (string)saved[i];
-            if (saved[i + 1] is int) PlayerPrefs.SetInt(key, (int)saved[i + 1]);
-            else if (saved[i + 1] is float) PlayerPrefs.SetFloat(key, (float)saved[i + 1]);
-            else PlayerPrefs.SetString(key, saved[i + 1].ToString());
+            if (saved[i + 1] is int n) PlayerPrefs.SetInt((string)saved[i], n);
+            else if (saved[i + 1] is float f) PlayerPrefs.SetFloat((string)saved[i], f);
+            else PlayerPrefs.SetString((string)saved[i], saved[i + 1].ToString());
         }
         Scenes.Screen();
-        Scenes.Press("Button.Continue");
-        Scenes.Press("Button.Market.Play");
+        PressPlay();
         Engine.Run(1f);
     }
 
-    static int Value(string parameter)
-    {
-        return Scenes.Parameter(parameter).ValueAsInteger;
-    }
+    static void PressPlay() { Scenes.Press("Button.Continue"); Scenes.Press("Button.Market.Play"); }
+
+    static int Value(string parameter) => Scenes.Parameter(parameter).ValueAsInteger;
+
+    static float Lives => Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat;
+
+    static List<BotHunter> Hunters => BotHunter.GetHunters();
+
+    static List<BotVictim> Victims => BotVictim.GetVictims();
+
+    static GameStatus Status => LevelGenerator.Instance.StatusGame;
+
+    static WaveGenerator Waves => WaveGenerator.Instance;
+
+    static string Banner => PanelNextWaveController.Instance.anim.CurrentState;
 
     /// <summary>
     /// The player's drag around the bot: a ring of broken ice round the 2×3 tiles it stands on
@@ -62,24 +72,17 @@ public class BotTests
             if (points.Count == 0) points.Add(Node(s, c[k % 4, 0], c[k % 4, 1]));
             points.Add(Node(s, c[(k + 1) % 4, 0], c[(k + 1) % 4, 1]));
         }
-        foreach (Vector3 point in points)
-        {
-            Input.SetTouch(Scenes.OnScreen(point));
-            Engine.Frame();
-        }
+        foreach (Vector3 point in points) { Input.SetTouch(Scenes.OnScreen(point)); Engine.Frame(); }
         Input.ReleaseTouch();
         Engine.Frame();
     }
 
-    static Vector3 Node(SurfaceGenerator s, int i, int j)
-    {
-        return s.NodesMapFront[Math.Clamp(i, 0, s.NodesCountX - 1), Math.Clamp(j, 0, s.NodesCountZ - 1)].transform.position;
-    }
+    static Vector3 Node(SurfaceGenerator s, int i, int j) => s.NodesMapFront[Math.Clamp(i, 0, s.NodesCountX - 1), Math.Clamp(j, 0, s.NodesCountZ - 1)].transform.position;
 
     /// <summary>Rings bots picked from the list until one falls; the one that fell, or null.</summary>
-    static T Sink<T>(Func<IEnumerable<T>> candidates, Func<T, bool> fell, float seconds = 20f) where T : Component
+    static T Sink<T>(Func<IEnumerable<T>> candidates, Func<T, bool> fell) where T : Component
     {
-        for (float t = 0; t < seconds && LevelGenerator.Instance.StatusGame == GameStatus.Start; t += 0.3f)
+        for (float t = 0; t < 20f && Status == GameStatus.Start; t += 0.3f)
         {
             foreach (T bot in candidates().ToList())
             {
@@ -92,218 +95,312 @@ public class BotTests
         return null;
     }
 
-    static BotHunter SinkHunter()
-    {
-        return Sink(() => BotHunter.GetHunters().Where(h => h.mState != HunterStates.Fall && h.mState != HunterStates.Catching && h.mState != HunterStates.Init),
-            h => h.mState == HunterStates.Fall);
-    }
+    /// <summary>Whether no bot of the others stands within a ring's reach.</summary>
+    static bool Apart(Component bot, IEnumerable<Component> others) => others.All(o => Vector3.Distance(o.transform.position, bot.transform.position) > 3.5f);
 
-    static BotVictim SinkVictim(bool alone = false)
-    {
-        return Sink(() => BotVictim.GetVictims().Where(v => (v.mState == VictimStates.Normal || v.mState == VictimStates.Slow)
-            && (!alone || BotHunter.GetHunters().All(h => Vector3.Distance(v.transform.position, h.transform.position) > 3.5f))),
-            v => v.mState == VictimStates.Fall);
-    }
+    /// <summary>Sinks a hunter no victim stands near, so that no victim sinks with it.</summary>
+    static BotHunter SinkHunter() => Sink(() => Hunters.Where(h => h.mState != HunterStates.Fall && h.mState != HunterStates.Catching
+        && h.mState != HunterStates.Init && Apart(h, Victims)), h => h.mState == HunterStates.Fall);
+
+    static BotVictim SinkVictim(bool alone = false) => Sink(() => Victims.Where(v => (v.mState == VictimStates.Normal || v.mState == VictimStates.Slow)
+        && (!alone || Apart(v, Hunters))), v => v.mState == VictimStates.Fall);
 
     static void SinkEveryVictim()
     {
-        while (BotVictim.GetVictims().Count > 0)
-        {
-            Assert.True(Time.time < 60f);
-            SinkVictim();
-        }
+        for (float end = Time.time + 40f; Victims.Count > 0; SinkVictim()) Assert.True(Time.time < end);
     }
 
-    static bool Active<T>(string hash) where T : PoolManager
-    {
-        return ((PoolManager)UnityEngine.Object.FindObjectOfType<T>()).IsObjectActiveByHash(hash);
-    }
+    static bool Active<T>(string hash) where T : PoolManager => ((PoolManager)UnityEngine.Object.FindObjectOfType<T>()).IsObjectActiveByHash(hash);
 
-    static string PopUp(string hash)
-    {
-        return UnityEngine.Object.FindObjectsOfType<GUICountControllerSardines>().Single(c => c.name.StartsWith(hash) && c.gameObject.activeSelf).text.text;
-    }
+    static bool Shown(string template) => Scenes.Shown(template);
+
+    static bool On(Component c) => c.gameObject.activeSelf;
+
+    static T[] Find<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Where(On).ToArray();
+
+    static bool PopUp(string hash, string text) => Find<GUICountControllerSardines>().Any(c => c.name.StartsWith(hash) && c.text.text == text);
+
+    /// <summary>Runs frames until the condition holds, as it must within the game seconds.</summary>
+    static void Soon(Func<bool> condition, float seconds) => Assert.True(Scenes.RunUntil(condition, seconds));
 
     static T Wait<T>(Func<T> find, float seconds) where T : class
     {
         T found = null;
-        Assert.True(Scenes.RunUntil(() => (found = find()) != null, seconds));
+        Soon(() => (found = find()) != null, seconds);
         return found;
+    }
+
+    static BotHunter NewHunter(float seconds)
+    {
+        List<BotHunter> before = Hunters;
+        return Wait(() => Hunters.Except(before).FirstOrDefault(), seconds);
+    }
+
+    /// <summary>
+    /// The condition, checking on the way, in the positions the game's own checks saw (those of the
+    /// frame before): a victim starts to flee only with a hunter nearer than twice its radius, and a
+    /// hunter makes its catch only within its own radius of a victim.
+    /// </summary>
+    Func<bool> Rules(Func<bool> until)
+    {
+        var before = new Dictionary<BotGeneric, (Enum state, Vector3 at)>();
+        return () =>
+        {
+            List<BotHunter> hunters = Hunters;
+            List<BotVictim> victims = Victims;
+            float Nearest(BotGeneric bot, IEnumerable<BotGeneric> others) => others.Where(before.ContainsKey).Min(o => Vector3.Distance(before[bot].at, before[o].at));
+            foreach (BotVictim v in victims.Where(v => before.ContainsKey(v) && before[v].state is VictimStates.Normal or VictimStates.Slow && v.mState == VictimStates.Run))
+                Assert.True(Nearest(v, hunters) < 2 * v.mCollider.radius && ++mFled > 0);
+            foreach (BotHunter h in hunters.Where(h => before.ContainsKey(h) && before[h].state is HunterStates.Catching && h.mState == HunterStates.Catch))
+                Assert.True(Nearest(h, victims) <= h.GetCollider().radius && ++mCaught > 0);
+            before.Clear();
+            foreach (BotVictim v in victims) before[v] = (v.mState, v.transform.position);
+            foreach (BotHunter h in hunters) before[h] = (h.mState, h.transform.position);
+            return until();
+        };
     }
 
     [Fact]
     public void HuntersCatchTheVictimTheyChaseSlowOnATapAndFallThroughBrokenIce()
     {
-        Play(0, Sardines, 1000);
-        Assert.All(BotVictim.GetVictims(), v => Assert.True(v is BotVictimPinguin || v is BotVictimSeal));
-
-        BotHunter tapped = Wait(() => BotHunter.GetHunters().FirstOrDefault(h => h.mState == HunterStates.Normal), 1f);
+        Play(1, 0, Sardines, 1000);
+        Assert.All(Victims, v => Assert.True(v is BotVictimPinguin || v is BotVictimSeal));
+        BotHunter tapped = Wait(() => Hunters.FirstOrDefault(h => h.mState == HunterStates.Normal), 1f);
         Scenes.Tap(Scenes.OnScreen(tapped.transform.position));
         Assert.Equal(HunterStates.Slow, tapped.mState);
-        Engine.Run(0.8f);
+        Engine.Run(0.9f);
         Assert.Equal(HunterStates.Slow, tapped.mState);
-        Scenes.RunUntil(() => tapped.mState != HunterStates.Slow, 0.4f);
-        Assert.Equal(HunterStates.Normal, tapped.mState);
+        Soon(() => tapped.mState == HunterStates.Normal, 0.2f);
 
-        int victims = BotVictim.GetVictims().Count;
-        BotHunter catcher = Wait(() => BotHunter.GetHunters().FirstOrDefault(h => h.mState == HunterStates.PreCatch), 22f);
-        Assert.True(Scenes.RunUntil(() => catcher.mState == HunterStates.Catching, 5.5f));
-        Assert.True(Scenes.RunUntil(() => catcher.mState == HunterStates.Catch, 5f));
-        BotVictim caught = BotVictim.GetVictims().OrderBy(v => Vector3.Distance(v.transform.position, catcher.transform.position)).First();
-        Assert.True(Scenes.RunUntil(() => !caught.gameObject.activeSelf, 1.5f));
-        Cage cage = UnityEngine.Object.FindObjectsOfType<Cage>().Single(c => c.gameObject.activeSelf);
-        Assert.Equal(caught.transform.position.x, cage.transform.position.x);
-        // Every victim lost, caged or drowned, costs its forfeit.
-        int lost = victims - BotVictim.GetVictims().Count;
-        Assert.Equal(victims - lost, Value("Parameter.CountVictimLast"));
-        Assert.Equal(1000 - 50 * lost, Value(Sardines));
-        Assert.Equal("-50", PopUp("CountTakeSardines"));
+        int victims = Victims.Count;
+        BotHunter catcher = Wait(() => Hunters.FirstOrDefault(h => h.mState == HunterStates.PreCatch), 22f);
+        Assert.False(Scenes.RunUntil(Rules(() => catcher.mState != HunterStates.PreCatch), 4.9f));
+        Soon(Rules(() => catcher.mState == HunterStates.Catching), 0.2f);
+        Soon(Rules(() => catcher.mState == HunterStates.Catch), 5f);
+        Assert.Equal(1, mCaught);
+        Assert.True(mFled > 0);
+        BotVictim caught = Victims.OrderBy(v => Vector3.Distance(v.transform.position, catcher.transform.position)).First();
+        Soon(() => !On(caught), 1.5f);
+        Assert.Equal(caught.transform.position.x, Find<Cage>().Single().transform.position.x);
+        Assert.Equal(victims - 1, Value("Parameter.CountVictimLast"));
+        Assert.Equal(950, Value(Sardines));
+        Assert.True(PopUp("CountTakeSardines", "-50"));
 
         BotHunter fallen = SinkHunter();
-        Assert.NotNull(fallen);
-        Assert.True(Scenes.RunUntil(() => !fallen.gameObject.activeSelf, 1.5f));
+        Soon(() => !On(fallen), 1.5f);
         Engine.Run(0.2f);
         // Hunters walking together sink together.
-        int fell = WaveGenerator.Instance.CountBotFall;
-        Assert.Equal(fell, Value("Parameter.DeathPoachers"));
+        Assert.Equal(Waves.CountBotFall, Value("Parameter.DeathPoachers"));
         Assert.True(Active<PoolManagerTrap>("TrapPoacher"));
-        Assert.Equal(1000 - 50 * (victims - BotVictim.GetVictims().Count) + 10 * fell, Value(Sardines));
-        Assert.Equal("10", PopUp("CountAddSardines"));
+        Assert.Equal(950 + 10 * Waves.CountBotFall, Value(Sardines));
+        Assert.True(PopUp("CountAddSardines", "10"));
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void BoughtFoxAndBearJoinVictimsWanderTurnFleeATapAndFallThroughBrokenIce()
     {
-        Play(0, "Parameter.VictimFox", true, "Parameter.VictimBear", true, Sardines, 1000);
-        List<BotVictim> victims = BotVictim.GetVictims().ToList();
+        Play(1, 0, "Parameter.VictimFox", true, "Parameter.VictimBear", true, Sardines, 20);
+        List<BotVictim> victims = Victims;
         Assert.Contains(victims, v => v is BotVictimFox);
         Assert.Contains(victims, v => v is BotVictimBear);
         Assert.Equal(victims.Count, Value("Parameter.CountVictimLast"));
-
         Vector3[] where = victims.Select(v => v.transform.position).ToArray();
         Engine.Run(0.5f);
-        Assert.True(Scenes.RunUntil(() => victims.Any(v => v.mState == VictimStates.Slow), 5f));
+        // One meeting broken ice or the border ahead (layer 8) turns from it, slowing.
+        Soon(() => victims.Any(v => v.mState == VictimStates.Slow), 5f);
         Assert.All(victims, v => Assert.NotEqual(where[victims.IndexOf(v)], v.transform.position));
 
         BotVictim tapped = Wait(() => victims.FirstOrDefault(v => v.mState == VictimStates.Normal || v.mState == VictimStates.Slow), 2f);
         Scenes.Tap(Scenes.OnScreen(tapped.transform.position));
         Assert.Equal(VictimStates.Run, tapped.mState);
 
-        BotVictim fallen = SinkVictim();
-        Assert.NotNull(fallen);
-        Assert.True(Scenes.RunUntil(() => !fallen.gameObject.activeSelf, 1.5f));
+        BotVictim fallen = SinkVictim(true);
+        Soon(() => !On(fallen), 1.5f);
         Engine.Run(0.2f);
-        int lost = victims.Count(v => !v.gameObject.activeSelf);
+        int lost = victims.Count(v => !On(v));
         Assert.Equal(victims.Count - lost, Value("Parameter.CountVictimLast"));
         Assert.True(Active<PoolManagerTrap>(fallen.HashIceBlock));
-        Assert.Equal(1000 - 50 * lost + 10 * WaveGenerator.Instance.CountBotFall, Value(Sardines));
-        Assert.Equal("-50", PopUp("CountTakeSardines"));
+        // Its forfeit takes the sardines down to 0, and no further.
+        Assert.Equal(0, Value(Sardines));
+        Assert.True(PopUp("CountTakeSardines", "-50"));
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void ShipWaveSailsInBreaksTheIceItTouchesUnloadsAndLeaves()
     {
-        Play(1);
-        int standing = BotHunter.GetHunters().Count;
-        int broken = SurfaceGenerator.Instance.NodesMapFront.Cast<NodeFront>().Count(n => n.IsDestroyed);
-        Assert.Equal(1, WaveGenerator.Instance.MaxBotCount);
-        Assert.True(Scenes.RunUntil(() => PanelNextWaveController.Instance.anim.CurrentState == "NextWave", 3.5f));
-        Assert.True(Scenes.RunUntil(() => Active<PoolManagerWave>("Ship"), 5.5f));
-        ShipController ship = UnityEngine.Object.FindObjectOfType<ShipController>();
-        Assert.True(Scenes.RunUntil(() => ship.mState == ShipState.CreateHunter, 10f));
-        Assert.True(SurfaceGenerator.Instance.NodesMapFront.Cast<NodeFront>().Count(n => n.IsDestroyed) > broken);
-        Assert.True(Scenes.RunUntil(() => BotHunter.GetHunters().Count == standing + 1, 1f));
-        Assert.Equal(1, WaveGenerator.Instance.CountBotWasGenerate);
-        Assert.True(Scenes.RunUntil(() => !ship.gameObject.activeSelf, 30f));
+        Play(1, 1);
+        int standing = Hunters.Count;
+        Func<int> broken = () => SurfaceGenerator.Instance.NodesMapFront.Cast<NodeFront>().Count(n => n.IsDestroyed);
+        int before = broken();
+        Assert.Equal(1, Waves.MaxBotCount);
+        Soon(() => Banner == "NextWave", 3.5f);
+        Soon(() => Active<PoolManagerWave>("Ship"), 5.5f);
+        ShipController ship = Find<ShipController>().Single();
+        Soon(() => ship.mState == ShipState.CreateHunter, 10f);
+        Assert.True(broken() > before);
+        Soon(() => Hunters.Count == standing + 1, 1f);
+        Assert.Equal(1, Waves.CountBotWasGenerate);
+        Soon(() => !On(ship), 30f);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void RescueHelicopterTakesATrapAndBringsItsVictimBackToAMarkedTile()
+    public void AirWavesComeWhenFewBotsAreLeftAndLandHuntersBesideVictimsAndTheLastFallWins()
     {
-        Play(0, Sardines, 1000, "Parameter.Perk.Help", 2);
-        BotVictim fallen = SinkVictim();
-        Assert.True(Scenes.RunUntil(() => !fallen.gameObject.activeSelf, 1.5f));
-        Trap trap = UnityEngine.Object.FindObjectsOfType<Trap>().First(t => t.gameObject.activeSelf && t.BotHash == fallen.HashIceBlock.Replace("Trap", ""));
-        int sardines = Value(Sardines);
+        Play(12, 0);
+        // More bots on the field than the wave allows (one) hold it back.
+        Assert.False(Scenes.RunUntil(() => Banner == "NextWave", 4f));
+        while (Hunters.Any(h => h.mState != HunterStates.Fall)) { Assert.True(Time.time < 60 && Status == GameStatus.Start); SinkHunter(); }
+        Soon(() => Hunters.Count == 0, 1.2f);
+        // No hunter left and victims standing, but bots still to land: not won.
+        Assert.False(Waves.AllBotWasLanding);
+        Assert.False(Scenes.RunUntil(() => Status != GameStatus.Start, 0.5f));
 
-        PerkSlot slot = UnityEngine.Object.FindObjectsOfType<PerkSlot>().First(p => p.PerkHash == "Rescue");
-        Camera gui = GameObject.Find("Camera").GetComponent<Camera>();
-        Vector3 onGui = gui.WorldToScreenPoint(slot.transform.position);
-        Scenes.Tap(new Vector2(onGui.x, onGui.y));
+        // The banner, then a helicopter to a victim where it stands as the wave starts; it drops a hunter there.
+        Vector3[] seen = null;
+        Soon(() => Active<PoolManagerWave>("Helicopter") || (seen = Victims.Select(v => v.transform.position).ToArray()) == null, 8f);
+        float wave = Time.time;
+        Assert.Equal("NextWave", Banner);
+        HelicopterController helicopter = Find<HelicopterController>().Single();
+        BotHunter dropped = NewHunter(5f);
+        Assert.Contains(seen, p => p.x == dropped.transform.position.x && p.z == dropped.transform.position.z);
+        Soon(() => !On(helicopter), 6f);
+
+        // One bot on the field, so the next wave, another one, comes after its delay: paratroopers
+        // over a victim, each landing a poacher.
+        Paratrooper paratrooper = Wait(() => Find<Paratrooper>().FirstOrDefault(), 8f);
+        Assert.InRange(Time.time - wave, 7.9f, 8.1f);
+        BotHunter poacher = NewHunter(2f);
+        Assert.StartsWith("Poacher", poacher.name);
+        Assert.Equal(paratrooper.transform.position.x, poacher.transform.position.x);
+
+        // All landed once the last falls, but the win waits till no hunter, falling ones too, is left.
+        BotHunter last = null;
+        while (!Waves.AllBotWasLanding) { Assert.True(Time.time < 90 && Status == GameStatus.Start); last = SinkHunter(); }
+        Assert.True(On(last));
+        Assert.Equal(GameStatus.Start, Status);
+        Soon(() => Status == GameStatus.Win, 1.2f);
+        Assert.False(On(last));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WinCelebratesCountsUpTheSurvivorsSardinesAndNextLevelOpensTheMarket()
+    {
+        Play(7, 1, Sardines, 1000);
+        for (; Status == GameStatus.Start; SinkHunter()) Assert.True(Time.time < 60f);
+        Assert.Equal(GameStatus.Win, Status);
+        Assert.False(Shown("Panel.Client"));
+        BotVictim[] standing = Find<BotVictim>();
+        Soon(() => standing.All(v => v.mState == VictimStates.Win), 1.5f);
+        Assert.Equal(standing.Length, Value("Parameter.RescuedAnimals"));
+
+        int sardines = Value(Sardines);
+        Soon(() => Shown("Menu.Scores.Win"), 2.1f);
+        Assert.Equal(1, Value("Parameter.BestLevel"));
+        Assert.Equal(1, Value("Parameter.LivedDays"));
+        // The survivors' sardines count up one by one, a second apart.
+        Assert.Equal(0, Value("Parameter.CountVictimLast"));
+        Soon(() => Value(Sardines) == sardines + 10, 2.2f);
+        Assert.Equal(1, Value("Parameter.CountVictimLast"));
+        Engine.Run(0.5f);
+        Assert.Equal(sardines + 10, Value(Sardines));
+
+        Scenes.Press("Button.Win.NextLevel");
+        Assert.Equal(sardines + 10 * standing.Length, Value(Sardines));
+        Assert.Equal(2, Value("Parameter.Gameplay.Level"));
+        Assert.Equal(2, Value("Parameter.BestLevel"));
+        Assert.True(Shown("Menu.Market"));
+        Assert.True(Timer.Instance.Pause);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RescueHelicopterBringsATrapsVictimBackToAMarkedTileAndTheLossWaitsForIt()
+    {
+        Play(11, 0, Sardines, 1000, "Parameter.Perk.Help", 2);
+        while (Victims.Count > 1) SinkVictim(true);
+        Engine.Run(1.5f);
+        Trap trap = Find<Trap>().First(t => t.BotHash != "");
+        int sardines = Value(Sardines);
+        Vector3 slot = GameObject.Find("Camera").GetComponent<Camera>().WorldToScreenPoint(Find<PerkSlot>().First(p => p.PerkHash == "Rescue").transform.position);
+        Scenes.Tap(new Vector2(slot.x, slot.y));
         Engine.Run(0.6f);
         Scenes.Tap(Scenes.OnScreen(trap.transform.position));
-        RescueHelicopterController helicopter = UnityEngine.Object.FindObjectOfType<RescueHelicopterController>();
-        Assert.NotNull(helicopter);
-        int victims = BotVictim.GetVictims().Count;
-        Assert.True(Scenes.RunUntil(() => !trap.gameObject.activeSelf, 5f));
-        Assert.True(helicopter.gameObject.activeSelf);
-        CrossController cross = UnityEngine.Object.FindObjectOfType<CrossController>();
-        NodeFront marked = SurfaceGenerator.Instance.NodesMapFront[SurfaceGenerator.Instance.GetNodeIndexByPosition(cross.transform.position).i, SurfaceGenerator.Instance.GetNodeIndexByPosition(cross.transform.position).j];
+        RescueHelicopterController helicopter = Find<RescueHelicopterController>().Single();
+        // The last victim sinks while it flies: the loss waits.
+        Engine.Frame();
+        Assert.NotNull(SinkVictim());
+        Assert.Empty(Victims);
+        Assert.True(On(helicopter));
+        Engine.Run(0.3f);
+        Assert.Equal(GameStatus.Start, Status);
+
+        Soon(() => !On(trap), 5f);
+        NodeIndex index = SurfaceGenerator.Instance.GetNodeIndexByPosition(Find<CrossController>().Single().transform.position);
+        NodeFront marked = SurfaceGenerator.Instance.NodesMapFront[index.i, index.j];
         Assert.False(marked.IsDestroyed || marked.IsObstacle);
-        Assert.True(Scenes.RunUntil(() => BotVictim.GetVictims().Count == victims + 1, 5f));
-        BotVictim back = BotVictim.GetVictims().Last();
-        Assert.Equal(fallen.GetType(), back.GetType());
+        BotVictim back = Wait(() => Victims.FirstOrDefault(), 5f);
+        Assert.Equal("Trap" + trap.BotHash, back.HashIceBlock);
         Assert.Equal(marked.transform.position.x, back.transform.position.x);
-        Assert.Equal(sardines + 50, Value(Sardines));
-        Assert.Equal("50", PopUp("CountAddSardines"));
-        Assert.True(Scenes.RunUntil(() => !helicopter.gameObject.activeSelf, 15f));
-        Assert.Null(UnityEngine.Object.FindObjectOfType<CrossController>());
+        Assert.True(PopUp("CountAddSardines", "50"));
+        Soon(() => !On(helicopter), 15f);
+        Assert.Empty(Find<CrossController>());
+        Engine.Run(1f);
+        // The last one's forfeit, and the one brought back.
+        Assert.Equal(sardines, Value(Sardines));
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void LossHidesThePanelLaughsTakesAQuarterLifeAndAtNoLivesPlayIsRefused()
+    public void LossHidesThePanelLaughsTakesAQuarterLifeAndWithNoneLeftPlayIsRefused()
     {
-        Play(2, "Parameter.Gameplay.Lives", 0.25f);
+        Play(1, 2, "Parameter.Gameplay.Lives", 0.5f);
         SinkEveryVictim();
-        Assert.True(Scenes.RunUntil(() => LevelGenerator.Instance.StatusGame == GameStatus.Loose, 0.5f));
-        Assert.False(Scenes.Shown("Panel.Client"));
-        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Menu.Scores.Loose"), 2.1f));
-        Assert.Equal(0f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
+        Soon(() => Status == GameStatus.Loose, 0.3f);
+        Assert.False(Shown("Panel.Client"));
+        Assert.Contains(AudioController.Instance.Audios, a => a.Hash.StartsWith("PoacherHappy") && a.Source.isPlaying);
+        Assert.False(Scenes.RunUntil(() => Shown("Menu.Scores.Loose"), 1.6f));
+        Soon(() => Shown("Menu.Scores.Loose"), 0.5f);
+        Assert.Equal(0.25f, Lives);
 
+        // With lives left, continuing keeps the level and Play starts it again.
         Scenes.Press("Button.Loose.Continue");
-        Assert.True(Scenes.Shown("Menu.Main"));
-        Assert.Equal(1, Value("Parameter.Gameplay.Level"));
-        Scenes.Press("Button.Continue");
-        Scenes.Press("Button.Market.Play");
-        Assert.True(Scenes.Shown("Dialog.CheckLives"));
-        Assert.NotEqual(GameStatus.Start, LevelGenerator.Instance.StatusGame);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void LossWithAFullLifeLeavesThreeQuartersAndKeepsTheLevel()
-    {
-        Play(2);
-        SinkEveryVictim();
-        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Menu.Scores.Loose"), 2.5f));
-        Assert.Equal(0.75f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
-        Scenes.Press("Button.Loose.Continue");
+        Assert.True(Shown("Menu.Main"));
         Assert.Equal(2, Value("Parameter.Gameplay.Level"));
-        Scenes.Press("Button.Continue");
-        Scenes.Press("Button.Market.Play");
-        Assert.False(Scenes.Shown("Dialog.CheckLives"));
-        Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
+        PressPlay();
+        Assert.Equal(GameStatus.Start, Status);
+        Engine.Run(1f);
+        SinkEveryVictim();
+        Soon(() => Shown("Menu.Scores.Loose"), 2.5f);
+        Assert.Equal(0f, Lives);
+
+        // With none, it sets level 1 and Play is refused.
+        Scenes.Press("Button.Loose.Continue");
+        Assert.Equal(1, Value("Parameter.Gameplay.Level"));
+        PressPlay();
+        Assert.True(Shown("Dialog.CheckLives"));
+        Assert.NotEqual(GameStatus.Start, Status);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void HomeCostsALevelDownToOneAndNewGameStartsLevelOne()
     {
-        Play(3);
+        Play(1, 3);
         Assert.Equal(4, Value("Parameter.Gameplay.LevelShare"));
         Scenes.Press("Button.Game.General");
         Scenes.Press("Button.Home");
-        Assert.True(Scenes.Shown("Menu.Main"));
+        Assert.True(Shown("Menu.Main"));
         Assert.Equal(2, Value("Parameter.Gameplay.Level"));
         Assert.Equal(3, Value("Parameter.Gameplay.LevelShare"));
 
         Scenes.Press("Button.NewGame");
         Scenes.Press("Button.CheckNewGame.Yes");
         Assert.Equal(1, Value("Parameter.Gameplay.Level"));
-        Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
+        Assert.Equal(GameStatus.Start, Status);
         Assert.False(Timer.Instance.Pause);
         Engine.Run(1f);
         Scenes.Press("Button.Game.General");
@@ -317,46 +414,35 @@ public class BotTests
     public void FirstGameRunEndsInTheMainMenuWithTheFirstGameMarkedPlayed()
     {
         Scenes.Fresh();
+        UnityEngine.Random.InitState(1);
         Scenes.Screen();
-        // The player closes each tutorial as it comes, then sinks every victim.
-        while (BotVictim.GetVictims().Count > 0)
+        // The player closes each tutorial as it comes, and sinks every victim.
+        for (string[] tutorials = { "PanicAnimals", "SmashDownTheIce", "WatchOut" }; Victims.Count > 0; SinkVictim())
         {
             Assert.True(Time.time < 120f);
-            foreach (string tutorial in new[] { "PanicAnimals", "SmashDownTheIce", "WatchOut" })
-            {
-                if (Scenes.Shown("Dialog.Tutorial." + tutorial)) Scenes.Press("Button.Tutorial." + tutorial + ".Close");
-            }
-            SinkVictim();
+            foreach (string shown in tutorials.Where(t => Shown("Dialog.Tutorial." + t))) Scenes.Press("Button.Tutorial." + shown + ".Close");
         }
-        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.Save"), 2.5f));
-        Assert.False(Scenes.Shown("Menu.Scores.Loose"));
+        Soon(() => Shown("Dialog.Tutorial.Save"), 2.5f);
+        Assert.False(Shown("Menu.Scores.Loose"));
         Scenes.Press("Button.Tutorial.Save.Close");
-        Assert.True(Scenes.Shown("Menu.Scores.Loose"));
-        Assert.Equal(0.75f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
+        Assert.True(Shown("Menu.Scores.Loose"));
+        Assert.Equal(0.75f, Lives);
 
         Scenes.Press("Button.Loose.Continue");
-        Assert.True(Scenes.Shown("Menu.Main"));
+        Assert.True(Shown("Menu.Main"));
         Assert.Equal(true, Scenes.Parameter("Parameter.FirstGame").Value);
         Assert.Equal(1, Value("Parameter.Gameplay.Level"));
-        Assert.Equal(1f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
-        Assert.Equal("True", PlayerPrefs.GetString("Parameter.FirstGame"));
+        Assert.Equal(1f, Lives);
     }
 
-    // The rules the jobs rest on.
+    // The rules the jobs rest on, those the tests above do not cross.
 
     [Fact]
-    public void SardinesStayWithinZeroAndTwoBillion()
+    public void SardinesStayBelowTwoBillion()
     {
-        Play(0, Sardines, 20);
-        BotVictim drowned = SinkVictim(true);
-        Assert.True(Scenes.RunUntil(() => !drowned.gameObject.activeSelf, 1.5f));
-        Assert.Equal(0, Value(Sardines));
-
-        Play(0, Sardines, 1999999995);
-        int victims = BotVictim.GetVictims().Count;
+        Play(1, 0, Sardines, 1999999995);
         BotHunter fallen = SinkHunter();
-        Assert.True(Scenes.RunUntil(() => !fallen.gameObject.activeSelf, 1.5f));
-        if (BotVictim.GetVictims().Count == victims) Assert.Equal(2000000000, Value(Sardines));
-        Assert.True(Value(Sardines) <= 2000000000);
+        Soon(() => !On(fallen), 1.5f);
+        Assert.Equal(2000000000, Value(Sardines));
     }
 }
