@@ -31,6 +31,8 @@ public static class Scenes
             ICollection collection = initial.Value as ICollection;
             initial.Key.SetValue(null, collection != null && collection.Count == 0 ? Activator.CreateInstance(collection.GetType()) : initial.Value);
         }
+        // The same play every run; a test may seed again for its own scene.
+        UnityEngine.Random.InitState(7);
         PlayerPrefs.Folder = prefsFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
         Program.RegisterScenes();
         return PlayerPrefs.Folder;

@@ -184,11 +184,13 @@ namespace UnityEngine
 
         static readonly HashSet<(Collider, Collider)> sIgnored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> sTouching = new HashSet<(Collider, Collider)>();
+        static List<(Collider, Collider)> sTouchingOrder = new List<(Collider, Collider)>();
 
         internal static void Reset()
         {
             sIgnored.Clear();
             sTouching.Clear();
+            sTouchingOrder.Clear();
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2)
@@ -266,6 +268,7 @@ namespace UnityEngine
             var max = new Vector3[all.Length];
             for (int i = 0; i < all.Length; i++) all[i].Bounds(out min[i], out max[i]);
             var now = new HashSet<(Collider, Collider)>();
+            var order = new List<(Collider, Collider)>();
             for (int i = 0; i < all.Length; i++)
             {
                 if (bodies[i] == null) continue;
@@ -278,10 +281,11 @@ namespace UnityEngine
                     // A pair of two bodies is tested once.
                     if (bodies[j] != null && now.Contains((b, a))) continue;
                     if (sIgnored.Contains((a, b))) continue;
-                    if (Overlap(a, b)) now.Add((a, b));
+                    if (Overlap(a, b) && now.Add((a, b))) order.Add((a, b));
                 }
             }
-            foreach (var pair in now)
+            // In the order found, so a run plays the same way each time.
+            foreach (var pair in order)
             {
                 bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
                 bool began = !sTouching.Contains(pair);
@@ -294,7 +298,7 @@ namespace UnityEngine
                     Notify(pair, "OnCollisionEnter");
                 }
             }
-            foreach (var pair in sTouching)
+            foreach (var pair in sTouchingOrder)
             {
                 if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
                 {
@@ -302,6 +306,7 @@ namespace UnityEngine
                 }
             }
             sTouching = now;
+            sTouchingOrder = order;
         }
 
         /// <summary>A moving sphere does not stay inside a solid box: it is moved out the shortest way.</summary>
