@@ -19,7 +19,7 @@ public static class Program
     public static int Main(string[] args)
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : DefaultSeconds;
-        PlayerPrefs.Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "IceFloeRescue");
+        PlayerPrefs.Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "IceFloeRescue");
         var taps = new ConcurrentQueue<string>();
         new Thread(() =>
         {
