@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene nodes that src/Resources/Configuration.xml binds to (its `bind` attributes). Build
+/// The scene nodes that src/Resources/Configuration.xml binds to (its `bind` attributes). Create
 /// must run on the TemplateRoot's GameObject before the TemplateRoot starts: a bound node is found
 /// by name under the binding template's own GameObject, so the top-level targets are children of
 /// the root and the targets of nested templates are children of their parent's node.
@@ -11,63 +11,127 @@ public static class InterfaceNodes
     /// <summary>The lives refill timer of the configuration, for HeartManager.TimerName.</summary>
     public const string LivesTimer = "Timer.Lives";
 
-    public static void Build(Transform uiRoot)
+    /// <summary>Where the interface camera sees the buttons: the screen is 3.2 wide and 2 high around it.</summary>
+    public static readonly Vector3 GeneralButton = new Vector3(1.5f, 0.9f, 0);
+    public static readonly Vector3 PlayButton = new Vector3(1.5f, -0.9f, 0);
+
+    public static void Create(Transform uiRoot)
     {
         // Slider bound to Parameter.Gameplay.Lives; HeartManager.HeartSlider.
-        Widget<UISlider>("Slider.Lives", uiRoot);
+        Build.Add<UISlider>("Slider.Lives", uiRoot);
         // Labels bound to Parameter.Gameplay.TotalSardins and Parameter.Gameplay.LevelShare.
-        Widget<UILabel>("Label.Sardines", uiRoot);
-        Widget<UILabel>("Label.Level", uiRoot);
+        Build.Add<UILabel>("Label.Sardines", uiRoot);
+        Build.Add<UILabel>("Label.Level", uiRoot);
 
         // Panel played by Command.Number ("Number" clip). GameStartController and its Animation
         // holding the "Number" clip (with the ShowTutorial event) belong on this node.
-        Node("Countdown", uiRoot);
+        Build.Node("Countdown", uiRoot);
 
-        // Menus, dialogs and panels start hidden; the commands show them.
-        foreach (string window in Windows)
+        // Menus, dialogs and panels start hidden; the commands show them. Each holds its buttons.
+        foreach (string[] window in Windows)
         {
-            Node(window, uiRoot).SetActive(false);
+            Window(uiRoot, window);
+        }
+        foreach (string dialog in CloseDialogs)
+        {
+            Window(uiRoot, "Dialog." + dialog, "Button." + dialog + ".Close");
         }
 
         // Background behind the menus: ShowBackground/HideBackground set its alpha.
-        Widget<UIPanel>("Background", uiRoot);
+        Build.Add<UIPanel>("Background", uiRoot);
 
         // Main menu. GUIController.NewGameOn finds it by name and plays this clip on it.
         Find(uiRoot, "Menu.Main").AddComponent<Animation>().AddClip(Resources.Load<AnimationClip>("Animations/MenuMain1Hide_NewGame"), "MenuMain1Hide_NewGame");
 
         // Purchase confirmation: the ButtonBuy* buttons write into its label (LabelDialogCheck).
-        Widget<UILabel>("Label.Check", Find(uiRoot, "Dialog.Check").transform);
+        Build.Add<UILabel>("Label.Check", Find(uiRoot, "Dialog.Check").transform);
 
-        // The general dialog's home and exit buttons, which ControllerButtonExitAndHome switches.
-        Node("Button.Home", Find(uiRoot, "Dialog.General").transform);
-        Node("Button.Exit", Find(uiRoot, "Dialog.General").transform);
+        // The win menu's copy of Parameter.LivedDays, counted up when the menu shows.
+        Build.Add<UILabel>("Label.LivedDays", Find(uiRoot, "Menu.Scores.Win").transform);
 
-        // Options menu, inactive until shown; its sliders edit the local volume copies.
-        GameObject options = Node("Menu.Options", uiRoot);
-        options.SetActive(false);
-        Widget<UISlider>("Slider.Sound", options.transform);
-        Widget<UISlider>("Slider.Music", options.transform);
-        Widget<UIToggle>("Toggle.Mute", options.transform);
+        // Options menu; its sliders edit the local volume copies.
+        Transform options = Find(uiRoot, "Menu.Options").transform;
+        Build.Add<UISlider>("Slider.Sound", options);
+        Build.Add<UISlider>("Slider.Music", options);
+        Build.Add<UIToggle>("Toggle.Mute", options);
 
-        // Top list, inactive until shown (TemplateTop fills it in OnEnable); the item prototype
-        // (cloned as "Top.Item") has one label per column of Top.txt; a picture and a sprite.
-        GameObject top = Node("Menu.Top", uiRoot);
-        top.SetActive(false);
-        Widget<UITexture>("Texture.Top", top.transform);
-        Widget<UISprite>("Sprite.Top", top.transform);
-        GameObject item = Node("Item", top.transform);
-        Widget<UILabel>("Name", item.transform);
-        Widget<UILabel>("Score", item.transform);
+        // Top list (TemplateTop fills it in OnEnable); the item prototype (cloned as "Top.Item")
+        // has one label per column of Top.txt; a picture and a sprite.
+        Transform top = Find(uiRoot, "Menu.Top").transform;
+        Build.Add<UITexture>("Texture.Top", top);
+        Build.Add<UISprite>("Sprite.Top", top);
+        GameObject item = Build.Node("Item", top);
+        Build.Add<UILabel>("Name", item.transform);
+        Build.Add<UILabel>("Score", item.transform);
     }
 
-    static readonly string[] Windows =
+    /// <summary>Each window, then the buttons the configuration binds in it.</summary>
+    static readonly string[][] Windows =
     {
-        "Panel.Client", "Menu.Main", "Menu.GamePlay", "Menu.Market", "Menu.Scores.Win", "Menu.Scores.Loose", "Dialog.General", "Dialog.Check",
-        "Dialog.CheckMoney1", "Dialog.CheckMoney2", "Dialog.CheckMoney3", "Dialog.CheckSlots", "Dialog.CheckLives", "Dialog.CheckNewGame",
-        "Dialog.ThanksShare", "Dialog.Rate", "Dialog.Tutorial.Save", "Dialog.Tutorial.PanicAnimals", "Dialog.Tutorial.SmashDownTheIce",
-        "Dialog.Tutorial.Freeze", "Dialog.Tutorial.Divert", "Dialog.Tutorial.SkyNemesis", "Dialog.Tutorial.Liberation",
-        "Dialog.Tutorial.WatchOut", "Dialog.Tutorial.GreenPeace",
+        new[] { "Panel.Client", "Button.Game.General" },
+        new[] { "Menu.Main", "Button.Continue", "Button.NewGame", "Button.Menu.General", "Button.Top", "Button.Leaderboard", "Button.Achievements" },
+        new[] { "Menu.GamePlay" },
+        new[] { "Menu.Market", "Button.Market.Play", "Button.Market.Back", "Button.Market.Left", "Button.Market.Right", "Button.MoreSardines",
+            "Button.Share", "Button.Subscribe", "Button.Feedback" },
+        new[] { "Menu.Scores.Win", "Button.Win.NextLevel" },
+        new[] { "Menu.Scores.Loose", "Button.Loose.Continue" },
+        new[] { "Menu.Options", "Button.Options.Apply", "Button.Options.Cancel" },
+        new[] { "Menu.Top", "Button.Top.Back" },
+        new[] { "Dialog.General", "Button.General.Back", "Button.General.Options", "Button.Home", "Button.Exit" },
+        new[] { "Dialog.Check", "Button.Check.Yes", "Button.Check.No" },
+        new[] { "Dialog.CheckNewGame", "Button.CheckNewGame.Yes", "Button.CheckNewGame.No" },
+        new[] { "Dialog.Rate", "Button.Rate.Rate", "Button.Rate.Later" },
     };
+
+    /// <summary>The dialogs with a close button alone.</summary>
+    static readonly string[] CloseDialogs =
+    {
+        "CheckMoney1", "CheckMoney2", "CheckMoney3", "CheckSlots", "CheckLives", "ThanksShare", "Tutorial.Save", "Tutorial.PanicAnimals",
+        "Tutorial.SmashDownTheIce", "Tutorial.Freeze", "Tutorial.Divert", "Tutorial.SkyNemesis", "Tutorial.Liberation", "Tutorial.WatchOut",
+        "Tutorial.GreenPeace",
+    };
+
+    /// <summary>
+    /// A hidden window with its buttons in a row across its lower half; the general buttons sit in the
+    /// top right corner and the play button in the bottom right one. A dialog covers the screen in
+    /// front of the menus, so a touch beside its buttons reaches nothing beneath it.
+    /// </summary>
+    static void Window(Transform uiRoot, params string[] nameAndButtons)
+    {
+        GameObject window = Build.Node(nameAndButtons[0], uiRoot);
+        string[] buttons = new string[nameAndButtons.Length - 1];
+        System.Array.Copy(nameAndButtons, 1, buttons, 0, buttons.Length);
+        bool dialog = window.name.StartsWith("Dialog.");
+        if (dialog)
+        {
+            GameObject cover = Build.Node("Cover", window.transform);
+            cover.transform.localPosition = new Vector3(0, 0, -1f);
+            Build.Box(cover, new Vector3(3.2f, 2f, 0.1f));
+        }
+        int row = 0, inRow = buttons.Length;
+        foreach (string button in buttons)
+        {
+            if (button.EndsWith(".General") || button == "Button.Market.Play") inRow--;
+        }
+        foreach (string button in buttons)
+        {
+            GameObject go = Build.Node(button, window.transform);
+            Build.Box(go, new Vector3(0.3f, 0.15f, 0.1f));
+            if (button.EndsWith(".General"))
+            {
+                go.transform.localPosition = GeneralButton;
+            }
+            else if (button == "Button.Market.Play")
+            {
+                go.transform.localPosition = PlayButton;
+            }
+            else
+            {
+                go.transform.localPosition = new Vector3(0.4f * (row++ - (inRow - 1) / 2f), dialog ? -0.4f : -0.6f, dialog ? -2f : 0);
+            }
+        }
+        window.SetActive(false);
+    }
 
     public static UISlider LivesSlider(Transform uiRoot)
     {
@@ -82,18 +146,6 @@ public static class InterfaceNodes
     public static GameObject Countdown(Transform uiRoot)
     {
         return Find(uiRoot, "Countdown");
-    }
-
-    static GameObject Node(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        return go;
-    }
-
-    static T Widget<T>(string name, Transform parent) where T : Component
-    {
-        return Node(name, parent).AddComponent<T>();
     }
 
     /// <summary>The first node of that name under the root, inactive ones included.</summary>

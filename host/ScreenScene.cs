@@ -44,7 +44,7 @@ public static class ScreenScene
     static GameObject Interface()
     {
         GameObject uiRoot = Build.Node("UI Root");
-        InterfaceNodes.Build(uiRoot.transform);
+        InterfaceNodes.Create(uiRoot.transform);
         Build.Add<TemplateRoot>(uiRoot).Configuration = Resources.Load<TextAsset>("Configuration");
         return uiRoot;
     }
@@ -518,11 +518,12 @@ public static class ScreenScene
 
         GameObject block = Build.Node("BlockButtons", uiRoot.transform);
         BlockButtons blockButtons = Build.Add<BlockButtons>(block);
-        // The general button sits in the top right corner, the play button's block at the bottom right.
-        blockButtons.ColliderButtonGeneral = Build.Box(Build.Node("ColliderButtonGeneral", block.transform), new Vector3(0.1f, 0.1f, 0.1f));
-        blockButtons.ColliderButtonGeneral.transform.position = new Vector3(1.5f, 0.9f, 0);
-        blockButtons.ColliderButtonPlay = Build.Box(Build.Node("ColliderButtonPlay", block.transform), new Vector3(0.1f, 0.1f, 0.1f));
-        blockButtons.ColliderButtonPlay.transform.position = new Vector3(1.5f, -0.9f, 0);
+        // The in-game general button takes touches a second after the start; the play button's
+        // block lies in front of it.
+        blockButtons.ColliderButtonGeneral = InterfaceNodes.Find(uiRoot.transform, "Button.Game.General").GetComponent<BoxCollider>();
+        blockButtons.ColliderButtonGeneral.enabled = false;
+        blockButtons.ColliderButtonPlay = Build.Box(Build.Node("ColliderButtonPlay", block.transform), new Vector3(0.3f, 0.15f, 0.1f));
+        blockButtons.ColliderButtonPlay.transform.position = InterfaceNodes.PlayButton + new Vector3(0, 0, -0.5f);
         blockButtons.ColliderButtonPlay.enabled = false;
         DelayStartGame delay = Build.Add<DelayStartGame>(block);
         delay.DelayOnCollider = 1f;
@@ -535,8 +536,9 @@ public static class ScreenScene
         heartManager.TimerPanel = Build.Add<UIPanel>("HeartTimerPanel", hearts.transform);
         heartManager.TimerName = InterfaceNodes.LivesTimer;
 
-        GameObject more = Build.Node("ButtonMoreSardines", uiRoot.transform);
-        ControllerButtonMoreSardines moreSardines = Build.Add<ControllerButtonMoreSardines>(more);
+        // The more-sardines controller wakes with the scene; the button it switches is the market's.
+        ControllerButtonMoreSardines moreSardines = Build.Add<ControllerButtonMoreSardines>("ButtonMoreSardines", uiRoot.transform);
+        GameObject more = InterfaceNodes.Find(uiRoot.transform, "Button.MoreSardines");
         moreSardines.AnimButton = Build.Add<Animator>(more);
         moreSardines.Button = Build.Add<UIImageButton>(more);
         Build.Add<ButtonMoreSardinesOnPress>(more);
@@ -690,8 +692,8 @@ public static class ScreenScene
             Build.State(slot, perk, 0.5f);
         }
 
-        GameObject target = FindInactive(uiRoot.transform, "PerkManagerTarget");
-        GameObject environment = FindInactive(uiRoot.transform, "PerkManagerEnviroment");
+        GameObject target = InterfaceNodes.Find(uiRoot.transform, "PerkManagerTarget");
+        GameObject environment = InterfaceNodes.Find(uiRoot.transform, "PerkManagerEnviroment");
         Manager(target, camera2D, slot, ManagerType.Target, PerkManager.HorizontalPosition.Left);
         Manager(environment, camera2D, slot, (ManagerType)1, PerkManager.HorizontalPosition.Right);
         target.SetActive(true);
@@ -700,15 +702,6 @@ public static class ScreenScene
         PerksSaveController saved = Build.Add<PerksSaveController>("PerksSave", uiRoot.transform);
         saved.MyPerkManagerTarget = target;
         saved.MyPerkManagerEnviroment = environment;
-    }
-
-    static GameObject FindInactive(Transform parent, string name)
-    {
-        foreach (Transform child in parent)
-        {
-            if (child.name == name) return child.gameObject;
-        }
-        return null;
     }
 
     static void Manager(GameObject go, Camera camera2D, GameObject slot, ManagerType type, PerkManager.HorizontalPosition side)

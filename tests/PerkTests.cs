@@ -321,8 +321,10 @@ public class PerkTests
         Market(100);
         Click("ButtonBuyDivert");
         Assert.True(Scenes.Shown("Dialog.CheckMoney1"));
+        Click("Button.CheckMoney1.Close");
         Click("ButtonBuyBear");
         Assert.True(Scenes.Shown("Dialog.CheckMoney2"));
+        Click("Button.CheckMoney2.Close");
         Click("ButtonBuyOffADS");
         Assert.True(Scenes.Shown("Dialog.CheckMoney3"));
 

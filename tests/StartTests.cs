@@ -78,4 +78,35 @@ public class StartTests
         Assert.Equal(4, BotVictim.GetVictims().Count);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void TypedLinesTapButtonsThroughTheEventCameraAndBreakTheIce()
+    {
+        Scenes.Fresh();
+        PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        PlayerPrefs.SetInt("Parameter.Gameplay.TotalSardins", 1000);
+        Scenes.Screen();
+        Program.Play("Button.Continue");
+        Assert.True(Scenes.Shown("Menu.Market"));
+        // Offline, the more-sardines button is off and takes no tap.
+        Assert.True(Scenes.RunUntil(() => !ControllerButtonMoreSardines.Instance.ButtonFlag, 10f));
+        Assert.Null(Display.Button("Button.MoreSardines"));
+        // The purchase dialog covers the shop: the second perk's button beneath it is not pressed.
+        Program.Play("ButtonBuyDivert");
+        Program.Play("ButtonBuyBlizzard");
+        Program.Play("Button.Check.Yes");
+        Assert.Equal(1, Scenes.Parameter("Parameter.Perk.Divert").Value);
+        Assert.Equal(0, Scenes.Parameter("Parameter.Perk.Blizzard").Value);
+
+        Program.Play("Button.Market.Play");
+        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.PanicAnimals"), 8f));
+        Program.Play("Button.Tutorial.PanicAnimals.Close");
+        Assert.False(Timer.Instance.Pause);
+        SurfaceGenerator surface = SurfaceGenerator.Instance;
+        NodeFront node = surface.NodesMapFront.Cast<NodeFront>().First(n => n.IsNormalState() && n.GetInsideObjetsCount() == 0
+            && BotVictim.GetVictims().Cast<Component>().Concat(BotHunter.GetHunters()).All(b => Vector3.Distance(b.transform.position, n.transform.position) > 2f));
+        Program.Play("ice " + node.Index.i + " " + node.Index.j);
+        Assert.Equal(NodeStates.Destroing, node.mNodeState);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

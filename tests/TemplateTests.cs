@@ -390,11 +390,11 @@ public class TemplateTests
         Scenes.MainMenu();
         P("Parameter.LivedDays").Value = 10;
         Cmd("Command.Menu.Scores.Win.Show");
-        IParameter shown = Scenes.Template<TemplateScores>("Menu.Scores.Win").GetChildTemplate<TemplateParameter>("Parameter.LivedDays");
+        UILabel shown = Node<UILabel>("Label.LivedDays");
         Engine.Run(0.5f);
-        Assert.InRange(Convert.ToSingle(shown.Value), 2f, 8f);
+        Assert.InRange(float.Parse(shown.text, CultureInfo.InvariantCulture), 2f, 8f);
         Engine.Run(0.7f);
-        Assert.Equal(10, shown.Value);
+        Assert.Equal("10", shown.text);
     }
 
     [Fact]

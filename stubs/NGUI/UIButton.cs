@@ -1,5 +1,6 @@
-// Stand-in for the NGUI UI library: buttons. Clicks arrive as the OnClick/OnPress messages a driver
-// sends to the GameObject; the button itself only keeps its enabled state.
+// Stand-in for the NGUI UI library: buttons. Clicks arrive as the OnClick/OnPress messages the event
+// camera sends to the GameObject under the touch; a disabled image button turns its collider off, so
+// the touch passes it by.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -9,5 +10,16 @@ public class UIButton : MonoBehaviour
 
 public class UIImageButton : MonoBehaviour
 {
-    public bool isEnabled { get; set; } = true;
+    bool mEnabled = true;
+
+    public bool isEnabled
+    {
+        get { return mEnabled; }
+        set
+        {
+            mEnabled = value;
+            Collider button = GetComponent<Collider>();
+            if (button != null) button.enabled = value;
+        }
+    }
 }
