@@ -289,7 +289,8 @@ public static class ScreenScene
     {
         GameObject go = Prefab(hash);
         Build.Add<T>(go).BotHash = bot;
-        Build.Box(go, Vector3.one);
+        // Only an animal's trap has a root collider, so a rescue can pick no poacher's trap.
+        if (bot != "") Build.Box(go, Vector3.one);
         GameObject model = Build.Node("Model", go.transform);
         Build.Entry(model, "Undulation", 2f, 1f, "UndulationFloe");
         Build.Add<SoundTrap>(model);

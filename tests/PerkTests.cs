@@ -151,11 +151,18 @@ public class PerkTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    /// <summary>Breaks the ice under the bot, if it is whole.</summary>
+    static void BreakUnder(Component bot)
+    {
+        NodeIndex under = SurfaceGenerator.Instance.GetNodeIndexByPosition(bot.transform.position);
+        NodeFront node = SurfaceGenerator.Instance.NodesMapFront[under.i, under.j];
+        if (node.IsNormalState()) node.DestroyArea();
+    }
+
     /// <summary>A victim that fell through the ice left a trap.</summary>
     static Trap FallenVictim()
     {
-        NodeIndex under = SurfaceGenerator.Instance.GetNodeIndexByPosition(BotVictim.GetVictims()[0].transform.position);
-        SurfaceGenerator.Instance.NodesMapFront[under.i, under.j].DestroyArea();
+        BreakUnder(BotVictim.GetVictims()[0]);
         Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<Trap>() != null, 3f));
         return Object.FindObjectOfType<Trap>();
     }
@@ -174,6 +181,26 @@ public class PerkTests
         Assert.Same(trap.gameObject, Object.FindObjectOfType<RescueHelicopterController>().VictimTargetTrap);
         Assert.Equal(PerkSlotState.Empty, slot.State);
         Used("Help");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RescueArmedOnAPoachersTrapSendsNoHelicopterAndTheLevelStillEnds()
+    {
+        Playing("Help");
+        Assert.True(Scenes.RunUntil(() => BotHunter.GetHunters().Any(h => h.mState == HunterStates.Normal), 20f));
+        BreakUnder(BotHunter.GetHunters().First(h => h.mState == HunterStates.Normal));
+        Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<TrapPoacher>() != null, 3f));
+
+        TouchUi(Slot("Rescue").gameObject);
+        TouchWorld(Object.FindObjectOfType<TrapPoacher>());
+        Assert.Null(Object.FindObjectOfType<RescueHelicopterController>());
+
+        Assert.True(Scenes.RunUntil(() =>
+        {
+            foreach (BotVictim victim in BotVictim.GetVictims()) BreakUnder(victim);
+            return LevelGenerator.Instance.StatusGame != GameStatus.Start;
+        }, 30f));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -112,13 +112,11 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Online: once the loaded offers and the failed check of the start's address have turned the
-    /// "more sardines" button off, the connection check is pointed at a local web server and frames
-    /// run until the game counts itself online. Disposing the server takes the game offline.
+    /// Loads the game scene online from the start: its connection check is pointed at a local web
+    /// server before the first frame. Disposing the server takes the game offline.
     /// </summary>
     public static System.Net.HttpListener Online()
     {
-        RunUntil(() => Template<TemplateAdvertiserInitialize>("Services.Advertiser").IsOffersReady && !ControllerButtonMoreSardines.Instance.ButtonFlag, 10f);
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
@@ -131,8 +129,8 @@ public static class Scenes
             try { while (true) (await server.GetContextAsync()).Response.Close(); }
             catch (Exception) { }
         });
-        InternetConnection.Instance.TestUrl = url;
-        RunUntil(() => InternetConnection.Instance.IsConnection, 10f);
+        Engine.RegisterScene(ScreenScene.Name, () => { ScreenScene.Create(); UnityEngine.Object.FindObjectOfType<InternetConnection>().TestUrl = url; });
+        Screen();
         return server;
     }
 }

@@ -93,23 +93,27 @@ public class ServiceTests
     // Ads
 
     [Fact]
-    public void TheBannerTimerShowsAnAdWithTheMusicMutedUntilTheNextAdLoads()
+    public void OnlineTheSavedMusicIsKeptAndTheBannerTimerShowsAnAdWithTheMusicMutedUntilTheNextAdLoads()
     {
         Scenes.Fresh();
         PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        PlayerPrefs.SetFloat("Parameter.System.Volume.Music", 0.8f);
         PlayerPrefs.SetString("Timer.Timer.Advertizer.Time", DateTime.UtcNow.AddSeconds(12).ToString(CultureInfo.InvariantCulture));
-        Scenes.Screen();
         using (Scenes.Online())
         {
-            Assert.True(InternetConnection.Instance.IsConnection);
+            Assert.True(Scenes.RunUntil(() => InternetConnection.Instance.IsConnection, InternetConnection.Instance.TimeCheckConnection));
+            Assert.True(Scenes.RunUntil(() => Ads.IsBannerReady, 2 * NativeXCore.NetworkSeconds));
+            Assert.Equal(0.8f, Music.ValueAsFloat);
+            Assert.Equal(0.8f, PlayerPrefs.GetFloat("Parameter.System.Volume.Music", 0f));
             Assert.Empty(NativeXCore.ShownAds);
             Assert.True(Scenes.RunUntil(() => NativeXCore.ShownAds.Any(), 12f));
             Assert.Equal(new[] { (string)NativeXAdPlacement.PLAYERGENERATED }, NativeXCore.ShownAds);
             Assert.Equal(0f, Music.ValueAsFloat);
-            Engine.Run(NativeXCore.AdSeconds - 0.1f);
+            // Closed after AdSeconds, the next ad loads NetworkSeconds later.
+            Engine.Run(NativeXCore.AdSeconds + NativeXCore.NetworkSeconds - 0.1f);
             Assert.Equal(0f, Music.ValueAsFloat);
             Assert.True(Scenes.RunUntil(() => Ads.IsBannerReady, 0.2f));
-            Assert.Equal(1f, Music.ValueAsFloat);
+            Assert.Equal(0.8f, Music.ValueAsFloat);
         }
     }
 
@@ -119,7 +123,7 @@ public class ServiceTests
         Scenes.MainMenu();
         ControllerButtonMoreSardines button = ControllerButtonMoreSardines.Instance;
         Scenes.Press("Button.Continue");
-        Assert.True(Ads.IsOffersReady);
+        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 2 * NativeXCore.NetworkSeconds));
 
         Scenes.Press("Button.MoreSardines");
         Assert.Equal(new[] { (string)NativeXAdPlacement.STOREOPEN }, NativeXCore.ShownAds);
@@ -130,7 +134,7 @@ public class ServiceTests
         Scenes.Press("Button.MoreSardines");
         Assert.Single(NativeXCore.ShownAds);
 
-        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, NativeXCore.AdSeconds + 0.1f));
+        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, NativeXCore.AdSeconds + NativeXCore.NetworkSeconds + 0.1f));
         Assert.True(button.ButtonFlag);
         Assert.True(button.Button.isEnabled);
         Assert.Equal(1f, button.AnimButton.speed);
@@ -141,6 +145,7 @@ public class ServiceTests
     {
         Scenes.MainMenu();
         Scenes.Press("Button.Continue");
+        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 2 * NativeXCore.NetworkSeconds));
         Scenes.Press("Button.MoreSardines");
         Assert.Single(NativeXCore.ShownAds);
         Engine.Run(1.5f);
@@ -152,6 +157,8 @@ public class ServiceTests
     public void AdRewardsGivenByTheServiceAreAddedAndLogged()
     {
         Scenes.MainMenu();
+        // The service answers, and the first look for rewards finds none.
+        Engine.Run(NativeXCore.NetworkSeconds);
         int sardines = Sardines.ValueAsInteger;
         NativeXCore.AddRewardForTest("Sardines", "1", 250);
         NativeXCore.AddRewardForTest("Sardines", "2", 50.5);
@@ -170,12 +177,14 @@ public class ServiceTests
         PlayerPrefs.SetString("Parameter.FirstGame", "True");
         NativeXCore.FailInitialization = true;
         Scenes.Screen();
+        Engine.Run(2 * NativeXCore.NetworkSeconds);
         Scenes.Press("Button.Continue");
         Scenes.Press("Button.MoreSardines");
         Assert.Empty(NativeXCore.ShownAds);
 
+        // The failure came back after NetworkSeconds; the retry a minute later takes two more to load the offers.
         NativeXCore.FailInitialization = false;
-        Engine.Run(59.5f);
+        Engine.Run(59.5f + NativeXCore.NetworkSeconds);
         Assert.False(Ads.IsOffersReady);
         Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 1f));
         Scenes.Press("Button.MoreSardines");

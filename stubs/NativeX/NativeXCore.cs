@@ -1,5 +1,6 @@
 // Stand-in for the NativeX ad SDK: NativeXCore. No ad network is reached: initialization succeeds
-// (unless a test sets FailInitialization), every fetch loads an ad, showing a loaded ad plays it
+// (unless a test sets FailInitialization) and every fetch loads an ad, each answered NetworkSeconds
+// of game time later, as over a network; showing a loaded ad plays it
 // (audio on; AdSeconds of game time later, as the player closes it: action completed, audio off)
 // and uses it up, and redeemRewards hands over only the rewards a test queued. Callbacks are queued
 // and delivered by NativeXHandler.Update.
@@ -13,6 +14,9 @@ public static class NativeXCore
 
     /// <summary>Game seconds a shown ad stays on screen before the player closes it.</summary>
     public const float AdSeconds = 5f;
+
+    /// <summary>Game seconds the ad network takes to answer an initialization or a fetch.</summary>
+    public const float NetworkSeconds = 2f;
 
     /// <summary>Test entry point: while true, initialization reports failure.</summary>
     public static bool FailInitialization;
@@ -78,9 +82,12 @@ public static class NativeXCore
         Android = android;
         IOS = ios;
         bool result = !FailInitialization;
-        IsInitialized = result;
-        Debug.Log("NativeXCore.initialization: " + (result ? "succeeded" : "failed"));
-        sPending.Enqueue(() => NativeXHandler.RaiseDidSDKInitialize(result));
+        sLater.Add(new KeyValuePair<float, Action>(Time.time + NetworkSeconds, () =>
+        {
+            IsInitialized = result;
+            Debug.Log("NativeXCore.initialization: " + (result ? "succeeded" : "failed"));
+            NativeXHandler.RaiseDidSDKInitialize(result);
+        }));
     }
 
     public static void fetchAd(NativeXAdPlacement placement)
@@ -91,8 +98,11 @@ public static class NativeXCore
             Debug.Log("NativeXCore.fetchAd: SDK not initialized, " + name + " not fetched");
             return;
         }
-        sLoaded.Add(name);
-        sPending.Enqueue(() => NativeXHandler.RaiseDidAdLoad(name));
+        sLater.Add(new KeyValuePair<float, Action>(Time.time + NetworkSeconds, () =>
+        {
+            sLoaded.Add(name);
+            NativeXHandler.RaiseDidAdLoad(name);
+        }));
     }
 
     public static void showReadyAd(NativeXAdPlacement placement)
