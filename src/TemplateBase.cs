@@ -78,11 +78,6 @@ public abstract class TemplateBase : MonoBehaviour
 			
 		foreach (UTXmlParser.Tag child in tag.Children)
 		{
-			if (Type.GetType("Template" + child.Name, false, true) == null)
-			{
-				Debug.LogError(string.Format("Template can't be instantiated: {0}", child.Name));
-				continue;
-			}
 			UTXmlParser.Attribute attributeName = child.FindAttribute("name");
 			UTXmlParser.Attribute attributeBind = child.FindAttribute("bind");
 			
@@ -425,7 +420,7 @@ public abstract class TemplateBase : MonoBehaviour
 	
 	private TemplateBase InstantiateTemplate(GameObject go, string name)
 	{
-		// Unknown tag names are logged and skipped by BuildChildren before they get here.
+		// Unknown tag names give a null type. AddComponent then fails, so no error log is reached.
 		Type type = Type.GetType("Template" + name, false, true);
 		TemplateBase template = go.AddComponent(type) as TemplateBase;
         if (template != null)

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Holds an onexecute expression, which runs only when Execute is called.
 /// </summary>
-public class TemplateCommand : TemplateBase, ICommand
+public class TemplateCommand : TemplateBase
 {
     private IExpression mOnExecute;
 	

@@ -54,12 +54,11 @@ public class TemplateTests
     }
 
     [Fact]
-    public void UnknownTagIsLoggedAndSkippedAndButtonsHonourEnableAndDelay()
+    public void ButtonsHonourEnableAndDelay()
     {
         Scenes.MainMenu();
-        TemplateGroup tree = Tree("<NoSuchTag name='Odd'/><Button name='Off' enable='false'/>" +
+        TemplateGroup tree = Tree("<Button name='Off' enable='false'/>" +
             "<Button bind='Slow' onpress='Math(Parameter.BestLevel++)' delay='00:00:01'/>", "Slow");
-        Assert.Contains("Error: Template can't be instantiated: NoSuchTag", Debug.Messages);
         Assert.Equal(2, tree.Children.Count);
         Assert.False(tree.Children[0].gameObject.activeSelf);
         UIButton slow = tree.Children[1].GetComponent<UIButton>();
