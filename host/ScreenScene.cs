@@ -248,13 +248,6 @@ public static class ScreenScene
         return node;
     }
 
-    static Rigidbody Body(GameObject go)
-    {
-        Rigidbody body = Build.Add<Rigidbody>(go);
-        body.useGravity = false;
-        return body;
-    }
-
     static GameObject Victim<T>(string hash, string trap, string cage) where T : BotVictim
     {
         GameObject go = Prefab(hash);
@@ -265,7 +258,7 @@ public static class ScreenScene
         victim.LifeTime = 20;
         victim.BonusLevelForSardines = 10;
         Build.Sphere(go, 0.5f);
-        Body(go);
+        Build.Add<Rigidbody>(go);
         foreach (string state in new[] { "Init", "Walk", "Run", "Win" }) Build.State(go, state, 1f);
         Build.State(go, "Death", 1f, 0.2f, "WaterSplashStart", 1f, "CreateTrap");
         return go;
@@ -278,7 +271,7 @@ public static class ScreenScene
         BotHunter hunter = Build.Add<BotHunter>(go);
         hunter.HashIceBlock = "TrapPoacher";
         Build.Sphere(go, 0.5f);
-        Body(go);
+        Build.Add<Rigidbody>(go);
         foreach (string state in new[] { "Init", "Walk", "Slow", "PreCatch", "Catching", "Phone", "Win", "Win2" }) Build.State(go, state, 1f);
         Build.State(go, "Catch", 1f, 0.5f, "CatchVictimSoundStart", 1f, "MarkInCage");
         Build.State(go, "Death", 1f, 0.2f, "WaterSplashStart", 1f, "CreateTrap");
@@ -304,7 +297,7 @@ public static class ScreenScene
         cage.HashBot = bot;
         cage.HashIceBlock = trap;
         Build.Box(go, Vector3.one);
-        Body(go);
+        Build.Add<Rigidbody>(go);
         Build.State(go, "CellSinks", 1f, 1f, "CreateIceTrap");
         return go;
     }
@@ -444,7 +437,7 @@ public static class ScreenScene
         ship.SwimHeight = 0f;
         Build.Node("RayStart", go.transform).transform.position = new Vector3(0, 0.025f, 1.6f);
         Build.Box(go, new Vector3(1.5f, 1, 3), true);
-        Body(go);
+        Build.Add<Rigidbody>(go);
         Build.Add<Animator>(go);
         return go;
     }
@@ -467,8 +460,7 @@ public static class ScreenScene
         GameObject go = Prefab("HelicopterDropDown");
         Build.Add<HelicopterDropDownController>(go);
         Build.Add<EllipsoidParticleEmitter>(go);
-        Rigidbody body = Build.Add<Rigidbody>(go);
-        body.useGravity = false;
+        Build.Add<Rigidbody>(go);
         Build.State(go, "Dropping", 1f);
         return go;
     }

@@ -6,7 +6,6 @@ using UnityEngine;
 public static class GoogleAnalytics
 {
     public static string Account { get; private set; }
-    public static string Url { get; private set; }
 
     /// <summary>Every event logged, in order.</summary>
     public static readonly List<(string Category, string Action, int Value)> Events = new List<(string Category, string Action, int Value)>();
@@ -14,7 +13,6 @@ public static class GoogleAnalytics
     public static void Settings(string account, string url, string option1, string option2)
     {
         Account = account;
-        Url = url;
     }
 
     public static void LogEvent(string category, string action, int value)

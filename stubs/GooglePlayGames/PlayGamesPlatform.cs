@@ -20,7 +20,6 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI(string leaderboardId)
         {
             Social.LeaderboardUIOpened++;
-            Social.LastLeaderboardId = leaderboardId;
         }
 
         public void SignOut()

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    /// <summary>How many times Reposition ran.</summary>
-    public int repositionCount;
     /// <summary>Active children found by the last Reposition (the cells shown).</summary>
     public int cellCount;
 
@@ -17,7 +15,6 @@ public class UIGrid : MonoBehaviour
             if (child.gameObject.activeSelf) count++;
         }
         cellCount = count;
-        repositionCount++;
     }
 }
 

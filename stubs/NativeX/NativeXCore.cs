@@ -34,12 +34,6 @@ public static class NativeXCore
         sRewards.Add(new NativeXReward { RewardName = rewardName, RewardId = rewardId, Amount = amount });
     }
 
-    /// <summary>Test entry point: whether an ad for the placement is loaded and not yet shown.</summary>
-    public static bool IsAdLoaded(string placement)
-    {
-        return sLoaded.Contains(placement);
-    }
-
     /// <summary>Test entry point: forget all ad state, undelivered callbacks and subscribers.</summary>
     public static void ResetForTest()
     {

@@ -25,8 +25,6 @@ namespace OnePF
         /// <summary>Options given to the last init; null before.</summary>
         public static Options InitOptions { get; private set; }
         public static bool IsBound { get; private set; }
-        /// <summary>(sku, storeName) -> storeSku, as given to mapSku.</summary>
-        public static readonly Dictionary<KeyValuePair<string, string>, string> MappedSkus = new Dictionary<KeyValuePair<string, string>, string>();
 
         /// <summary>Test entry point: the user already owns this sku (found by queryInventory).</summary>
         public static void AddOwnedPurchaseForTest(string sku)
@@ -45,7 +43,6 @@ namespace OnePF
         {
             OpenIABEventManager.ClearForTest();
             sInventory.Clear();
-            MappedSkus.Clear();
             SucceedNextPurchase = false;
             InitOptions = null;
             IsBound = false;
@@ -53,7 +50,6 @@ namespace OnePF
 
         public static void mapSku(string sku, string storeName, string storeSku)
         {
-            MappedSkus[new KeyValuePair<string, string>(sku, storeName)] = storeSku;
         }
 
         public static void init(Options options)

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class OpenIABEventManager : MonoBehaviour
 {
-#pragma warning disable 0067, 0414 // restore events: the Google store flow never restores transactions
+#pragma warning disable 0067, 0414 // restore events: the Google store flow never restores transactions; billing is always supported
     public static event Action billingSupportedEvent;
     public static event Action<string> billingNotSupportedEvent;
     public static event Action<Inventory> queryInventorySucceededEvent;
@@ -31,7 +31,6 @@ public class OpenIABEventManager : MonoBehaviour
     }
 
     internal static void RaiseBillingSupported() { billingSupportedEvent?.Invoke(); }
-    internal static void RaiseBillingNotSupported(string error) { billingNotSupportedEvent?.Invoke(error); }
     internal static void RaiseQueryInventorySucceeded(Inventory inventory) { queryInventorySucceededEvent?.Invoke(inventory); }
     internal static void RaiseQueryInventoryFailed(string error) { queryInventoryFailedEvent?.Invoke(error); }
     internal static void RaisePurchaseSucceeded(Purchase purchase) { purchaseSucceededEvent?.Invoke(purchase); }

@@ -241,8 +241,6 @@ namespace UnityEngine
             mStates.Add(new StateEntry { Name = name, Clip = clip, Entry = entry });
         }
 
-        public bool IsTriggerSet(string name) { return mTriggers.Contains(name); }
-
         public void SetTrigger(string name)
         {
             StateEntry state = mStates.FirstOrDefault(s => s.Name == name);

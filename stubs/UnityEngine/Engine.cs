@@ -79,7 +79,6 @@ namespace UnityEngine
             NativeXCore.ResetForTest();
             OnePF.OpenIAB.ResetForTest();
             GoogleAnalytics.Events.Clear();
-            AndroidJavaObject.Calls.Clear();
             AndroidJavaObject.MoveTaskToBackCount = 0;
         }
 

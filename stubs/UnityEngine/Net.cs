@@ -49,7 +49,6 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            ip = address;
             mTask = Send(address);
         }
 
@@ -69,7 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public string ip { get; private set; }
         public bool isDone { get { return mTask.IsCompleted; } }
         public int time { get; private set; } = -1;
     }

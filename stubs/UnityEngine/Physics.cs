@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics: box and sphere colliders, Rigidbody (velocity, gravity,
+// Stand-in for the Unity engine's physics: box and sphere colliders, Rigidbody (velocity,
 // AddForce, isKinematic), raycasts with layer masks against active and enabled colliders, and
 // trigger enter/stay/exit and collision enter messages from collider overlaps in the fixed step.
 // Boxes are tested as oriented boxes for rays and spheres, and by their world bounds against boxes.
@@ -159,7 +159,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
 
         /// <summary>ForceMode.Force: the change of velocity is force / mass over one fixed step.</summary>
@@ -171,7 +170,6 @@ namespace UnityEngine
         internal void Integrate(float dt)
         {
             if (isKinematic) return;
-            if (useGravity) velocity += Physics.gravity * dt;
             transform.position += velocity * dt;
         }
     }
@@ -180,7 +178,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         static readonly HashSet<(Collider, Collider)> sIgnored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> sTouching = new HashSet<(Collider, Collider)>();

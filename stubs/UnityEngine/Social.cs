@@ -46,8 +46,6 @@ namespace UnityEngine
         public static int AchievementsUIOpened;
         /// <summary>How often a leaderboard UI was opened (all boards or one).</summary>
         public static int LeaderboardUIOpened;
-        /// <summary>Id of the last single leaderboard opened; null when the all-boards UI was last.</summary>
-        public static string LastLeaderboardId;
 
         /// <summary>Test entry point: while true, a sign-in is refused (the player cancels it).</summary>
         public static bool RefuseSignIn;
@@ -64,7 +62,6 @@ namespace UnityEngine
             ReportedProgress.Clear();
             AchievementsUIOpened = 0;
             LeaderboardUIOpened = 0;
-            LastLeaderboardId = null;
         }
     }
 }
@@ -130,7 +127,6 @@ namespace UnityEngine.SocialPlatforms
         public void ShowLeaderboardUI()
         {
             Social.LeaderboardUIOpened++;
-            Social.LastLeaderboardId = null;
         }
     }
 }
