@@ -20,13 +20,12 @@ public class BotTests
         Scenes.Fresh();
         UnityEngine.Random.InitState(seed);
         PlayerPrefs.SetString("Parameter.FirstGame", "True");
-        foreach (string seen in new[] { "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce", "Dialog.WatchOut", "Dialog.Freeze",
-            "Dialog.Divert", "Dialog.SkyNemesis", "Dialog.Liberation", "Dialog.GreenPeace" }) PlayerPrefs.SetString("Parameter." + seen, "False");
+        foreach (string seen in Scenes.TutorialFlags) PlayerPrefs.SetString("Parameter." + seen, "False");
         PlayerPrefs.SetInt("Parameter.Gameplay.Level", level);
         for (int i = 0; i + 1 < saved.Length; i += 2)
         {
-            if (saved[i + 1] is int n) PlayerPrefs.SetInt((string)saved[i], n);
-            else if (saved[i + 1] is float f) PlayerPrefs.SetFloat((string)saved[i], f);
+            if (saved[i + 1] is int) PlayerPrefs.SetInt((string)saved[i], (int)saved[i + 1]);
+            else if (saved[i + 1] is float) PlayerPrefs.SetFloat((string)saved[i], (float)saved[i + 1]);
             else PlayerPrefs.SetString((string)saved[i], saved[i + 1].ToString());
         }
         Scenes.Screen();
@@ -36,19 +35,19 @@ public class BotTests
 
     static void PressPlay() { Scenes.Press("Button.Continue"); Scenes.Press("Button.Market.Play"); }
 
-    static int Value(string parameter) => Scenes.Parameter(parameter).ValueAsInteger;
+    static int Value(string parameter) { return Scenes.Parameter(parameter).ValueAsInteger; }
 
-    static float Lives => Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat;
+    static float Lives { get { return Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat; } }
 
-    static List<BotHunter> Hunters => BotHunter.GetHunters();
+    static List<BotHunter> Hunters { get { return BotHunter.GetHunters(); } }
 
-    static List<BotVictim> Victims => BotVictim.GetVictims();
+    static List<BotVictim> Victims { get { return BotVictim.GetVictims(); } }
 
-    static GameStatus Status => LevelGenerator.Instance.StatusGame;
+    static GameStatus Status { get { return LevelGenerator.Instance.StatusGame; } }
 
-    static WaveGenerator Waves => WaveGenerator.Instance;
+    static WaveGenerator Waves { get { return WaveGenerator.Instance; } }
 
-    static string Banner => PanelNextWaveController.Instance.anim.CurrentState;
+    static string Banner { get { return PanelNextWaveController.Instance.anim.CurrentState; } }
 
     /// <summary>
     /// The player's drag around the bot: a ring of broken ice round the 2×3 tiles it stands on
@@ -77,7 +76,7 @@ public class BotTests
         Engine.Frame();
     }
 
-    static Vector3 Node(SurfaceGenerator s, int i, int j) => s.NodesMapFront[Math.Clamp(i, 0, s.NodesCountX - 1), Math.Clamp(j, 0, s.NodesCountZ - 1)].transform.position;
+    static Vector3 Node(SurfaceGenerator s, int i, int j) { return s.NodesMapFront[Math.Clamp(i, 0, s.NodesCountX - 1), Math.Clamp(j, 0, s.NodesCountZ - 1)].transform.position; }
 
     /// <summary>Rings bots picked from the list until one falls; the one that fell, or null.</summary>
     static T Sink<T>(Func<IEnumerable<T>> candidates, Func<T, bool> fell) where T : Component
@@ -96,32 +95,38 @@ public class BotTests
     }
 
     /// <summary>Whether no bot of the others stands within a ring's reach.</summary>
-    static bool Apart(Component bot, IEnumerable<Component> others) => others.All(o => Vector3.Distance(o.transform.position, bot.transform.position) > 3.5f);
+    static bool Apart(Component bot, IEnumerable<Component> others) { return others.All(o => Vector3.Distance(o.transform.position, bot.transform.position) > 3.5f); }
 
     /// <summary>Sinks a hunter no victim stands near, so that no victim sinks with it.</summary>
-    static BotHunter SinkHunter() => Sink(() => Hunters.Where(h => h.mState != HunterStates.Fall && h.mState != HunterStates.Catching
-        && h.mState != HunterStates.Init && Apart(h, Victims)), h => h.mState == HunterStates.Fall);
+    static BotHunter SinkHunter()
+    {
+        return Sink(() => Hunters.Where(h => h.mState != HunterStates.Fall && h.mState != HunterStates.Catching
+            && h.mState != HunterStates.Init && Apart(h, Victims)), h => h.mState == HunterStates.Fall);
+    }
 
-    static BotVictim SinkVictim(bool alone = false) => Sink(() => Victims.Where(v => (v.mState == VictimStates.Normal || v.mState == VictimStates.Slow)
-        && (!alone || Apart(v, Hunters))), v => v.mState == VictimStates.Fall);
+    static BotVictim SinkVictim(bool alone = false)
+    {
+        return Sink(() => Victims.Where(v => (v.mState == VictimStates.Normal || v.mState == VictimStates.Slow)
+            && (!alone || Apart(v, Hunters))), v => v.mState == VictimStates.Fall);
+    }
 
     static void SinkEveryVictim()
     {
         for (float end = Time.time + 40f; Victims.Count > 0; SinkVictim()) Assert.True(Time.time < end);
     }
 
-    static bool Active<T>(string hash) where T : PoolManager => ((PoolManager)UnityEngine.Object.FindObjectOfType<T>()).IsObjectActiveByHash(hash);
+    static bool Active<T>(string hash) where T : PoolManager { return ((PoolManager)UnityEngine.Object.FindObjectOfType<T>()).IsObjectActiveByHash(hash); }
 
-    static bool Shown(string template) => Scenes.Shown(template);
+    static bool Shown(string template) { return Scenes.Shown(template); }
 
-    static bool On(Component c) => c.gameObject.activeSelf;
+    static bool On(Component c) { return c.gameObject.activeSelf; }
 
-    static T[] Find<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Where(On).ToArray();
+    static T[] Find<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().Where(On).ToArray(); }
 
-    static bool PopUp(string hash, string text) => Find<GUICountControllerSardines>().Any(c => c.name.StartsWith(hash) && c.text.text == text);
+    static bool PopUp(string hash, string text) { return Find<GUICountControllerSardines>().Any(c => c.name.StartsWith(hash) && c.text.text == text); }
 
     /// <summary>Runs frames until the condition holds, as it must within the game seconds.</summary>
-    static void Soon(Func<bool> condition, float seconds) => Assert.True(Scenes.RunUntil(condition, seconds));
+    static void Soon(Func<bool> condition, float seconds) { Assert.True(Scenes.RunUntil(condition, seconds)); }
 
     static T Wait<T>(Func<T> find, float seconds) where T : class
     {
@@ -143,19 +148,23 @@ public class BotTests
     /// </summary>
     Func<bool> Rules(Func<bool> until)
     {
-        var before = new Dictionary<BotGeneric, (Enum state, Vector3 at)>();
+        var victimStates = new Dictionary<BotVictim, VictimStates>();
+        var hunterStates = new Dictionary<BotHunter, HunterStates>();
+        var at = new Dictionary<BotGeneric, Vector3>();
+        Func<BotGeneric, IEnumerable<BotGeneric>, float> nearest = (bot, others) => others.Where(at.ContainsKey).Min(o => Vector3.Distance(at[bot], at[o]));
         return () =>
         {
             List<BotHunter> hunters = Hunters;
             List<BotVictim> victims = Victims;
-            float Nearest(BotGeneric bot, IEnumerable<BotGeneric> others) => others.Where(before.ContainsKey).Min(o => Vector3.Distance(before[bot].at, before[o].at));
-            foreach (BotVictim v in victims.Where(v => before.ContainsKey(v) && before[v].state is VictimStates.Normal or VictimStates.Slow && v.mState == VictimStates.Run))
-                Assert.True(Nearest(v, hunters) < 2 * v.mCollider.radius && ++mFled > 0);
-            foreach (BotHunter h in hunters.Where(h => before.ContainsKey(h) && before[h].state is HunterStates.Catching && h.mState == HunterStates.Catch))
-                Assert.True(Nearest(h, victims) <= h.GetCollider().radius && ++mCaught > 0);
-            before.Clear();
-            foreach (BotVictim v in victims) before[v] = (v.mState, v.transform.position);
-            foreach (BotHunter h in hunters) before[h] = (h.mState, h.transform.position);
+            foreach (BotVictim v in victims.Where(v => victimStates.ContainsKey(v) && (victimStates[v] == VictimStates.Normal || victimStates[v] == VictimStates.Slow) && v.mState == VictimStates.Run))
+                Assert.True(nearest(v, hunters) < 2 * v.mCollider.radius && ++mFled > 0);
+            foreach (BotHunter h in hunters.Where(h => hunterStates.ContainsKey(h) && hunterStates[h] == HunterStates.Catching && h.mState == HunterStates.Catch))
+                Assert.True(nearest(h, victims) <= h.GetCollider().radius && ++mCaught > 0);
+            victimStates.Clear();
+            hunterStates.Clear();
+            at.Clear();
+            foreach (BotVictim v in victims) { victimStates[v] = v.mState; at[v] = v.transform.position; }
+            foreach (BotHunter h in hunters) { hunterStates[h] = h.mState; at[h] = h.transform.position; }
             return until();
         };
     }
@@ -411,7 +420,7 @@ public class BotTests
     }
 
     [Fact]
-    public void FirstGameRunEndsInTheMainMenuWithTheFirstGameMarkedPlayed()
+    public void FirstGameLossWaitsForTheSaveTutorialStopsTheMusicAndEndsInTheMainMenuWithTheFirstGameMarkedPlayed()
     {
         Scenes.Fresh();
         UnityEngine.Random.InitState(1);
@@ -423,10 +432,15 @@ public class BotTests
             foreach (string shown in tutorials.Where(t => Shown("Dialog.Tutorial." + t))) Scenes.Press("Button.Tutorial." + shown + ".Close");
         }
         Soon(() => Shown("Dialog.Tutorial.Save"), 2.5f);
+        Assert.Equal(false, Scenes.Parameter("Parameter.Panel.Save").Value);
+        Assert.True(Timer.Instance.Pause);
         Assert.False(Shown("Menu.Scores.Loose"));
+        Assert.Equal(1f, Lives);
         Scenes.Press("Button.Tutorial.Save.Close");
         Assert.True(Shown("Menu.Scores.Loose"));
         Assert.Equal(0.75f, Lives);
+        Engine.Run(1.1f);
+        Assert.Equal(0f, Scenes.Template<TemplateMusic>("Music.GP_2").GetComponent<AudioSource>().volume);
 
         Scenes.Press("Button.Loose.Continue");
         Assert.True(Shown("Menu.Main"));

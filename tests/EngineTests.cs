@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -81,37 +79,13 @@ public class EngineTests
     {
         Scenes.MainMenu();
         InternetConnection connection = InternetConnection.Instance;
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        connection.TestUrl = "http://127.0.0.1:" + port + "/";
-
         Assert.True(Scenes.RunUntil(() => !ControllerButtonMoreSardines.Instance.ButtonFlag, 10f));
-        using (var server = new HttpListener())
+        using (Scenes.Online())
         {
-            server.Prefixes.Add(connection.TestUrl);
-            server.Start();
-            server.BeginGetContext(Reply, server);
-            Assert.True(Scenes.RunUntil(() => connection.IsConnection, 10f));
+            Assert.True(connection.IsConnection);
             Assert.True(ControllerButtonMoreSardines.Instance.ButtonFlag);
         }
         Assert.True(Scenes.RunUntil(() => !connection.IsConnection, 10f));
         Assert.False(ControllerButtonMoreSardines.Instance.ButtonFlag);
-    }
-
-    static void Reply(System.IAsyncResult result)
-    {
-        var server = (HttpListener)result.AsyncState;
-        try
-        {
-            HttpListenerContext context = server.EndGetContext(result);
-            context.Response.StatusCode = 200;
-            context.Response.Close();
-            server.BeginGetContext(Reply, server);
-        }
-        catch (System.Exception)
-        {
-        }
     }
 }

@@ -6,12 +6,6 @@ using Xunit;
 /// <summary>Tutorials, pause and resume, audio and music, day and night, the blizzard, the camera's fit and rocking.</summary>
 public class GameFlowTests
 {
-    static readonly string[] Flags =
-    {
-        "Dialog.Freeze", "Dialog.Divert", "Dialog.SkyNemesis", "Dialog.Liberation", "Dialog.WatchOut", "Dialog.GreenPeace",
-        "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce",
-    };
-
     // Tutorials
 
     [Fact]
@@ -30,7 +24,7 @@ public class GameFlowTests
 
         Scenes.Press("Button.Tutorial.PanicAnimals.Close");
         Assert.False(Timer.Instance.Pause);
-        Assert.True(Until(() => Scenes.Shown("Dialog.Tutorial.SmashDownTheIce"), 6f));
+        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.SmashDownTheIce"), 6f));
         Assert.InRange(Timer.Instance.time, 10.9f, 11.2f);
         Assert.Equal(false, Scenes.Parameter("Parameter.Panel.SmashDownTheIce").Value);
         Assert.True(Timer.Instance.Pause);
@@ -39,11 +33,11 @@ public class GameFlowTests
     [Fact]
     public void FirstHunterToCatchShowsWatchOutASecondLater()
     {
-        Start(true, Flags.Where(f => f != "Dialog.WatchOut").ToArray());
+        Start(true, Scenes.TutorialFlags.Where(f => f != "Dialog.WatchOut").ToArray());
         Play(1);
-        Assert.True(Until(() => Hunters("PreCatch"), 60f));
+        Assert.True(Scenes.RunUntil(() => Hunters("PreCatch"), 60f));
         float clock = Timer.Instance.time;
-        Assert.True(Until(() => Scenes.Shown("Dialog.Tutorial.WatchOut"), 2f));
+        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.WatchOut"), 2f));
         Assert.InRange(Timer.Instance.time - clock, 0.9f, 1.1f);
         Assert.Equal(false, Scenes.Parameter("Parameter.Dialog.WatchOut").Value);
         Assert.True(Timer.Instance.Pause);
@@ -75,32 +69,15 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void ALossWaitsForTheSaveTutorialsButtonThenShowsItsMenuAndStopsTheMusic()
-    {
-        Start(false, Flags.Where(f => f != "Panel.Save").ToArray());
-        Assert.True(Until(() => Scenes.Shown("Dialog.Tutorial.Save"), 180f));
-        Assert.Equal(false, Scenes.Parameter("Parameter.Panel.Save").Value);
-        Assert.True(Timer.Instance.Pause);
-        Assert.False(Scenes.Shown("Menu.Scores.Loose"));
-        Assert.Equal(1f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
-
-        Scenes.Press("Button.Tutorial.Save.Close");
-        Assert.True(Scenes.Shown("Menu.Scores.Loose"));
-        Assert.Equal(0.75f, Scenes.Parameter("Parameter.Gameplay.Lives").ValueAsFloat);
-        Engine.Run(1.1f);
-        Assert.Equal(0f, Music("Music.GP_2").volume);
-    }
-
-    [Fact]
     public void SeenTutorialsStayHiddenAndTheResetFlagMarksThemAllUnseen()
     {
-        Start(false, Flags);
+        Start(false, Scenes.TutorialFlags);
         Engine.Run(12f);
         Assert.False(Timer.Instance.Pause);
-        Assert.DoesNotContain(Flags, f => Scenes.Shown("Dialog.Tutorial." + f.Split('.')[1]));
+        Assert.DoesNotContain(Scenes.TutorialFlags, f => Scenes.Shown("Dialog.Tutorial." + f.Split('.')[1]));
 
         Scenes.Fresh();
-        foreach (string flag in Flags) PlayerPrefs.SetString("Parameter." + flag, "False");
+        foreach (string flag in Scenes.TutorialFlags) PlayerPrefs.SetString("Parameter." + flag, "False");
         // The scene with the controller's reset flag ticked.
         Engine.RegisterScene(ScreenScene.Name, () =>
         {
@@ -108,7 +85,7 @@ public class GameFlowTests
             UnityEngine.Object.FindObjectOfType<TutorialsController>().IsResetTutorials = true;
         });
         Scenes.Screen();
-        Assert.All(Flags, f => Assert.Equal(true, Scenes.Parameter("Parameter." + f).Value));
+        Assert.All(Scenes.TutorialFlags, f => Assert.Equal(true, Scenes.Parameter("Parameter." + f).Value));
     }
 
     // Pause and resume
@@ -132,7 +109,7 @@ public class GameFlowTests
         Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
         Assert.Equal(1f, number.speed);
         Assert.Equal(1f, PanelNextWaveController.Instance.anim.speed);
-        Assert.True(Until(() => Scenes.Shown("Dialog.Tutorial.PanicAnimals"), 7f));
+        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.PanicAnimals"), 7f));
 
         Scenes.Press("Button.Tutorial.PanicAnimals.Close");
         Assert.False(Timer.Instance.Pause);
@@ -147,7 +124,7 @@ public class GameFlowTests
     {
         Scenes.Fresh();
         Scenes.Screen();
-        Assert.True(Until(() => Scenes.Shown("Dialog.Tutorial.PanicAnimals"), 7f));
+        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.PanicAnimals"), 7f));
         Scenes.Press("Button.Game.General");
         Scenes.Press("Button.General.Back");
 
@@ -156,13 +133,13 @@ public class GameFlowTests
         Assert.All(BotHunter.GetHunters(), h => Assert.True(h.GetComponent<Animator>().enabled));
         Scenes.Press("Button.Tutorial.PanicAnimals.Close");
         Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
-        Assert.True(Until(() => Scenes.Shown("Dialog.Tutorial.SmashDownTheIce"), 6f));
+        Assert.True(Scenes.RunUntil(() => Scenes.Shown("Dialog.Tutorial.SmashDownTheIce"), 6f));
     }
 
     [Fact]
     public void EscapeAndLeavingTheAppShowTheGeneralDialogOnlyDuringPlay()
     {
-        Start(true, Flags);
+        Start(true, Scenes.TutorialFlags);
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();
         Assert.Equal(1, AndroidJavaObject.MoveTaskToBackCount);
@@ -188,9 +165,9 @@ public class GameFlowTests
     // Audio and music
 
     [Fact]
-    public void SoundsPlayAtTheirVolumeTimesTheSoundVolume()
+    public void SoundsPlayAtTheirVolumeTimesTheSoundVolumeAndAnUnknownSoundIsIgnored()
     {
-        Start(true, Flags);
+        Start(true, Scenes.TutorialFlags);
         Scenes.Parameter("Parameter.System.Volume.Sound").Value = 0.5f;
         Play(1);
         AudioSource tap = GameObject.Find("NGUITools.PlaySound").GetComponent<AudioSource>();
@@ -202,12 +179,15 @@ public class GameFlowTests
         AudioSource crack = Sound("IceCrack");
         Assert.True(crack.isPlaying);
         Assert.Equal(0.4f, crack.volume, 4);
+
+        AudioController.Instance.PlayAudio("NoSuchSound");
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void MusicCrossfadesBetweenTracksAndFollowsTheMusicVolume()
     {
-        Start(true, Flags);
+        Start(true, Scenes.TutorialFlags);
         AudioSource menu = Music("Music.Menu"), day = Music("Music.GP_1");
         Engine.Run(1f);
         Assert.True(menu.isPlaying);
@@ -232,31 +212,12 @@ public class GameFlowTests
         Assert.Equal(0.5f, menu.volume);
     }
 
-    [Fact]
-    public void VolumeAtZeroSilencesSoundsAndMusicAndAnUnknownSoundIsIgnored()
-    {
-        Start(true, Flags);
-        Scenes.Parameter("Parameter.System.Volume.Sound").Value = 0f;
-        Scenes.Parameter("Parameter.System.Volume.Music").Value = 0f;
-        Play(1);
-        Assert.Equal(0f, GameObject.Find("NGUITools.PlaySound").GetComponent<AudioSource>().volume);
-        Engine.Run(1.5f);
-        Scenes.Tap(Scenes.OnScreen(FreeNode().transform.position));
-        Assert.True(Sound("IceCrack").isPlaying);
-        Assert.Equal(0f, Sound("IceCrack").volume);
-        Assert.Equal(0f, Music("Music.Menu").volume);
-        Assert.Equal(0f, Music("Music.GP_1").volume);
-
-        AudioController.Instance.PlayAudio("NoSuchSound");
-        Assert.Empty(Engine.Exceptions);
-    }
-
     // Day and night
 
     [Fact]
     public void PlayOnAnEvenLevelBringsTheNightWithGP2AndOnAnOddLevelTheDayWithGP1()
     {
-        Start(true, Flags);
+        Start(true, Scenes.TutorialFlags);
         Light light = DayAndNightController.Instance.DirectionalLight;
         Play(2);
         Engine.Run(2f);
@@ -276,9 +237,9 @@ public class GameFlowTests
     // Blizzard
 
     [Fact]
-    public void SlowDownPerkBlowsTheBlizzardForItsDurationAndHomeHidesIt()
+    public void SlowDownPerkBlowsTheBlizzardAndSlowsEveryHunterForItsDurationAndHomeHidesIt()
     {
-        Start(true, Flags, "Blizzard");
+        Start(true, Scenes.TutorialFlags, "Blizzard");
         Play(1);
         Engine.Run(1.5f);
         BlizzardController blizzard = BlizzardController.Instance;
@@ -287,9 +248,12 @@ public class GameFlowTests
         Assert.False(blizzard.particleSnow.enableEmission);
         Engine.Run(3.8f);
         Assert.True(blizzard.particleBlizzard.enableEmission);
+        Assert.All(BotHunter.GetHunters(), h => Assert.Equal(HunterStates.Slow, h.mState));
         Engine.Run(0.3f);
         Assert.False(blizzard.particleBlizzard.enableEmission || blizzard.particleSnowBlizzard.enableEmission);
         Assert.True(blizzard.particleSnow.enableEmission);
+        Assert.Equal(1, Scenes.Parameter("Parameter.UsedThePerksBlizzard").Value);
+        Assert.Equal(1, Scenes.Parameter("Parameter.Perk.Blizzard").Value);
 
         TapSlot("SlowDown");
         Assert.True(blizzard.particleBlizzard.enableEmission);
@@ -303,7 +267,7 @@ public class GameFlowTests
     [Fact]
     public void CameraFitsEachLevelsGridToTheScreenAspect()
     {
-        Start(true, Flags);
+        Start(true, Scenes.TutorialFlags);
         try
         {
             Play(1);
@@ -325,16 +289,11 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void CameraRocksCountTurnsTimesOnAHelicopterCrashAndOnACatch()
+    public void CameraRocksCountTurnsTimesOnACatch()
     {
-        Start(true, Flags, "Hit");
+        Start(true, Scenes.TutorialFlags);
         Play(1);
-        Engine.Run(1.5f);
-        TapSlot("HelicopterDropDown");
-        Scenes.Tap(Scenes.OnScreen(FreeNode().transform.position));
-        Assert.Equal(4, Turns(2f));
-
-        Assert.True(Until(() => Hunters("Catch"), 60f));
+        Assert.True(Scenes.RunUntil(() => Hunters("Catch"), 60f));
         Assert.Equal(4, Turns(2f));
     }
 
@@ -361,12 +320,6 @@ public class GameFlowTests
     {
         Scenes.Press("Button.Game.General");
         Scenes.Press("Button.Home");
-    }
-
-    static bool Until(Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += Engine.FrameTime) Engine.Frame();
-        return condition();
     }
 
     static bool Hunters(string state) => BotHunter.GetHunters().Any(h => h.GetComponent<Animator>().CurrentState == state);

@@ -18,9 +18,7 @@ public class IceTests
         Scenes.Fresh();
         Random.InitState(seed);
         PlayerPrefs.SetString("Parameter.FirstGame", "True");
-        foreach (string flag in new[] { "Dialog.Freeze", "Dialog.Divert", "Dialog.SkyNemesis", "Dialog.Liberation", "Dialog.WatchOut",
-            "Dialog.GreenPeace", "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce" })
-            PlayerPrefs.SetString("Parameter." + flag, "False");
+        foreach (string flag in Scenes.TutorialFlags) PlayerPrefs.SetString("Parameter." + flag, "False");
         Scenes.Screen();
         Scenes.Press("Button.Continue");
         Scenes.Press("Button.Market.Play");
@@ -52,13 +50,6 @@ public class IceTests
         Engine.Run(0.04f);
     }
 
-    /// <summary>Frames until the condition holds or the game seconds pass.</summary>
-    static bool Until(System.Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += Engine.FrameTime) Engine.Frame();
-        return condition();
-    }
-
     [Fact]
     public void DragBreaksEveryNodeOnTheLine()
     {
@@ -68,7 +59,7 @@ public class IceTests
         int[][] line = { new[] { 0, 0 }, new[] { 1, 0 }, new[] { 2, 1 }, new[] { 3, 1 }, new[] { 3, 2 }, new[] { 4, 3 }, new[] { 4, 4 } };
         int[][] off = { new[] { 1, 1 }, new[] { 2, 0 }, new[] { 4, 2 }, new[] { 3, 3 } };
         NodeIndex b = null;
-        Assert.True(Until(() => (b = (from i in Enumerable.Range(1, s.NodesCountX - 6) from j in Enumerable.Range(1, s.NodesCountZ - 6)
+        Assert.True(Scenes.RunUntil(() => (b = (from i in Enumerable.Range(1, s.NodesCountX - 6) from j in Enumerable.Range(1, s.NodesCountZ - 6)
             where line.Concat(off).All(p => Free(N(i + p[0], j + p[1]))) select new NodeIndex(i, j)).FirstOrDefault()) != null, 20f));
         Drag(N(b.i, b.j), N(b.i + 3, b.j + 1), N(b.i + 4, b.j + 4));
         Assert.All(line, p => Assert.Equal(NodeStates.Destroing, N(b.i + p[0], b.j + p[1]).mNodeState));
@@ -105,7 +96,7 @@ public class IceTests
         NodeFront node = N(at.i, at.j);
         Tap(node);
         Assert.True(node.IsNormalState());
-        Assert.True(Until(() => Free(node), 20f));
+        Assert.True(Scenes.RunUntil(() => Free(node), 20f));
         Tap(node);
         Assert.True(node.IsDestroyed);
         Assert.Empty(Engine.Exceptions);
@@ -121,8 +112,8 @@ public class IceTests
         Assert.Equal(NodeStates.Destroyed, node.mNodeState);
         Engine.Run(7.9f);
         Assert.Equal(NodeStates.Destroyed, node.mNodeState);
-        Assert.True(Until(() => node.mNodeState == NodeStates.Emersion, 2.2f));
-        Assert.True(Until(() => node.IsNormalState(), 1.1f));
+        Assert.True(Scenes.RunUntil(() => node.mNodeState == NodeStates.Emersion, 2.2f));
+        Assert.True(Scenes.RunUntil(() => node.IsNormalState(), 1.1f));
         Assert.False(node.IsDestroyed);
         Assert.Empty(Engine.Exceptions);
     }
@@ -136,7 +127,7 @@ public class IceTests
         // Past the longest delay of ordinary broken ice (12 s from the break at the level load), faults still lie broken.
         Engine.Run(11.3f);
         Assert.All(faults, n => Assert.Equal(NodeStates.Destroyed, n.mNodeState));
-        Assert.True(Until(() => faults.All(n => n.IsNormalState()), 41.5f));
+        Assert.True(Scenes.RunUntil(() => faults.All(n => n.IsNormalState()), 41.5f));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -153,7 +144,7 @@ public class IceTests
         Play(7);
         Assert.Equal(6, SplitController.Instance.MaxAreaNodeCounts);
         System.Func<bool, bool> free = r => (from a in Enumerable.Range(0, 5) from b in Enumerable.Range(0, 3) select Corner(r, a, b)).All(Free);
-        Assert.True(Until(() => free(false) || free(true), 20f));
+        Assert.True(Scenes.RunUntil(() => free(false) || free(true), 20f));
         bool right = !free(false);
         NodeFront[] six = (from a in Enumerable.Range(0, 3) from b in Enumerable.Range(0, 2) select Corner(right, a, b)).ToArray();
         Drag(Corner(right, 4, 0), Corner(right, 3, 1), Corner(right, 2, 2), Corner(right, 0, 2));
@@ -181,19 +172,19 @@ public class IceTests
         System.Func<Obstacle, IEnumerable<NodeFront>> ring = ob => from a in Enumerable.Range(-1, ob.SizeObstacleX + 2)
             from b in Enumerable.Range(-1, ob.SizeObstacleZ + 2) where a < 0 || b < 0 || a == ob.SizeObstacleX || b == ob.SizeObstacleZ
             select N(corner(ob).i + a, corner(ob).j + b);
-        Assert.True(Until(() => (obstacle = Object.FindObjectsOfType<Obstacle>().FirstOrDefault(ob => ob.Bonuses.All(d => d.Hash != "PerkLive") && ring(ob).All(n => Free(n) || n.mNodeState == NodeStates.Destroyed))) != null, 20f));
+        Assert.True(Scenes.RunUntil(() => (obstacle = Object.FindObjectsOfType<Obstacle>().FirstOrDefault(ob => ob.Bonuses.All(d => d.Hash != "PerkLive") && ring(ob).All(n => Free(n) || n.mNodeState == NodeStates.Destroyed))) != null, 20f));
         NodeIndex c = corner(obstacle);
         foreach (BonusData bonus in obstacle.Bonuses) bonus.Probability = 100;
         IParameter sardines = Scenes.Parameter("Parameter.Gameplay.TotalSardins");
         int before = (int)sardines.Value;
 
-        Assert.True(Until(() => { foreach (NodeFront n in ring(obstacle).Where(n => n.IsNormalState())) Tap(n); return ring(obstacle).All(n => n.IsDestroyed); }, 5f));
+        Assert.True(Scenes.RunUntil(() => { foreach (NodeFront n in ring(obstacle).Where(n => n.IsNormalState())) Tap(n); return ring(obstacle).All(n => n.IsDestroyed); }, 5f));
         Engine.Run(0.2f);
         Assert.Equal("Fall", obstacle.GetComponent<Animator>().CurrentState);
         Assert.True(N(c.i, c.j).IsDestroyed);
         Assert.Equal(before + obstacle.CountSardinesForDestroy, sardines.Value);
 
-        Assert.True(Until(() => !obstacle.gameObject.activeSelf, 1f));
+        Assert.True(Scenes.RunUntil(() => !obstacle.gameObject.activeSelf, 1f));
         Bonus dropped = Object.FindObjectsOfType<Bonus>().Single();
         Assert.Contains(obstacle.Bonuses, d => dropped.name.StartsWith(d.Hash));
         Assert.Equal(obstacle.transform.position.x, dropped.transform.position.x);
@@ -205,7 +196,7 @@ public class IceTests
     {
         Play(10);
         Cage cage = null;
-        Assert.True(Until(() => (cage = Object.FindObjectOfType<Cage>()) != null, 60f));
+        Assert.True(Scenes.RunUntil(() => (cage = Object.FindObjectOfType<Cage>()) != null, 60f));
         Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
         NodeIndex at = SurfaceGenerator.Instance.GetNodeIndexByPosition(cage.transform.position);
         NodeFront node = N(at.i, at.j);
@@ -214,17 +205,17 @@ public class IceTests
         Tap(node);
         Assert.True(node.IsNormalState());
         NodeFront[] around = NodeFront.mDirection.Select(d => at + d).Where(NodeFront.IsNodeValid).Select(i => N(i.i, i.j)).ToArray();
-        Assert.True(Until(() => { foreach (NodeFront n in around.Where(n => n.IsNormalState())) Tap(n); return node.IsDestroyed; }, 10f));
+        Assert.True(Scenes.RunUntil(() => { foreach (NodeFront n in around.Where(n => n.IsNormalState())) Tap(n); return node.IsDestroyed; }, 10f));
         Assert.Equal(CageStates.Sink, cage.mState);
         Assert.Equal("CellSinks", cage.GetComponent<Animator>().CurrentState);
 
-        Assert.True(Until(() => !cage.gameObject.activeSelf, 1.1f));
+        Assert.True(Scenes.RunUntil(() => !cage.gameObject.activeSelf, 1.1f));
         Trap trap = Object.FindObjectsOfType<Trap>().Single(t => t.Node == node);
         Assert.StartsWith(cage.HashIceBlock, trap.name);
         Engine.Run(0.5f);
         Assert.Equal(TrapStates.Move, trap.State);
         Assert.Equal(1f, trap.GetComponentInChildren<Animator>().speed);
-        Assert.True(Until(() => node.IsNormalState(), 12f));
+        Assert.True(Scenes.RunUntil(() => node.IsNormalState(), 12f));
         Engine.Run(3f);
         Assert.Equal(TrapStates.Stop, trap.State);
         Assert.Equal(0f, trap.GetComponentInChildren<Animator>().speed);
@@ -251,7 +242,7 @@ public class IceTests
         Assert.Equal("ColliderButtonPlay", InputController.ActiveObjects.Single().name);
 
         // The first tutorial pauses the game; closing it resumes.
-        Assert.True(Until(() => Timer.Instance.Pause, 8f));
+        Assert.True(Scenes.RunUntil(() => Timer.Instance.Pause, 8f));
         Assert.True(Scenes.Shown("Dialog.Tutorial.PanicAnimals"));
         NodeFront node = FreeNode();
         Tap(node);
@@ -267,7 +258,7 @@ public class IceTests
     public void TouchAfterTheLossIsRefused()
     {
         Play(1);
-        Assert.True(Until(() => LevelGenerator.Instance.StatusGame == GameStatus.Loose, 120f));
+        Assert.True(Scenes.RunUntil(() => LevelGenerator.Instance.StatusGame == GameStatus.Loose, 120f));
         Assert.False(Timer.Instance.Pause);
         NodeFront node = FreeNode();
         Tap(node);

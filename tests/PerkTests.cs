@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Perk slots and the five perks, obstacle bonuses, saved perks, the sardine shop, share bonuses.</summary>
+/// <summary>Perk slots and the perks (the slow-down with its blizzard: GameFlowTests), obstacle bonuses, saved perks, the sardine shop, share bonuses.</summary>
 public class PerkTests
 {
     /// <summary>A new start whose saved perks (Parameter.Perk.* names, one each time named) refill the slots.</summary>
@@ -130,24 +130,6 @@ public class PerkTests
 
         Assert.Equal(HunterStates.TelephoneConversation, hunter.mState);
         Used("Divert");
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void SlowDownFromItsSlotBringsTheBlizzardAndSlowsEveryHunterForItsTime()
-    {
-        Playing("Blizzard");
-        PerkSlot slot = Slot("SlowDown");
-
-        TouchUi(slot.gameObject);
-        Engine.Run(2f);
-        Assert.True(BlizzardController.Instance.particleBlizzard.enableEmission);
-        Assert.All(BotHunter.GetHunters(), h => Assert.Equal(HunterStates.Slow, h.mState));
-
-        Engine.Run(2.2f);
-        Assert.False(BlizzardController.Instance.particleBlizzard.enableEmission);
-        Assert.Equal(PerkSlotState.Empty, slot.State);
-        Used("Blizzard");
         Assert.Empty(Engine.Exceptions);
     }
 

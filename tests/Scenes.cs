@@ -14,6 +14,13 @@ public static class Scenes
 {
     static Dictionary<FieldInfo, object> sInitial;
 
+    /// <summary>The nine tutorials' flags, saved as "Parameter." + flag and "False" once seen.</summary>
+    public static readonly string[] TutorialFlags =
+    {
+        "Dialog.Freeze", "Dialog.Divert", "Dialog.SkyNemesis", "Dialog.Liberation", "Dialog.WatchOut", "Dialog.GreenPeace",
+        "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce",
+    };
+
     /// <summary>A new start of the program; the saved settings come from the folder given, or a new one.</summary>
     public static string Fresh(string prefsFolder = null)
     {

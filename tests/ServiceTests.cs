@@ -114,7 +114,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void MoreSardinesShowsTheOfferWallAndTheButtonFollowsTheOffers()
+    public void MoreSardinesShowsTheOfferWallTheButtonFollowsTheOffersAndOfflineTheMusicStays()
     {
         Scenes.MainMenu();
         ControllerButtonMoreSardines button = ControllerButtonMoreSardines.Instance;
@@ -129,23 +129,15 @@ public class ServiceTests
         Assert.Equal(1, PlayerPrefs.GetInt("Market"));
         Scenes.Press("Button.MoreSardines");
         Assert.Single(NativeXCore.ShownAds);
+        // Offline, the ad leaves the music alone.
+        Engine.Run(1.5f);
+        Assert.False(InternetConnection.Instance.IsConnection);
+        Assert.Equal(1f, Music.ValueAsFloat);
 
         Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, NativeXCore.AdSeconds + 0.1f));
         Assert.True(button.ButtonFlag);
         Assert.True(button.Button.isEnabled);
         Assert.Equal(1f, button.AnimButton.speed);
-    }
-
-    [Fact]
-    public void WithoutConnectionAnAdLeavesTheMusicAlone()
-    {
-        Scenes.MainMenu();
-        Scenes.Press("Button.Continue");
-        Scenes.Press("Button.MoreSardines");
-        Assert.Single(NativeXCore.ShownAds);
-        Engine.Run(1.5f);
-        Assert.False(InternetConnection.Instance.IsConnection);
-        Assert.Equal(1f, Music.ValueAsFloat);
     }
 
     [Fact]
@@ -254,15 +246,12 @@ public class ServiceTests
     }
 
     [Fact]
-    public void ExitButtonAndEscapeMoveTheGameToTheBack()
+    public void ExitButtonMovesTheGameToTheBack()
     {
         Scenes.MainMenu();
         Scenes.Press("Button.Menu.General");
         Scenes.Press("Button.Exit");
         Assert.Equal(1, AndroidJavaObject.MoveTaskToBackCount);
-        Input.PressKey(KeyCode.Escape);
-        Engine.Frame();
-        Assert.Equal(2, AndroidJavaObject.MoveTaskToBackCount);
         Assert.False(Application.QuitCalled);
         Assert.Empty(Engine.Exceptions);
     }

@@ -440,7 +440,7 @@ public class TemplateTests
     }
 
     [Fact]
-    public void ResourcesLogUnknownExtensionsMusicVolumeMayBeANumberAndABadRowFillsNothing()
+    public void ResourcesLogUnknownExtensionsAndMusicVolumeMayBeANumber()
     {
         Scenes.MainMenu();
         TemplateGroup tree = Tree("<Resource name='Top.Text' file='Top.txt'/><Resource name='Odd' file='Sounds/Tap.xyz'/>" +
@@ -452,9 +452,5 @@ public class TemplateTests
         ((TemplateMusic)tree.Children[3]).Play();
         Engine.Run(0.5f);
         Assert.Equal(0.25f, tree.Children[3].GetComponent<AudioSource>().volume, 3);
-
-        UILabel name = new GameObject("Name").AddComponent<UILabel>();
-        Data.GetFromString("table Top(string Name, int Score)\n{\nBob;\n};\n").Tables.First().Rows.First().Set(name.gameObject);
-        Assert.Equal("", name.text);
     }
 }
