@@ -14,6 +14,13 @@ public static class Scenes
 {
     static Dictionary<FieldInfo, object> sInitial;
 
+    /// <summary>The nine tutorials' flags, saved as "Parameter." + flag and "False" once seen.</summary>
+    public static readonly string[] TutorialFlags =
+    {
+        "Dialog.Freeze", "Dialog.Divert", "Dialog.SkyNemesis", "Dialog.Liberation", "Dialog.WatchOut", "Dialog.GreenPeace",
+        "Panel.Save", "Panel.PanicAnimals", "Panel.SmashDownTheIce",
+    };
+
     /// <summary>A new start of the program; the saved settings come from the folder given, or a new one.</summary>
     public static string Fresh(string prefsFolder = null)
     {
@@ -111,15 +118,12 @@ public static class Scenes
         return t != null && t.gameObject.activeSelf;
     }
 
-    /// <summary>
-    /// Loads the game scene online from the start: its connection check is pointed at a local web
-    /// server before the first frame. Disposing the server takes the game offline.
-    /// </summary>
-    public static System.Net.HttpListener Online()
+    /// <summary>A local web server answering every request at once, at the url given. Disposing it takes the game offline.</summary>
+    public static System.Net.HttpListener Server(out string url)
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
-        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+        url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
         probe.Stop();
         var server = new System.Net.HttpListener();
         server.Prefixes.Add(url);
@@ -129,6 +133,14 @@ public static class Scenes
             try { while (true) (await server.GetContextAsync()).Response.Close(); }
             catch (Exception) { }
         });
+        return server;
+    }
+
+    /// <summary>Loads the game scene online from the start: its connection check is pointed at a local server before the first frame.</summary>
+    public static System.Net.HttpListener Online()
+    {
+        string url;
+        System.Net.HttpListener server = Server(out url);
         Engine.RegisterScene(ScreenScene.Name, () => { ScreenScene.Create(); UnityEngine.Object.FindObjectOfType<InternetConnection>().TestUrl = url; });
         Screen();
         return server;

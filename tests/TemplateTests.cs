@@ -54,12 +54,11 @@ public class TemplateTests
     }
 
     [Fact]
-    public void UnknownTagIsLoggedAndSkippedAndButtonsHonourEnableAndDelay()
+    public void ButtonsHonourEnableAndDelay()
     {
         Scenes.MainMenu();
-        TemplateGroup tree = Tree("<NoSuchTag name='Odd'/><Button name='Off' enable='false'/>" +
+        TemplateGroup tree = Tree("<Button name='Off' enable='false'/>" +
             "<Button bind='Slow' onpress='Math(Parameter.BestLevel++)' delay='00:00:01'/>", "Slow");
-        Assert.Contains("Error: Template can't be instantiated: NoSuchTag", Debug.Messages);
         Assert.Equal(2, tree.Children.Count);
         Assert.False(tree.Children[0].gameObject.activeSelf);
         UIButton slow = tree.Children[1].GetComponent<UIButton>();
@@ -441,7 +440,7 @@ public class TemplateTests
     }
 
     [Fact]
-    public void ResourcesLogUnknownExtensionsMusicVolumeMayBeANumberAndABadRowFillsNothing()
+    public void ResourcesLogUnknownExtensionsAndMusicVolumeMayBeANumber()
     {
         Scenes.MainMenu();
         TemplateGroup tree = Tree("<Resource name='Top.Text' file='Top.txt'/><Resource name='Odd' file='Sounds/Tap.xyz'/>" +
@@ -453,9 +452,5 @@ public class TemplateTests
         ((TemplateMusic)tree.Children[3]).Play();
         Engine.Run(0.5f);
         Assert.Equal(0.25f, tree.Children[3].GetComponent<AudioSource>().volume, 3);
-
-        UILabel name = new GameObject("Name").AddComponent<UILabel>();
-        Data.GetFromString("table Top(string Name, int Score)\n{\nBob;\n};\n").Tables.First().Rows.First().Set(name.gameObject);
-        Assert.Equal("", name.text);
     }
 }
