@@ -48,9 +48,11 @@ public class GameFlowTests
     {
         Start(true, new[] { "Panel.PanicAnimals", "Dialog.WatchOut" });
         Play(1);
-        foreach (var (perk, tutorial) in new[]
-            { ("SlowDown", "Freeze"), ("Phone", "Divert"), ("HelicopterDropDown", "SkyNemesis"), ("Exemption", "Liberation"), ("Rescue", "GreenPeace") })
+        string[] perks = { "SlowDown", "Phone", "HelicopterDropDown", "Exemption", "Rescue" };
+        string[] tutorials = { "Freeze", "Divert", "SkyNemesis", "Liberation", "GreenPeace" };
+        for (int i = 0; i < perks.Length; i++)
         {
+            string perk = perks[i], tutorial = tutorials[i];
             // Handed out as a falling obstacle hands out its bonus.
             PoolManagerBonuses.Instance.GetObjectByHash("Bonus" + perk);
             Engine.Run(2.9f);
@@ -322,11 +324,11 @@ public class GameFlowTests
         Scenes.Press("Button.Home");
     }
 
-    static bool Hunters(string state) => BotHunter.GetHunters().Any(h => h.GetComponent<Animator>().CurrentState == state);
+    static bool Hunters(string state) { return BotHunter.GetHunters().Any(h => h.GetComponent<Animator>().CurrentState == state); }
 
-    static AudioSource Sound(string hash) => AudioController.Instance.Audios.First(a => a.Hash == hash).Source;
+    static AudioSource Sound(string hash) { return AudioController.Instance.Audios.First(a => a.Hash == hash).Source; }
 
-    static AudioSource Music(string name) => Scenes.Template<TemplateMusic>(name).GetComponent<AudioSource>();
+    static AudioSource Music(string name) { return Scenes.Template<TemplateMusic>(name).GetComponent<AudioSource>(); }
 
     /// <summary>A normal ice node, the farthest from the bots.</summary>
     static NodeFront FreeNode()
@@ -372,5 +374,5 @@ public class GameFlowTests
         return turns;
     }
 
-    static float Signed(float degrees) => ((degrees % 360f) + 540f) % 360f - 180f;
+    static float Signed(float degrees) { return ((degrees % 360f) + 540f) % 360f - 180f; }
 }
