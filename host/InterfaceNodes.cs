@@ -99,8 +99,6 @@ public static class InterfaceNodes
     static void Window(Transform uiRoot, params string[] nameAndButtons)
     {
         GameObject window = Build.Node(nameAndButtons[0], uiRoot);
-        string[] buttons = new string[nameAndButtons.Length - 1];
-        System.Array.Copy(nameAndButtons, 1, buttons, 0, buttons.Length);
         bool dialog = window.name.StartsWith("Dialog.");
         if (dialog)
         {
@@ -108,13 +106,10 @@ public static class InterfaceNodes
             cover.transform.localPosition = new Vector3(0, 0, -1f);
             Build.Box(cover, new Vector3(3.2f, 2f, 0.1f));
         }
-        int row = 0, inRow = buttons.Length;
-        foreach (string button in buttons)
+        int row = 0;
+        for (int i = 1; i < nameAndButtons.Length; i++)
         {
-            if (button.EndsWith(".General") || button == "Button.Market.Play") inRow--;
-        }
-        foreach (string button in buttons)
-        {
+            string button = nameAndButtons[i];
             GameObject go = Build.Node(button, window.transform);
             Build.Box(go, new Vector3(0.3f, 0.15f, 0.1f));
             if (button.EndsWith(".General"))
@@ -127,7 +122,7 @@ public static class InterfaceNodes
             }
             else
             {
-                go.transform.localPosition = new Vector3(0.4f * (row++ - (inRow - 1) / 2f), dialog ? -0.4f : -0.6f, dialog ? -2f : 0);
+                go.transform.localPosition = new Vector3(-1.2f + 0.4f * row++, dialog ? -0.4f : -0.6f, dialog ? -2f : 0);
             }
         }
         window.SetActive(false);
