@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
 /// <summary>
 /// A plain text stand-in for the display, as nothing is drawn: the menus, dialogs and panels shown,
-/// the buttons and perk slots with the screen points that tap them, and during a level the ice, a
-/// character a node.
+/// the buttons, sliders, toggles and perk slots with the screen points that tap them, the labels'
+/// text, and during a level the ice, a character a node.
 /// </summary>
 public static class Display
 {
@@ -82,15 +83,37 @@ public static class Display
         foreach (Collider collider in Touchable(camera))
         {
             PerkSlot slot = collider.GetComponent<PerkSlot>();
+            UISlider slider = collider.GetComponent<UISlider>();
+            UIToggle toggle = collider.GetComponent<UIToggle>();
             Vector2 p = Point(camera, collider);
             if (slot != null)
             {
                 text.AppendLine(string.Format("  perk slot {0} at {1} {2}", string.IsNullOrEmpty(slot.PerkHash) ? "(empty)" : slot.PerkHash, p.x, p.y));
             }
+            else if (slider != null)
+            {
+                // Its ends, rounded inwards so that a tap there still lies on the slider.
+                BoxCollider box = (BoxCollider)collider;
+                Vector3 left = camera.WorldToScreenPoint(box.transform.TransformPoint(box.center - new Vector3(box.size.x / 2, 0, 0)));
+                Vector3 right = camera.WorldToScreenPoint(box.transform.TransformPoint(box.center + new Vector3(box.size.x / 2, 0, 0)));
+                text.AppendLine(string.Format("  {0} {1} from {2} {3} to {4} {5}", collider.name, slider.value.ToString("0.00", CultureInfo.InvariantCulture),
+                    Math.Ceiling(left.x), p.y, Math.Floor(right.x), p.y));
+            }
+            else if (toggle != null)
+            {
+                text.AppendLine(string.Format("  {0} {1} at {2} {3}", collider.name, toggle.value ? "on" : "off", p.x, p.y));
+            }
             else if (collider.GetComponent<MonoBehaviour>() != null)
             {
                 text.AppendLine(string.Format("  {0} at {1} {2}", collider.name, p.x, p.y));
             }
+        }
+        foreach (UILabel label in ui.GetComponentsInChildren<UILabel>())
+        {
+            // A label inside a row (as the top list's) is named with its row.
+            Transform parent = label.transform.parent;
+            string name = parent == ui || parent.parent == ui ? label.name : parent.name + "/" + label.name;
+            if (label.text != "") text.AppendLine("  " + name + " " + label.text);
         }
         if (level && SurfaceGenerator.Instance != null && SurfaceGenerator.Instance.NodesMapFront != null) Ice(text);
         return text.ToString();

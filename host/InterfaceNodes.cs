@@ -43,17 +43,18 @@ public static class InterfaceNodes
         // Main menu. GUIController.NewGameOn finds it by name and plays this clip on it.
         Find(uiRoot, "Menu.Main").AddComponent<Animation>().AddClip(Resources.Load<AnimationClip>("Animations/MenuMain1Hide_NewGame"), "MenuMain1Hide_NewGame");
 
-        // Purchase confirmation: the ButtonBuy* buttons write into its label (LabelDialogCheck).
-        Build.Add<UILabel>("Label.Check", Find(uiRoot, "Dialog.Check").transform);
+        // Purchase confirmation: the ButtonBuy* buttons add what they sell to its label's question (LabelDialogCheck).
+        Build.Add<UILabel>("Label.Check", Find(uiRoot, "Dialog.Check").transform).text = "Buy ";
 
         // The win menu's copy of Parameter.LivedDays, counted up when the menu shows.
         Build.Add<UILabel>("Label.LivedDays", Find(uiRoot, "Menu.Scores.Win").transform);
 
-        // Options menu; its sliders edit the local volume copies.
+        // Options menu; its sliders edit the local volume copies. Each takes touches on its collider,
+        // the sliders along their width.
         Transform options = Find(uiRoot, "Menu.Options").transform;
-        Build.Add<UISlider>("Slider.Sound", options);
-        Build.Add<UISlider>("Slider.Music", options);
-        Build.Add<UIToggle>("Toggle.Mute", options);
+        Build.Box(Build.Add<UISlider>("Slider.Sound", options).gameObject, new Vector3(1.2f, 0.15f, 0.1f)).transform.localPosition = new Vector3(0, 0.4f, 0);
+        Build.Box(Build.Add<UISlider>("Slider.Music", options).gameObject, new Vector3(1.2f, 0.15f, 0.1f)).transform.localPosition = new Vector3(0, 0.1f, 0);
+        Build.Box(Build.Add<UIToggle>("Toggle.Mute", options).gameObject, new Vector3(0.15f, 0.15f, 0.1f)).transform.localPosition = new Vector3(0, -0.2f, 0);
 
         // Top list (TemplateTop fills it in OnEnable); the item prototype (cloned as "Top.Item")
         // has one label per column of Top.txt; a picture and a sprite.

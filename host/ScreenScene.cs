@@ -538,10 +538,12 @@ public static class ScreenScene
 
         GameObject bonusPrices = Build.Node("BonusPrices", uiRoot.transform);
         BonusPriceController prices = Build.Add<BonusPriceController>(bonusPrices);
-        prices.LabelsPriceDialogTanks = Build.Add<UILabel>("LabelThanks", bonusPrices.transform);
-        prices.LabelsPriceShare = Label("LabelPriceShare", bonusPrices.transform, "Share: +<price>");
-        prices.LabelsPriceSubscribe = Label("LabelPriceSubscribe", bonusPrices.transform, "Subscribe: +<price>");
-        prices.LabelsPriceFeedback = Label("LabelPriceFeedback", bonusPrices.transform, "Feedback: +<price>");
+        // Its labels are the thanks dialog's and the market menu's, shown with them.
+        prices.LabelsPriceDialogTanks = Build.Add<UILabel>("LabelThanks", InterfaceNodes.Find(uiRoot.transform, "Dialog.ThanksShare").transform);
+        Transform market = InterfaceNodes.Find(uiRoot.transform, "Menu.Market").transform;
+        prices.LabelsPriceShare = Label("LabelPriceShare", market, "Share: +<price>");
+        prices.LabelsPriceSubscribe = Label("LabelPriceSubscribe", market, "Subscribe: +<price>");
+        prices.LabelsPriceFeedback = Label("LabelPriceFeedback", market, "Feedback: +<price>");
     }
 
     static UILabel Label(string name, Transform parent, string text)
@@ -583,22 +585,31 @@ public static class ScreenScene
     {
         GameObject market = Build.Node("Market", uiRoot.transform);
         ControllerPricesInTheStore prices = Build.Add<ControllerPricesInTheStore>(market);
-        // The buttons and the scrolled view belong to the market menu, shown and hidden with it.
+        // The buttons, their price labels and the scrolled view belong to the market menu, shown and hidden with it.
         GameObject menu = InterfaceNodes.Find(uiRoot.transform, "Menu.Market");
         sButtons = 0;
         GameObject target = Build.Node("PerkManagerTarget", uiRoot.transform);
         GameObject environment = Build.Node("PerkManagerEnviroment", uiRoot.transform);
         target.SetActive(false);
         environment.SetActive(false);
+        prices.PriceDivert = 300;
+        prices.PriceHit = 500;
+        prices.PriceKey = 400;
+        prices.PriceBlizzard = 300;
+        prices.PriceHelp = 400;
+        prices.PriceHeart = 200;
+        prices.PriceOffAds = 15000;
+        prices.PriceBear = 3000;
+        prices.PriceFox = 2000;
 
         // Phone (Divert) and SlowDown (Blizzard) go to the environment panel, as PerksSaveController places them.
-        prices.ButtonDivert = BuyPerk<ButtonBuyDivert>(menu, "ButtonBuyDivert", environment);
-        prices.ButtonHit = BuyPerk<ButtonBuyHit>(menu, "ButtonBuyHit", target);
-        prices.ButtonKey = BuyPerk<ButtonBuyKey>(menu, "ButtonBuyKey", target);
-        prices.ButtonBlizzard = BuyPerk<ButtonBuyBlizzard>(menu, "ButtonBuyBlizzard", environment);
-        prices.ButtonHelp = BuyPerk<ButtonBuyHelp>(menu, "ButtonBuyHelp", target);
-        prices.ButtonLive = Buy<ButtonBuyLive>(menu, "ButtonBuyLive");
-        prices.ButtonLive2 = Buy<ButtonBuyLive>(menu, "ButtonBuyLive2");
+        prices.ButtonDivert = BuyPerk<ButtonBuyDivert>(menu, "ButtonBuyDivert", prices.PriceDivert, environment);
+        prices.ButtonHit = BuyPerk<ButtonBuyHit>(menu, "ButtonBuyHit", prices.PriceHit, target);
+        prices.ButtonKey = BuyPerk<ButtonBuyKey>(menu, "ButtonBuyKey", prices.PriceKey, target);
+        prices.ButtonBlizzard = BuyPerk<ButtonBuyBlizzard>(menu, "ButtonBuyBlizzard", prices.PriceBlizzard, environment);
+        prices.ButtonHelp = BuyPerk<ButtonBuyHelp>(menu, "ButtonBuyHelp", prices.PriceHelp, target);
+        prices.ButtonLive = Buy<ButtonBuyLive>(menu, "ButtonBuyLive", prices.PriceHeart);
+        prices.ButtonLive2 = Buy<ButtonBuyLive>(menu, "ButtonBuyLive2", prices.PriceHeart);
 
         GameObject view = Build.Node("MarketView", menu.transform);
         Build.Add<UIScrollView>(view);
@@ -609,29 +620,20 @@ public static class ScreenScene
         scroll.ContainerButtonOffADS = Build.Node("ContainerOffADS", view.transform);
         scroll.ContainerButtonBear = Build.Node("ContainerBear", view.transform);
         scroll.ContainerButtonPolarFox = Build.Node("ContainerPolarFox", view.transform);
-        prices.ButtonOffADS = Buy<ButtonBuyOffADS>(scroll.ContainerButtonOffADS, "ButtonBuyOffADS");
-        prices.ButtonBear = Buy<ButtonBuyBear>(scroll.ContainerButtonBear, "ButtonBuyBear");
-        prices.ButtonFox = Buy<ButtonBayArcticFox>(scroll.ContainerButtonPolarFox, "ButtonBayArcticFox");
+        prices.ButtonOffADS = Buy<ButtonBuyOffADS>(scroll.ContainerButtonOffADS, "ButtonBuyOffADS", prices.PriceOffAds);
+        prices.ButtonBear = Buy<ButtonBuyBear>(scroll.ContainerButtonBear, "ButtonBuyBear", prices.PriceBear);
+        prices.ButtonFox = Buy<ButtonBayArcticFox>(scroll.ContainerButtonPolarFox, "ButtonBayArcticFox", prices.PriceFox);
 
-        prices.LabelDivert = Build.Add<UILabel>("LabelDivert", market.transform);
-        prices.LabelHit = Build.Add<UILabel>("LabelHit", market.transform);
-        prices.LabelKey = Build.Add<UILabel>("LabelKey", market.transform);
-        prices.LabelBlizzard = Build.Add<UILabel>("LabelBlizzard", market.transform);
-        prices.LabelHelp = Build.Add<UILabel>("LabelHelp", market.transform);
-        prices.LabelHeart = Build.Add<UILabel>("LabelHeart", market.transform);
-        prices.LabelHeart2 = Build.Add<UILabel>("LabelHeart2", market.transform);
-        prices.LabelOffAds = Build.Add<UILabel>("LabelOffAds", market.transform);
-        prices.LabelBear = Build.Add<UILabel>("LabelBear", market.transform);
-        prices.LabelFox = Build.Add<UILabel>("LabelFox", market.transform);
-        prices.PriceDivert = 300;
-        prices.PriceHit = 500;
-        prices.PriceKey = 400;
-        prices.PriceBlizzard = 300;
-        prices.PriceHelp = 400;
-        prices.PriceHeart = 200;
-        prices.PriceOffAds = 15000;
-        prices.PriceBear = 3000;
-        prices.PriceFox = 2000;
+        prices.LabelDivert = Build.Add<UILabel>("LabelDivert", menu.transform);
+        prices.LabelHit = Build.Add<UILabel>("LabelHit", menu.transform);
+        prices.LabelKey = Build.Add<UILabel>("LabelKey", menu.transform);
+        prices.LabelBlizzard = Build.Add<UILabel>("LabelBlizzard", menu.transform);
+        prices.LabelHelp = Build.Add<UILabel>("LabelHelp", menu.transform);
+        prices.LabelHeart = Build.Add<UILabel>("LabelHeart", menu.transform);
+        prices.LabelHeart2 = Build.Add<UILabel>("LabelHeart2", menu.transform);
+        prices.LabelOffAds = Build.Add<UILabel>("LabelOffAds", menu.transform);
+        prices.LabelBear = Build.Add<UILabel>("LabelBear", menu.transform);
+        prices.LabelFox = Build.Add<UILabel>("LabelFox", menu.transform);
 
         foreach (string hash in new[] { "Junior", "Midle", "Expert" })
         {
@@ -651,18 +653,19 @@ public static class ScreenScene
         return button;
     }
 
-    static T Buy<T>(GameObject parent, string name) where T : MonoBehaviour
+    /// <summary>A buy button; the check dialog's question (its label's text) ends with what it buys and the price.</summary>
+    static T Buy<T>(GameObject parent, string name, int price) where T : MonoBehaviour
     {
         GameObject button = ShopButton(name, parent);
         T buy = Build.Add<T>(button);
-        typeof(T).GetField("IssuePurchase").SetValue(buy, name.Replace("ButtonBuy", "").Replace("ButtonBay", ""));
+        typeof(T).GetField("IssuePurchase").SetValue(buy, name.Replace("ButtonBuy", "").Replace("ButtonBay", "") + " for " + price + " sardines?");
         typeof(T).GetField("LabelDialogCheck").SetValue(buy, InterfaceNodes.CheckLabel(parent.transform.root));
         return buy;
     }
 
-    static T BuyPerk<T>(GameObject parent, string name, GameObject manager) where T : MonoBehaviour
+    static T BuyPerk<T>(GameObject parent, string name, int price, GameObject manager) where T : MonoBehaviour
     {
-        T buy = Buy<T>(parent, name);
+        T buy = Buy<T>(parent, name, price);
         typeof(T).GetField("MyPerkManager").SetValue(buy, manager);
         return buy;
     }

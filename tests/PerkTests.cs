@@ -268,7 +268,7 @@ public class PerkTests
 
         Click("ButtonBuyDivert");
         Assert.True(Scenes.Shown("Dialog.Check"));
-        Assert.EndsWith("Divert", ControllerPricesInTheStore.Instance.ButtonDivert.LabelDialogCheck.text);
+        Assert.Equal("Buy Divert for 300 sardines?", ControllerPricesInTheStore.Instance.ButtonDivert.LabelDialogCheck.text);
         Scenes.Press("Button.Check.Yes");
 
         Assert.Equal(700, Value("Parameter.Gameplay.TotalSardins"));

@@ -179,25 +179,29 @@ public class TemplateTests
     }
 
     [Fact]
-    public void OptionsApplyCommitsTheEditedCopiesAndCancelRestoresThem()
+    public void OptionsApplyCommitsTheTappedSlidersAndMuteAndCancelRestoresThem()
     {
         Scenes.MainMenu();
         IParameter sound = P("Parameter.System.Volume.Sound");
         UISlider slider = Node<UISlider>("Slider.Sound");
-        Scenes.Press("Button.Menu.General");
-        Scenes.Press("Button.General.Options");
-        slider.value = 0.3f;
-        Scenes.Press("Button.Options.Apply");
+        Program.Play("Button.Menu.General");
+        Program.Play("Button.General.Options");
+        // 30% along the music slider, which runs from 400 440 to 880 440.
+        Program.Play("544 440");
+        Program.Play("Toggle.Mute");
+        Program.Play("Button.Options.Apply");
         Assert.True(Scenes.Shown("Menu.Main"));
-        Assert.Equal(0.3f, PlayerPrefs.GetFloat("Parameter.System.Volume.Sound", 0f));
+        Assert.Equal(0.3f, P("Parameter.System.Volume.Music").ValueAsFloat, 3);
+        Assert.Equal(0.3f, PlayerPrefs.GetFloat("Parameter.System.Volume.Music", 0f), 3);
+        Assert.Equal(0f, PlayerPrefs.GetFloat("Parameter.System.Volume.Sound", 1f));
 
         Scenes.Press("Button.Menu.General");
         Scenes.Press("Button.General.Options");
         slider.value = 0.9f;
         Scenes.Press("Button.Options.Cancel");
         Assert.False(Scenes.Shown("Menu.Options"));
-        Assert.Equal(0.3f, sound.Value);
-        Assert.Equal(0.3f, slider.value);
+        Assert.Equal(0f, sound.Value);
+        Assert.Equal(0f, slider.value);
     }
 
     [Fact]

@@ -1,10 +1,14 @@
 // Stand-in for the NGUI UI library: the event camera. It turns the touch (or the mouse button) into
 // NGUI's messages on the object whose collider lies under it: OnPress(true) when the touch begins,
-// OnPress(false) when it ends, then OnClick if it ends over the same object.
+// OnDrag while it moves, OnPress(false) when it ends, then OnClick if it ends over the same object.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
+    /// <summary>The camera and the screen point of the touch being handled.</summary>
+    public static Camera currentCamera;
+    public static Vector2 lastTouchPosition;
+
     Camera mCamera;
     GameObject mPressed;
     bool mWasDown;
@@ -24,10 +28,17 @@ public class UICamera : MonoBehaviour
     {
         bool down = Input.touchCount > 0 || Input.GetMouseButton(0);
         Vector3 position = Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
+        Vector2 delta = position - (Vector3)lastTouchPosition;
+        currentCamera = mCamera;
+        lastTouchPosition = position;
         if (down && !mWasDown)
         {
             mPressed = Hovered(position);
             if (mPressed != null) mPressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        }
+        else if (down && mPressed != null && (Vector3)delta != Vector3.zero)
+        {
+            mPressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
         }
         else if (!down && mWasDown && mPressed != null)
         {

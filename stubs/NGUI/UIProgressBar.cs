@@ -1,5 +1,7 @@
 // Stand-in for the NGUI UI library: progress bar, slider and toggle. Setting value to a different
-// value fires every delegate in onChange, as the game's bindings rely on.
+// value fires every delegate in onChange, as the game's bindings rely on. A press or a drag on a
+// slider sets its value from where the touch lies along its box collider (0 at the left end, 1 at
+// the right); a click on a toggle flips it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,6 +27,25 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar
 {
+    void OnPress(bool pressed)
+    {
+        if (pressed) ValueAt(UICamera.lastTouchPosition);
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        ValueAt(UICamera.lastTouchPosition);
+    }
+
+    /// <summary>The touch projected on the line between the collider's two ends on the screen.</summary>
+    void ValueAt(Vector2 touch)
+    {
+        BoxCollider box = GetComponent<BoxCollider>();
+        Vector2 left = UICamera.currentCamera.WorldToScreenPoint(transform.TransformPoint(box.center - new Vector3(box.size.x / 2, 0, 0)));
+        Vector2 right = UICamera.currentCamera.WorldToScreenPoint(transform.TransformPoint(box.center + new Vector3(box.size.x / 2, 0, 0)));
+        Vector3 along = right - left;
+        value = Vector3.Dot(touch - left, along) / along.sqrMagnitude;
+    }
 }
 
 public class UIToggle : MonoBehaviour
@@ -42,5 +63,10 @@ public class UIToggle : MonoBehaviour
             mValue = value;
             EventDelegate.Execute(onChange);
         }
+    }
+
+    void OnClick()
+    {
+        value = !value;
     }
 }

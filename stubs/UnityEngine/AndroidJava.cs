@@ -1,5 +1,6 @@
 // Stand-in for Unity's Android Java bridge (AndroidJavaClass / AndroidJavaObject). There is no Java
-// VM: a static field read gives a plain object, and a method call is not run (moveTaskToBack is counted).
+// VM: a static field read gives a plain object, and a method call is not run (moveTaskToBack is counted
+// and logged).
 namespace UnityEngine
 {
     public class AndroidJavaObject
@@ -20,10 +21,14 @@ namespace UnityEngine
             return default(T);
         }
 
-        /// <summary>Counts moveTaskToBack; every call gives default.</summary>
+        /// <summary>Counts and logs moveTaskToBack; every call gives default.</summary>
         public T Call<T>(string methodName, params object[] args)
         {
-            if (methodName == "moveTaskToBack") MoveTaskToBackCount++;
+            if (methodName == "moveTaskToBack")
+            {
+                MoveTaskToBackCount++;
+                Debug.Log(Name + ".moveTaskToBack: the game goes to the background");
+            }
             return default(T);
         }
     }
