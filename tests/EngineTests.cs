@@ -77,17 +77,35 @@ public class EngineTests
     [Fact]
     public void ConnectionFollowsALocalServerGoingAwayAndComingBack()
     {
-        Scenes.MainMenu();
-        InternetConnection connection = InternetConnection.Instance;
-        Assert.True(Scenes.RunUntil(() => !ControllerButtonMoreSardines.Instance.ButtonFlag, 10f));
-        string url;
-        using (Scenes.Server(out url))
+        Scenes.Fresh();
+        PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        PlayerPrefs.SetFloat("Parameter.System.Volume.Music", 0.8f);
+        InternetConnection connection;
+        ControllerButtonMoreSardines button;
+        IParameter music;
+        using (Scenes.Online())
         {
-            connection.TestUrl = url;
-            Assert.True(Scenes.RunUntil(() => connection.IsConnection, 10f));
-            Assert.True(ControllerButtonMoreSardines.Instance.ButtonFlag);
+            connection = InternetConnection.Instance;
+            button = ControllerButtonMoreSardines.Instance;
+            music = Scenes.Parameter("Parameter.System.Volume.Music");
+            // Online, the music is muted a second after the start until an offer loads.
+            Assert.True(Scenes.RunUntil(() => music.ValueAsFloat == 0f, 2f));
+            Assert.True(connection.IsConnection);
+            Assert.True(button.ButtonFlag);
         }
-        Assert.True(Scenes.RunUntil(() => !connection.IsConnection, 10f));
-        Assert.False(ControllerButtonMoreSardines.Instance.ButtonFlag);
+        // Gone before the offers are fetched: the fetch answers after the connection check has found
+        // the server gone, and loads nothing, so the button stays off.
+        Assert.True(Scenes.RunUntil(() => !connection.IsConnection, connection.TimeCheckConnection));
+        Assert.False(button.ButtonFlag);
+        Assert.False(Scenes.RunUntil(() => button.ButtonFlag, 2 * NativeXCore.NetworkSeconds));
+        Assert.Equal(0f, music.ValueAsFloat);
+
+        using (Scenes.Server(connection.TestUrl))
+        {
+            Assert.True(Scenes.RunUntil(() => connection.IsConnection, 2 * connection.TimeCheckConnection));
+            Assert.True(Scenes.RunUntil(() => Scenes.Template<TemplateAdvertiserInitialize>("Services.Advertiser").IsOffersReady, 2 * NativeXCore.NetworkSeconds));
+            Assert.True(button.ButtonFlag);
+            Assert.Equal(0.8f, music.ValueAsFloat);
+        }
     }
 }

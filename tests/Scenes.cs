@@ -118,13 +118,22 @@ public static class Scenes
         return t != null && t.gameObject.activeSelf;
     }
 
-    /// <summary>A local web server answering every request at once, at the url given. Disposing it takes the game offline.</summary>
+    /// <summary>A local web server answering every request at once, at a free port's url. Disposing it takes the game offline.</summary>
     public static System.Net.HttpListener Server(out string url)
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
         probe.Stop();
+        return Server(url);
+    }
+
+    /// <summary>A local web server answering every request at once, at the url given.</summary>
+    public static System.Net.HttpListener Server(string url)
+    {
+        // A test's frame loop holds a pool thread: the server's and the requests' work is not left
+        // waiting for the pool to grow, which takes up to a second of real time, many game seconds.
+        System.Threading.ThreadPool.SetMinThreads(8, 8);
         var server = new System.Net.HttpListener();
         server.Prefixes.Add(url);
         server.Start();
@@ -136,12 +145,12 @@ public static class Scenes
         return server;
     }
 
-    /// <summary>Loads the game scene online from the start: its connection check is pointed at a local server before the first frame.</summary>
+    /// <summary>Loads the game scene online from the start: its connection check and the ad network are pointed at a local server before the first frame.</summary>
     public static System.Net.HttpListener Online()
     {
         string url;
         System.Net.HttpListener server = Server(out url);
-        Engine.RegisterScene(ScreenScene.Name, () => { ScreenScene.Create(); UnityEngine.Object.FindObjectOfType<InternetConnection>().TestUrl = url; });
+        Engine.RegisterScene(ScreenScene.Name, () => { ScreenScene.Create(); UnityEngine.Object.FindObjectOfType<InternetConnection>().TestUrl = url; NativeXCore.Url = url; });
         Screen();
         return server;
     }

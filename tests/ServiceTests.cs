@@ -120,66 +120,86 @@ public class ServiceTests
     [Fact]
     public void MoreSardinesShowsTheOfferWallTheButtonFollowsTheOffersAndOfflineTheMusicStays()
     {
-        Scenes.MainMenu();
-        ControllerButtonMoreSardines button = ControllerButtonMoreSardines.Instance;
-        Scenes.Press("Button.Continue");
-        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 2 * NativeXCore.NetworkSeconds));
+        // The ad network answers; the connection check finds no server.
+        Scenes.Fresh();
+        PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        string url;
+        using (Scenes.Server(out url))
+        {
+            NativeXCore.Url = url;
+            Scenes.Screen();
+            ControllerButtonMoreSardines button = ControllerButtonMoreSardines.Instance;
+            Scenes.Press("Button.Continue");
+            Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 2 * NativeXCore.NetworkSeconds));
 
-        Scenes.Press("Button.MoreSardines");
-        Assert.Equal(new[] { (string)NativeXAdPlacement.STOREOPEN }, NativeXCore.ShownAds);
-        Assert.False(button.ButtonFlag);
-        Assert.False(button.Button.isEnabled);
-        Assert.Equal(0f, button.AnimButton.speed);
-        Assert.Equal(1, PlayerPrefs.GetInt("Market"));
-        Scenes.Press("Button.MoreSardines");
-        Assert.Single(NativeXCore.ShownAds);
-        // Offline, the ad leaves the music alone.
-        Engine.Run(1.5f);
-        Assert.False(InternetConnection.Instance.IsConnection);
-        Assert.Equal(1f, Music.ValueAsFloat);
+            Scenes.Press("Button.MoreSardines");
+            Assert.Equal(new[] { (string)NativeXAdPlacement.STOREOPEN }, NativeXCore.ShownAds);
+            Assert.False(button.ButtonFlag);
+            Assert.False(button.Button.isEnabled);
+            Assert.Equal(0f, button.AnimButton.speed);
+            Assert.Equal(1, PlayerPrefs.GetInt("Market"));
+            Scenes.Press("Button.MoreSardines");
+            Assert.Single(NativeXCore.ShownAds);
+            // Offline, the ad leaves the music alone.
+            Engine.Run(1.5f);
+            Assert.False(InternetConnection.Instance.IsConnection);
+            Assert.Equal(1f, Music.ValueAsFloat);
 
-        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, NativeXCore.AdSeconds + NativeXCore.NetworkSeconds + 0.1f));
-        Assert.True(button.ButtonFlag);
-        Assert.True(button.Button.isEnabled);
-        Assert.Equal(1f, button.AnimButton.speed);
+            Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, NativeXCore.AdSeconds + NativeXCore.NetworkSeconds + 0.1f));
+            Assert.True(button.ButtonFlag);
+            Assert.True(button.Button.isEnabled);
+            Assert.Equal(1f, button.AnimButton.speed);
+        }
     }
 
     [Fact]
     public void AdRewardsGivenByTheServiceAreAddedAndLogged()
     {
-        Scenes.MainMenu();
-        // The service answers, and the first look for rewards finds none.
-        Engine.Run(NativeXCore.NetworkSeconds);
-        int sardines = Sardines.ValueAsInteger;
-        NativeXCore.AddRewardForTest("Sardines", "1", 250);
-        NativeXCore.AddRewardForTest("Sardines", "2", 50.5);
-        Engine.Run(9.5f);
-        Assert.Equal(sardines, Sardines.ValueAsInteger);
-        Engine.Run(1f);
-        Assert.Equal(sardines + 300, Sardines.ValueAsInteger);
-        Assert.Equal(new[] { ("Advertizer", "Reward", 0) }, GoogleAnalytics.Events);
-        Assert.Equal("PLACEHOLDER-ANALYTICS-ACCOUNT", GoogleAnalytics.Account);
+        Scenes.Fresh();
+        PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        string url;
+        using (Scenes.Server(out url))
+        {
+            NativeXCore.Url = url;
+            Scenes.Screen();
+            // The service answers, and the first look for rewards finds none.
+            Engine.Run(NativeXCore.NetworkSeconds);
+            int sardines = Sardines.ValueAsInteger;
+            NativeXCore.AddRewardForTest("Sardines", "1", 250);
+            NativeXCore.AddRewardForTest("Sardines", "2", 50.5);
+            Engine.Run(9.5f);
+            Assert.Equal(sardines, Sardines.ValueAsInteger);
+            Engine.Run(1f);
+            Assert.Equal(sardines + 300, Sardines.ValueAsInteger);
+            Assert.Equal(new[] { ("Advertizer", "Reward", 0) }, GoogleAnalytics.Events);
+            Assert.Equal("PLACEHOLDER-ANALYTICS-ACCOUNT", GoogleAnalytics.Account);
+        }
     }
 
     [Fact]
     public void FailedAdInitialisationIsRetriedAfterAMinute()
     {
         Scenes.Fresh();
-        PlayerPrefs.SetString("Parameter.FirstGame", "True");
-        NativeXCore.FailInitialization = true;
-        Scenes.Screen();
-        Engine.Run(2 * NativeXCore.NetworkSeconds);
-        Scenes.Press("Button.Continue");
-        Scenes.Press("Button.MoreSardines");
-        Assert.Empty(NativeXCore.ShownAds);
+        string url;
+        using (Scenes.Server(out url))
+        {
+            NativeXCore.Url = url;
+            PlayerPrefs.SetString("Parameter.FirstGame", "True");
+            NativeXCore.FailInitialization = true;
+            Scenes.Screen();
+            Engine.Run(2 * NativeXCore.NetworkSeconds);
+            Scenes.Press("Button.Continue");
+            Scenes.Press("Button.MoreSardines");
+            Assert.Empty(NativeXCore.ShownAds);
 
-        // The failure came back after NetworkSeconds; the retry a minute later takes two more to load the offers.
-        NativeXCore.FailInitialization = false;
-        Engine.Run(59.5f + NativeXCore.NetworkSeconds);
-        Assert.False(Ads.IsOffersReady);
-        Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 1f));
-        Scenes.Press("Button.MoreSardines");
-        Assert.Single(NativeXCore.ShownAds);
+            // The failure came back after NetworkSeconds; the retry a minute later takes two more to load the offers.
+            NativeXCore.FailInitialization = false;
+            Engine.Run(59.5f + NativeXCore.NetworkSeconds);
+            Assert.False(Ads.IsOffersReady);
+            Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 1f));
+            Scenes.Press("Button.MoreSardines");
+            Assert.Single(NativeXCore.ShownAds);
+        }
     }
 
     // Leaderboards and achievements

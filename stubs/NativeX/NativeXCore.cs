@@ -1,6 +1,8 @@
-// Stand-in for the NativeX ad SDK: NativeXCore. No ad network is reached: initialization succeeds
-// (unless a test sets FailInitialization) and every fetch loads an ad, each answered NetworkSeconds
-// of game time later, as over a network; showing a loaded ad plays it
+// Stand-in for the NativeX ad SDK: NativeXCore. Initialization and each fetch send a GET to the ad
+// network (Url) and are answered NetworkSeconds of game time later, as over a network (or once the
+// request is back, if later): if the network answered, initialization succeeds (unless a test sets
+// FailInitialization) and the fetch loads an ad; if not, initialization fails and the fetch raises
+// noAdLoaded. Showing a loaded ad plays it
 // (audio on; AdSeconds of game time later, as the player closes it: action completed, audio off)
 // and uses it up, and redeemRewards hands over only the rewards a test queued. Callbacks are queued
 // and delivered by NativeXHandler.Update.
@@ -20,6 +22,9 @@ public static class NativeXCore
 
     /// <summary>Test entry point: while true, initialization reports failure.</summary>
     public static bool FailInitialization;
+
+    /// <summary>The ad network's address; the host points it at this machine. Null, as at a start, reaches nothing.</summary>
+    public static string Url;
 
     public static bool IsInitialized { get; private set; }
     public static NativeXAndroid Android { get; private set; }
@@ -43,6 +48,7 @@ public static class NativeXCore
     {
         NativeXHandler.ClearForTest();
         FailInitialization = false;
+        Url = null;
         IsInitialized = false;
         Android = null;
         IOS = null;
@@ -71,17 +77,30 @@ public static class NativeXCore
         }
     }
 
+    /// <summary>Asks the ad network now and, NetworkSeconds later or once it has answered if later, hands on whether it did.</summary>
+    static void AskNetwork(Action<bool> answer)
+    {
+        WWW request = new WWW(Url);
+        sLater.Add(new KeyValuePair<float, Action>(Time.time + NetworkSeconds, () => Await(request, answer)));
+    }
+
+    static void Await(WWW request, Action<bool> answer)
+    {
+        if (request.isDone) answer(request.error == null);
+        else sPending.Enqueue(() => Await(request, answer));
+    }
+
     public static void initialization(NativeXAndroid android, NativeXiOS ios)
     {
         Android = android;
         IOS = ios;
         bool result = !FailInitialization;
-        sLater.Add(new KeyValuePair<float, Action>(Time.time + NetworkSeconds, () =>
+        AskNetwork(answered =>
         {
-            IsInitialized = result;
-            Debug.Log("NativeXCore.initialization: " + (result ? "succeeded" : "failed"));
-            NativeXHandler.RaiseDidSDKInitialize(result);
-        }));
+            IsInitialized = result && answered;
+            Debug.Log("NativeXCore.initialization: " + (IsInitialized ? "succeeded" : "failed"));
+            NativeXHandler.RaiseDidSDKInitialize(IsInitialized);
+        });
     }
 
     public static void fetchAd(NativeXAdPlacement placement)
@@ -92,11 +111,16 @@ public static class NativeXCore
             Debug.Log("NativeXCore.fetchAd: SDK not initialized, " + name + " not fetched");
             return;
         }
-        sLater.Add(new KeyValuePair<float, Action>(Time.time + NetworkSeconds, () =>
+        AskNetwork(answered =>
         {
+            if (!answered)
+            {
+                NativeXHandler.RaiseNoAdLoaded(name);
+                return;
+            }
             sLoaded.Add(name);
             NativeXHandler.RaiseDidAdLoad(name);
-        }));
+        });
     }
 
     public static void showReadyAd(NativeXAdPlacement placement)

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class NativeXHandler : MonoBehaviour
 {
-#pragma warning disable 0067, 0414 // raised only by a real SDK (no fill, expiry, leaving the app, failures)
+#pragma warning disable 0067, 0414 // raised only by a real SDK (expiry, leaving the app, failures)
     public static event Action<bool> e_didSDKinitialize;
     public static event Action<NativeXRewardData> e_rewardTransferred;
     public static event Action<string> e_didAdLoad;
@@ -29,6 +29,7 @@ public class NativeXHandler : MonoBehaviour
     internal static void RaiseDidSDKInitialize(bool result) { e_didSDKinitialize?.Invoke(result); }
     internal static void RaiseRewardTransferred(NativeXRewardData data) { e_rewardTransferred?.Invoke(data); }
     internal static void RaiseDidAdLoad(string placement) { e_didAdLoad?.Invoke(placement); }
+    internal static void RaiseNoAdLoaded(string placement) { e_noAdLoaded?.Invoke(placement); }
     internal static void RaiseActionCompleted(string placement) { e_actionCompleted?.Invoke(placement); }
     internal static void RaiseWillPlayAudio(bool willPlay) { e_willPlayAudio?.Invoke(willPlay); }
 
