@@ -180,20 +180,20 @@ public class ServiceTests
     public void FailedAdInitialisationIsRetriedAfterAMinute()
     {
         Scenes.Fresh();
+        PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        // The ad network does not answer at first.
         string url;
-        using (Scenes.Server(out url))
-        {
-            NativeXCore.Url = url;
-            PlayerPrefs.SetString("Parameter.FirstGame", "True");
-            NativeXCore.FailInitialization = true;
-            Scenes.Screen();
-            Engine.Run(2 * NativeXCore.NetworkSeconds);
-            Scenes.Press("Button.Continue");
-            Scenes.Press("Button.MoreSardines");
-            Assert.Empty(NativeXCore.ShownAds);
+        Scenes.Server(out url).Close();
+        NativeXCore.Url = url;
+        Scenes.Screen();
+        Engine.Run(2 * NativeXCore.NetworkSeconds);
+        Scenes.Press("Button.Continue");
+        Scenes.Press("Button.MoreSardines");
+        Assert.Empty(NativeXCore.ShownAds);
 
-            // The failure came back after NetworkSeconds; the retry a minute later takes two more to load the offers.
-            NativeXCore.FailInitialization = false;
+        // The failure came back after NetworkSeconds; the retry a minute later takes two more to load the offers.
+        using (Scenes.Server(url))
+        {
             Engine.Run(59.5f + NativeXCore.NetworkSeconds);
             Assert.False(Ads.IsOffersReady);
             Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 1f));

@@ -1,8 +1,7 @@
 // Stand-in for the NativeX ad SDK: NativeXCore. Initialization and each fetch send a GET to the ad
 // network (Url) and are answered NetworkSeconds of game time later, as over a network (or once the
-// request is back, if later): if the network answered, initialization succeeds (unless a test sets
-// FailInitialization) and the fetch loads an ad; if not, initialization fails and the fetch raises
-// noAdLoaded. Showing a loaded ad plays it
+// request is back, if later): if the network answered, initialization succeeds and the fetch loads an
+// ad; if not, initialization fails and the fetch raises noAdLoaded. Showing a loaded ad plays it
 // (audio on; AdSeconds of game time later, as the player closes it: action completed, audio off)
 // and uses it up, and redeemRewards hands over only the rewards a test queued. Callbacks are queued
 // and delivered by NativeXHandler.Update.
@@ -19,9 +18,6 @@ public static class NativeXCore
 
     /// <summary>Game seconds the ad network takes to answer an initialization or a fetch.</summary>
     public const float NetworkSeconds = 2f;
-
-    /// <summary>Test entry point: while true, initialization reports failure.</summary>
-    public static bool FailInitialization;
 
     /// <summary>The ad network's address; the host points it at this machine. Null, as at a start, reaches nothing.</summary>
     public static string Url;
@@ -47,7 +43,6 @@ public static class NativeXCore
     public static void ResetForTest()
     {
         NativeXHandler.ClearForTest();
-        FailInitialization = false;
         Url = null;
         IsInitialized = false;
         Android = null;
@@ -94,10 +89,9 @@ public static class NativeXCore
     {
         Android = android;
         IOS = ios;
-        bool result = !FailInitialization;
         AskNetwork(answered =>
         {
-            IsInitialized = result && answered;
+            IsInitialized = answered;
             Debug.Log("NativeXCore.initialization: " + (IsInitialized ? "succeeded" : "failed"));
             NativeXHandler.RaiseDidSDKInitialize(IsInitialized);
         });
