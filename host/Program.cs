@@ -23,8 +23,8 @@ public static class Program
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.PositiveInfinity;
         PlayerPrefs.Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "IceFloeRescue");
-        // The ad network at the connection check's address (ScreenScene): online while a web server answers there.
-        NativeXCore.Url = "http://127.0.0.1/";
+        // The ad network at the connection check's address: online while a web server answers there.
+        NativeXCore.Url = ScreenScene.LocalServer;
         var lines = new ConcurrentQueue<string>();
         new Thread(() =>
         {

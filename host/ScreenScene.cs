@@ -12,6 +12,9 @@ public static class ScreenScene
 {
     public const string Name = "Screen";
 
+    /// <summary>This machine's web server: the connection check's and the ad network's address.</summary>
+    public const string LocalServer = "http://127.0.0.1/";
+
     /// <summary>The layer the victims' obstacle raycast looks at.</summary>
     const int ObstacleLayer = 8;
 
@@ -483,7 +486,7 @@ public static class ScreenScene
         Build.Add<AchievementsController>(game);
         Build.Add<CheckBuyController>(game);
         InternetConnection connection = Build.Add<InternetConnection>(game);
-        connection.TestUrl = "http://127.0.0.1/";
+        connection.TestUrl = LocalServer;
         connection.TestAddress = "127.0.0.1";
         Build.Add<TurnOffMusicForAdvertising>(game);
         Build.Add<MarketSoldForAnalytics>(game);

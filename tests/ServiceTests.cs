@@ -22,6 +22,18 @@ public class ServiceTests
         Engine.Frame();
     }
 
+    /// <summary>The main menu with the ad network answering at a local server; the connection check finds none.</summary>
+    static System.Net.HttpListener MainMenuWithAdNetwork()
+    {
+        Scenes.Fresh();
+        PlayerPrefs.SetString("Parameter.FirstGame", "True");
+        string url;
+        System.Net.HttpListener server = Scenes.Server(out url);
+        NativeXCore.Url = url;
+        Scenes.Screen();
+        return server;
+    }
+
     static string[] Sociable = Enumerable.Range(1, 5).Select(i => "Sociable.level." + i).ToArray();
 
     static void Share(int times)
@@ -120,14 +132,8 @@ public class ServiceTests
     [Fact]
     public void MoreSardinesShowsTheOfferWallTheButtonFollowsTheOffersAndOfflineTheMusicStays()
     {
-        // The ad network answers; the connection check finds no server.
-        Scenes.Fresh();
-        PlayerPrefs.SetString("Parameter.FirstGame", "True");
-        string url;
-        using (Scenes.Server(out url))
+        using (MainMenuWithAdNetwork())
         {
-            NativeXCore.Url = url;
-            Scenes.Screen();
             ControllerButtonMoreSardines button = ControllerButtonMoreSardines.Instance;
             Scenes.Press("Button.Continue");
             Assert.True(Scenes.RunUntil(() => Ads.IsOffersReady, 2 * NativeXCore.NetworkSeconds));
@@ -155,13 +161,8 @@ public class ServiceTests
     [Fact]
     public void AdRewardsGivenByTheServiceAreAddedAndLogged()
     {
-        Scenes.Fresh();
-        PlayerPrefs.SetString("Parameter.FirstGame", "True");
-        string url;
-        using (Scenes.Server(out url))
+        using (MainMenuWithAdNetwork())
         {
-            NativeXCore.Url = url;
-            Scenes.Screen();
             // The service answers, and the first look for rewards finds none.
             Engine.Run(NativeXCore.NetworkSeconds);
             int sardines = Sardines.ValueAsInteger;
