@@ -148,7 +148,7 @@ public static class ScreenScene
         return new LevelObjectsData { Hash = hash, CountMin = min, CountMax = max, CountPool = pool };
     }
 
-    /// <summary>Every level entry has two waves at least: one alone makes GetNextRandomWave recurse forever.</summary>
+    /// <summary>The waves of level 0, then those of every level from 1.</summary>
     static LevelWave[] Waves()
     {
         return new[]

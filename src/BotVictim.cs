@@ -134,6 +134,11 @@ public class BotVictim : BotGeneric, IDrown, IInit
         // the next CancelInvokeTimer.
         BotsPauseControll.Instance.InvokeTimer(gameObject, FindFollowerProcess, Lib.RandomizeTimer(0.3f));
         RunStateProcess();
+        // A hunter close by has already switched the victim to Run, which started its own processes.
+        if (mState != VictimStates.Normal)
+        {
+            return;
+        }
         ReflectStateProcess();
         WinProcess();
         CheckFallProcess();
@@ -184,11 +189,15 @@ public class BotVictim : BotGeneric, IDrown, IInit
         BotsPauseControll.Instance.InvokeTimer(gameObject, FindFollowerProcess, Lib.RandomizeTimer(0.3f));
         ChangeAnimation("Walk");
         RunStateProcess();
+        if (mState != VictimStates.Slow)
+        {
+            return;
+        }
         WinProcess();
         CheckFallProcess();
         // The ray points straight down from the current position toward y = 0; FindPassageProces
         // starts only when ground lies within 3 units.
-        Vector3 vectorDown = new Vector3(0, transform.position.y, 0) - transform.position;
+        Vector3 vectorDown = new Vector3(transform.position.x, 0, transform.position.z) - transform.position;
         if (Physics.Raycast(transform.position, vectorDown, 3.0f))
         {
             FindPassageProces();
@@ -641,9 +650,8 @@ public class BotVictim : BotGeneric, IDrown, IInit
 
     protected float VectorsAngleSign(Vector3 v1, Vector3 v2)
     {
-        // Uses the sign of the cross product's z; for vectors lying flat on the ground that
-        // component is near 0, so the result is usually 1.
-        return (Vector3.Cross(v1, v2).z < 0) ? -1 : 1;
+        // Uses the sign of the cross product's y, the up axis the turn is made around.
+        return (Vector3.Cross(v1, v2).y < 0) ? -1 : 1;
     }
 
     protected void OnDestroy()
@@ -661,7 +669,7 @@ public class BotVictim : BotGeneric, IDrown, IInit
         {
             return;
         }
-        ReflectStateProcess();
+        CheckReflectState();
     }
 
     /// <summary>

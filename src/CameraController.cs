@@ -68,7 +68,7 @@ public class CameraController : MonoBehaviour
 
     private void Awake()
     {
-        if (CameraController.instance == null)
+        if (CameraController.instance == null || CameraController.instance == this)
         {
             CameraController.instance = this;
             UnityEngine.Object.DontDestroyOnLoad(this);

@@ -147,11 +147,12 @@ public class HelicopterController : MonoBehaviour, IWaveGenerator
 
     private void CheckDropProcess()
     {
-        // Within 2 units of the hover point counts as arrived. The check keeps rescheduling
-        // itself; each SetXState cancels the timer before a new one starts.
+        // Within 2 units of the hover point counts as arrived. Until then the check keeps
+        // rescheduling itself; each SetXState cancels the timer before a new one starts.
         if (Vector3.Distance(transform.position, DropPointHelicopter) < 2)
         {
             SetDropState();
+            return;
         }
 
         HelicopterPauseController.Instance.InvokeTimer(gameObject, CheckDropProcess, Lib.RandomizeTimer(.04f));
@@ -165,6 +166,7 @@ public class HelicopterController : MonoBehaviour, IWaveGenerator
         {
             HelicopterPauseController.Instance.CancelInvokeTimer(gameObject);
             gameObject.SetActive(false);
+            return;
         }
 
         HelicopterPauseController.Instance.InvokeTimer(gameObject, CheckEndProcess, Lib.RandomizeTimer(0.01f));

@@ -86,7 +86,7 @@ public class NodesGenerator : MonoBehaviour
 
     void Awake()
     {
-        if (_instance == null)
+        if (_instance == null || _instance == this)
         {
             _instance = this;
             // The first instance survives scene loads; later copies destroy themselves so Instance

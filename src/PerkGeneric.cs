@@ -23,11 +23,11 @@ public class PerkGeneric : MonoBehaviour
     public virtual void Wait()
 	{
 		State = PerksStates.Wait;
-		// Generic perks activate here and then fall through the target check, which calls Activate
-		// again when mTarget is set.
+		// Generic perks activate here without the target check.
 		if (mType == PerksTypes.Generic) 
 		{
 			Activate();
+			return;
 		}
 		if (mTarget == null) 
 		{

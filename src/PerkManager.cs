@@ -212,9 +212,9 @@ public class PerkManager : MonoBehaviour
 		// and horizontal margin. Both must be set before GoToPosition reads them.
 		mMarginY = 2.5f;
 		ChooseAspect();
+		SetSize();
 		GoToPosition();
 		ShowProccess();
-		SetSize();
 		ChangeLayerToMax();
 	}
 	public void SetShowState()
@@ -225,11 +225,11 @@ public class PerkManager : MonoBehaviour
 		mWidth = Width;
 		mHeight = Height;
 		CancelInvoke();
+		SetSize();
 		// Positioning happens before the slide starts, because GoToPosition offsets the grid by 1
 		// unit off-screen and ShowProccess then animates it back.
 		GoToPosition();
 		ShowProccess();
-		SetSize();
 		ChangeLayerToMin();
 	}
 
@@ -416,15 +416,15 @@ public class PerkManager : MonoBehaviour
 	}
 	/// <summary>
 	/// SizeX = n * (scale * collider width) + (n - 1) * padding + margin. For example, 3 slots of 1
-	/// unit with padding 0.5 and margin 0 give 4. The anchor is then shifted by half of that, 2,
-	/// inward.
+	/// unit with padding 0.5 and margin 0 give 4. The anchor is then shifted by half of that times
+	/// the manager's scale, 2 at scale 1, inward.
 	/// </summary>
 	Vector3 GetPosition(Vector3 borderPos)
 	{
 		SizeX = SlotsCountX * (Slot.transform.localScale.x * Slot.GetComponent<BoxCollider>().size.x) + (SlotsCountX - 1) * SlotsPaddingX + mMarginX;
 		SizeY = SlotsCountY * (Slot.transform.localScale.y * Slot.GetComponent<BoxCollider>().size.y) + (SlotsCountY - 1) * SlotsPaddingY + mMarginY;
-		float posX = borderPos.x + HorDictionary[HorizontalPos] * (SizeX / 2);
-		float posY = borderPos.y + VerDictionary[VerticalPos] * (SizeY / 2);
+		float posX = borderPos.x + HorDictionary[HorizontalPos] * (SizeX * transform.localScale.x / 2);
+		float posY = borderPos.y + VerDictionary[VerticalPos] * (SizeY * transform.localScale.y / 2);
 		Vector3 originPosition = new Vector3(posX, posY, 0);
 		return originPosition;
 	}

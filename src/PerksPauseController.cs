@@ -22,7 +22,8 @@ public class PerksPauseController : PauseControll
 
     void Awake()
     {
-        if (instance == null)
+        // Instance may already have found this one before its Awake.
+        if (instance == null || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(this);

@@ -184,12 +184,11 @@ public class PerksSaveController : MonoBehaviour
 
 
 	/// <summary>
-	/// A negative count is reset to 0, but a count of 0 is decremented to -1 and only reset on the
-	/// next call.
+	/// A count of 0 or below is set to 0, so it never goes negative.
 	/// </summary>
 	private void RemoveFromMemoryHit()
 	{
-		if(GUIWrapper.Instance.ParameterPerkHit.ValueAsInteger < 0)
+		if(GUIWrapper.Instance.ParameterPerkHit.ValueAsInteger <= 0)
 		{
 			GUIWrapper.Instance.ParameterPerkHit.Value = 0;
 		}
@@ -201,7 +200,7 @@ public class PerksSaveController : MonoBehaviour
 	
 	private void RemoveFromMemoryDivert()
 	{
-		if(GUIWrapper.Instance.ParameterPerkDivert.ValueAsInteger < 0)
+		if(GUIWrapper.Instance.ParameterPerkDivert.ValueAsInteger <= 0)
 		{
 			GUIWrapper.Instance.ParameterPerkDivert.Value = 0;
 		}
@@ -213,7 +212,7 @@ public class PerksSaveController : MonoBehaviour
 	
 	private void RemoveFromMemoryHelp()
 	{
-		if(GUIWrapper.Instance.ParameterPerkHelp.ValueAsInteger < 0)
+		if(GUIWrapper.Instance.ParameterPerkHelp.ValueAsInteger <= 0)
 		{
 			GUIWrapper.Instance.ParameterPerkHelp.Value = 0;
 		}
@@ -225,7 +224,7 @@ public class PerksSaveController : MonoBehaviour
 	
 	private void RemoveFromMemoryBlizzard()
 	{
-		if(GUIWrapper.Instance.ParameterPerkBlizzard.ValueAsInteger < 0)
+		if(GUIWrapper.Instance.ParameterPerkBlizzard.ValueAsInteger <= 0)
 		{
 			GUIWrapper.Instance.ParameterPerkBlizzard.Value = 0;
 		}
@@ -237,7 +236,7 @@ public class PerksSaveController : MonoBehaviour
 	
 	private void RemoveFromMemoryKey()
 	{
-		if(GUIWrapper.Instance.ParameterPerkKey.ValueAsInteger < 0)
+		if(GUIWrapper.Instance.ParameterPerkKey.ValueAsInteger <= 0)
 		{
 			GUIWrapper.Instance.ParameterPerkKey.Value = 0;
 		}

@@ -107,8 +107,9 @@ public class RescueHelicopterController : MonoBehaviour
         mTarget = EndPoint;
         mState = RescueHelicopterStates.GoAway;
         RescueHelicopterBehavior = GoAwayBehavior;
-        // mCross is null when no free tile was found, and Delete then throws.
-        mCross.Delete();
+        // mCross is null when no free tile was found.
+        if (mCross != null)
+            mCross.Delete();
         CheckDestroyProces();
         mSpeed = 0f;
     }

@@ -250,8 +250,8 @@ public class WaveGenerator : MonoBehaviour
 		CurentWave = Random.Range(0,LevelWave[CurentLevelWave].Wave.Length);	
 		
 		// Rerolls until the wave differs from the previous one; a level entry with a single wave
-		// would never leave this recursion.
-		if (CurentWave == PreviousWave)
+		// keeps it.
+		if (CurentWave == PreviousWave && LevelWave[CurentLevelWave].Wave.Length > 1)
 		{			
 			GetNextRandomWave();
 		}
@@ -261,7 +261,7 @@ public class WaveGenerator : MonoBehaviour
 	
 	void Awake()
 	{
-		if(instance == null) 
+		if(instance == null || instance == this) 
 		{
 			instance = this;
 			DontDestroyOnLoad(this);

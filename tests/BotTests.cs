@@ -172,7 +172,7 @@ public class BotTests
     [Fact]
     public void HuntersCatchTheVictimTheyChaseSlowOnATapAndFallThroughBrokenIce()
     {
-        Play(1, 0, Sardines, 1000);
+        Play(2, 0, Sardines, 1000);
         Assert.All(Victims, v => Assert.True(v is BotVictimPinguin || v is BotVictimSeal));
         BotHunter tapped = Wait(() => Hunters.FirstOrDefault(h => h.mState == HunterStates.Normal), 1f);
         Scenes.Tap(Scenes.OnScreen(tapped.transform.position));
@@ -219,6 +219,18 @@ public class BotTests
         // One meeting broken ice or the border ahead (layer 8) turns from it, slowing.
         Soon(() => victims.Any(v => v.mState == VictimStates.Slow), 5f);
         Assert.All(victims, v => Assert.NotEqual(where[victims.IndexOf(v)], v.transform.position));
+        // Walking over the ice, each keeps a single obstacle check running.
+        Assert.All(victims, v => Assert.True(BotsPauseControll.Instance.invokeObj.Count(e => e.GameObj == v.gameObject && e.InvokeBeviour.Method.Name == "ReflectStateProcess") <= 1));
+        // Heading south-east into the east border, it turns to the south, toward the mirror of its
+        // heading; with ground beneath it, it looks for a way past and walks on.
+        BotVictim turned = Wait(() => victims.FirstOrDefault(v => v.mState == VictimStates.Normal), 1f);
+        turned.transform.position = new Vector3(4f, turned.transform.position.y, 0f);
+        turned.transform.rotation = Quaternion.Euler(0, 120f, 0);
+        Soon(() => turned.mState == VictimStates.Slow, 2f);
+        float z = turned.transform.forward.z;
+        Engine.Run(0.1f);
+        Assert.True(turned.transform.forward.z < z);
+        Soon(() => turned.mState == VictimStates.Normal, 0.5f);
 
         BotVictim tapped = Wait(() => victims.FirstOrDefault(v => v.mState == VictimStates.Normal || v.mState == VictimStates.Slow), 2f);
         Scenes.Tap(Scenes.OnScreen(tapped.transform.position));
@@ -276,6 +288,7 @@ public class BotTests
         BotHunter dropped = NewHunter(5f);
         Assert.Contains(seen, p => p.x == dropped.transform.position.x && p.z == dropped.transform.position.z);
         Soon(() => !On(helicopter), 6f);
+        Assert.DoesNotContain(HelicopterPauseController.Instance.invokeObj, e => e.GameObj == helicopter.gameObject);
 
         // One bot on the field, so the next wave, another one, comes after its delay: paratroopers
         // over a victim, each landing a poacher.
@@ -296,9 +309,21 @@ public class BotTests
     }
 
     [Fact]
+    public void ALevelOfOneWaveSendsItAgain()
+    {
+        Play(12, 0);
+        // Its one wave comes whatever the bots on the field.
+        Waves.LevelWave[0].Wave = new[] { new Wave { SubWave = Waves.LevelWave[0].Wave[0].SubWave, MinCountBotsBeforeNextWave = 10, DelayBeforeThisWave = 8f } };
+        Soon(() => Waves.CountBotWasGenerate == 1, 10f);
+        Assert.True(Active<PoolManagerWave>("Helicopter"));
+        Soon(() => Waves.CountBotWasGenerate == 2, 10f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void WinCelebratesCountsUpTheSurvivorsSardinesAndNextLevelOpensTheMarket()
     {
-        Play(7, 1, Sardines, 1000);
+        Play(1, 1, Sardines, 1000);
         for (; Status == GameStatus.Start; SinkHunter()) Assert.True(Time.time < 60f);
         Assert.Equal(GameStatus.Win, Status);
         Assert.False(Shown("Panel.Client"));
@@ -329,7 +354,7 @@ public class BotTests
     [Fact]
     public void RescueHelicopterBringsATrapsVictimBackToAMarkedTileAndTheLossWaitsForIt()
     {
-        Play(11, 0, Sardines, 1000, "Parameter.Perk.Help", 2);
+        Play(5, 0, Sardines, 1000, "Parameter.Perk.Help", 2);
         while (Victims.Count > 1) SinkVictim(true);
         Engine.Run(1.5f);
         Trap trap = Find<Trap>().First(t => t.BotHash != "");
@@ -454,7 +479,7 @@ public class BotTests
     [Fact]
     public void SardinesStayBelowTwoBillion()
     {
-        Play(1, 0, Sardines, 1999999995);
+        Play(2, 0, Sardines, 1999999995);
         BotHunter fallen = SinkHunter();
         Soon(() => !On(fallen), 1.5f);
         Assert.Equal(2000000000, Value(Sardines));

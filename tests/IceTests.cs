@@ -194,7 +194,7 @@ public class IceTests
     [Fact]
     public void CageOnSinkingIceLeavesATrapThatFollowsTheIce()
     {
-        Play(10);
+        Play(3);
         Cage cage = null;
         Assert.True(Scenes.RunUntil(() => (cage = Object.FindObjectOfType<Cage>()) != null, 60f));
         Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);

@@ -116,6 +116,8 @@ public class PerkTests
         Engine.Run(2f);
         Assert.Equal(PerkManagerState.Stay, environment.State);
         Assert.True(target.transform.localScale.x < scale);
+        // The scaled grid's slots stand at the screen's edge.
+        Assert.Equal(target.Camera2D.ScreenToWorldPoint(Vector3.zero).x, target.transform.position.x - target.transform.localScale.x / 2, 2);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -160,9 +162,13 @@ public class PerkTests
         Assert.Equal(PerkSlotState.Active, slot.State);
         TouchWorld(trap);
 
-        Assert.Same(trap.gameObject, Object.FindObjectOfType<RescueHelicopterController>().VictimTargetTrap);
+        RescueHelicopterController helicopter = Object.FindObjectOfType<RescueHelicopterController>();
+        Assert.Same(trap.gameObject, helicopter.VictimTargetTrap);
         Assert.Equal(PerkSlotState.Empty, slot.State);
         Used("Help");
+        // With no free tile left to mark when it reaches the trap, it flies off all the same.
+        foreach (NodeFront node in SurfaceGenerator.Instance.NodesMapFront) node.IsObstacle = true;
+        Assert.True(Scenes.RunUntil(() => !helicopter.gameObject.activeSelf, 20f));
         Assert.Empty(Engine.Exceptions);
     }
 
