@@ -19,6 +19,6 @@ public class NodeBack : NodeGeneric
 
     private void OffKillFunction()
     {
-        this.KillFunction = true;
+        this.KillFunction = false;
     }
 }

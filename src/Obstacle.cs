@@ -70,11 +70,11 @@ public class Obstacle : MonoBehaviour
 		float shiftSizeX = NodeSize/2*(SizeObstacleX-1);
 		float shiftSizeZ = NodeSize/2*(SizeObstacleZ-1);
 		
-		float shiftPositionX = NodesStartPosition.x + (index.i+shiftI);
-		float shiftPositionZ = NodesStartPosition.z + (index.j+shiftJ);
+		float shiftPositionX = NodesStartPosition.x + (index.i+shiftI)*NodeSize;
+		float shiftPositionZ = NodesStartPosition.z + (index.j+shiftJ)*NodeSize;
 		
 		transform.position = 
-			new Vector3(shiftPositionX*NodeSize+shiftSizeX,transform.position.y,shiftPositionZ*NodeSize+shiftSizeZ);
+			new Vector3(shiftPositionX+shiftSizeX,transform.position.y,shiftPositionZ+shiftSizeZ);
 		
 		// Stored index is the footprint's lowest corner; every node loop below adds 0..Size-1 to
 		// it.
@@ -202,10 +202,13 @@ public class Obstacle : MonoBehaviour
 				}
 				catch
 				{
-					DestroyThisObject();
+					return;
 				}	
 				
-				bonus.SetPosition(transform.position);
+				if (bonus != null)
+				{
+					bonus.SetPosition(transform.position);
+				}
 				return;
 			}
 		}

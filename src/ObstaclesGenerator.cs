@@ -109,9 +109,9 @@ public class ObstaclesGenerator : MonoBehaviour
 
     private int CreateFaultSingleSide(NodeIndex startNode, NodeIndex direction, int number, int totalNumberLeft)
     {
-        // Runs while either counter is positive, so a side can place more than its share; it stops
+        // Runs while both counters are positive, so a side places at most its share; it stops
         // early at the border or at a non-destroyable node.
-        while ((number > 0) || (totalNumberLeft > 0))
+        while ((number > 0) && (totalNumberLeft > 0))
         {
             if (!NodeFront.IsNodeValid(startNode))
             {
@@ -130,8 +130,7 @@ public class ObstaclesGenerator : MonoBehaviour
             totalNumberLeft--;
         }
 
-        // The return value is the unused part of the side's share; it goes below zero when the
-        // side placed extra.
+        // The return value is the unused part of the side's share.
         return totalNumberLeft;
     }
 

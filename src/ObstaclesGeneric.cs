@@ -17,15 +17,15 @@ public class ObstaclesGeneric : MonoBehaviour
     public void Init()
 	{
 		
-		// Uses the Y span of the node bounds, although the grid is laid out on X and Z.
+		// Uses the X and Z spans of the node bounds, as the grid is laid out on X and Z.
 		float width = SurfaceGenerator.Instance.NodesEndPosition.x - SurfaceGenerator.Instance.NodesStartPosition.x;
-		float height = SurfaceGenerator.Instance.NodesEndPosition.y - SurfaceGenerator.Instance.NodesStartPosition.y;
+		float height = SurfaceGenerator.Instance.NodesEndPosition.z - SurfaceGenerator.Instance.NodesStartPosition.z;
 		// Keeps a 15% margin on each side so the object never lands near the edge of the area.
 		float x = Random.Range( SurfaceGenerator.Instance.NodesStartPosition.x +  width * 0.15f,
 		                      SurfaceGenerator.Instance.NodesEndPosition.x -  width * 0.15f);
-		float y = Random.Range( SurfaceGenerator.Instance.NodesStartPosition.y +  height * 0.15f,
-		                      SurfaceGenerator.Instance.NodesEndPosition.y -  height * 0.15f);
-		transform.position = new Vector3(x, y, transform.position.z);
+		float y = Random.Range( SurfaceGenerator.Instance.NodesStartPosition.z +  height * 0.15f,
+		                      SurfaceGenerator.Instance.NodesEndPosition.z -  height * 0.15f);
+		transform.position = new Vector3(x, transform.position.y, y);
 		
 		// Parented under the obstacles generator object so the obstacles share one root.
 		transform.parent = ObstaclesGenerator.Instance.transform;

@@ -166,7 +166,10 @@ public class PoolManager : MonoBehaviour
 		}
 
 		obj = (MonoBehaviour)AddObjectToPool (pool);
-		obj.gameObject.SetActive (true);
+		if (obj != null)
+		{
+			obj.gameObject.SetActive (true);
+		}
 		
 		return obj;
 	}

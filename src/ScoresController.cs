@@ -116,11 +116,12 @@ public class ScoresController : MonoBehaviour
 		if(mIsCounter)
 		{
 			// Steps by MaxCountForСalculation when the bonus exceeds it, otherwise by 1; with
-			// bonus 35 and limit 10 that is 10 per tick, so the count stops at 150 and the last 5
-			// are not added.
+			// bonus 35 and limit 10 that is 10 per tick up to 150, then the last step sets the
+			// target, 155.
 			int temp = GetTotalSardins() + PartitionOf(mCurrentBonus);
 			if(temp > mFullSardines)
 			{
+				SetTotalSardins(mFullSardines);
 				mIsCounter = false;
 			}
 			else

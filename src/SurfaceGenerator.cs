@@ -148,15 +148,14 @@ public partial class SurfaceGenerator : MonoBehaviour
     {
         Vector2 tempPos = pos - new Vector2(NodesStartPosition.x, NodesStartPosition.z);
         tempPos /= NodeSize;
-        // Adds half the node size after dividing by node size, so the half-node offset only fits a
-        // node size of 1.
-        tempPos = new Vector2(tempPos.x + (NodeSize / 2), tempPos.y + (NodeSize / 2));
+        // Adds half a node after dividing by node size, so a position rounds to the nearest node.
+        tempPos = new Vector2(tempPos.x + 0.5f, tempPos.y + 0.5f);
 
         int i = (int)tempPos.x;
         int j = (int)tempPos.y;
 
         // Returns null for indices outside the grid; callers must check for null.
-        if ((i > NodesCountX) || (i < 0) || (j > NodesCountZ) || (j < 0))
+        if ((i >= NodesCountX) || (i < 0) || (j >= NodesCountZ) || (j < 0))
         {
             return (null);
         }

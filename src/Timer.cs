@@ -12,6 +12,7 @@ public class Timer : MonoBehaviour
     public GameObject Init;
 	private Rigidbody[] mRigidbody;
 	private Vector3[] mVector3;
+	private bool[] mKinematic;
 	private Animator[] AnimComponents;
     private Animator[] ActiveAnimComponents;
     private GameStatus mGameStatusPrev = GameStatus.Start;
@@ -34,6 +35,7 @@ public class Timer : MonoBehaviour
             AnimComponents = Init.GetComponentsInChildren<Animator>();
 			mRigidbody = Init.GetComponentsInChildren<Rigidbody>();
 			mVector3 = new Vector3[mRigidbody.Length];
+			mKinematic = new bool[mRigidbody.Length];
             int count = 0;
             for (int i = 0; i < AnimComponents.Length; i++)
             {
@@ -72,12 +74,15 @@ public class Timer : MonoBehaviour
 		{
 			if (state) 
 			{
-				// Velocities are saved before going kinematic and restored on resume.
+				// Velocities and kinematic flags are saved before going kinematic and restored on
+				// resume, the flag first, as a kinematic body ignores a velocity.
 				mVector3[i] = mRigidbody[i].velocity;
+				mKinematic[i] = mRigidbody[i].isKinematic;
 			} else {
+				mRigidbody[i].isKinematic = mKinematic[i];
 				mRigidbody[i].velocity = mVector3[i];
 			}
-            if (mRigidbody[i].isKinematic == !state)
+            if (state)
             {
                 mRigidbody[i].isKinematic = state;
             }

@@ -87,9 +87,8 @@ public class UTLinearInterpolator : UTIInterpolator
             if (Positions.Count == 1)
                 return Positions[0];
 
-            // Returns the last position plus the first; with a first point at 0 that is the last
-            // position.
-            return Positions[Positions.Count - 1] + Positions[0];
+            // Returns the last position, where the curve ends.
+            return Positions[Positions.Count - 1];
          }
     }
 

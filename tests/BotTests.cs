@@ -172,7 +172,7 @@ public class BotTests
     [Fact]
     public void HuntersCatchTheVictimTheyChaseSlowOnATapAndFallThroughBrokenIce()
     {
-        Play(1, 0, Sardines, 1000);
+        Play(2, 0, Sardines, 1000);
         Assert.All(Victims, v => Assert.True(v is BotVictimPinguin || v is BotVictimSeal));
         BotHunter tapped = Wait(() => Hunters.FirstOrDefault(h => h.mState == HunterStates.Normal), 1f);
         Scenes.Tap(Scenes.OnScreen(tapped.transform.position));
@@ -258,7 +258,7 @@ public class BotTests
     [Fact]
     public void AirWavesComeWhenFewBotsAreLeftAndLandHuntersBesideVictimsAndTheLastFallWins()
     {
-        Play(12, 0);
+        Play(14, 0);
         // More bots on the field than the wave allows (one) hold it back.
         Assert.False(Scenes.RunUntil(() => Banner == "NextWave", 4f));
         while (Hunters.Any(h => h.mState != HunterStates.Fall)) { Assert.True(Time.time < 60 && Status == GameStatus.Start); SinkHunter(); }
@@ -299,6 +299,8 @@ public class BotTests
     public void WinCelebratesCountsUpTheSurvivorsSardinesAndNextLevelOpensTheMarket()
     {
         Play(7, 1, Sardines, 1000);
+        // A bonus above the step of ten and not a multiple of it: the last step makes up the rest.
+        foreach (BotVictim victim in Victims) victim.BonusLevelForSardines = 25;
         for (; Status == GameStatus.Start; SinkHunter()) Assert.True(Time.time < 60f);
         Assert.Equal(GameStatus.Win, Status);
         Assert.False(Shown("Panel.Client"));
@@ -312,13 +314,13 @@ public class BotTests
         Assert.Equal(1, Value("Parameter.LivedDays"));
         // The survivors' sardines count up one by one, a second apart.
         Assert.Equal(0, Value("Parameter.CountVictimLast"));
-        Soon(() => Value(Sardines) == sardines + 10, 2.2f);
+        Soon(() => Value(Sardines) == sardines + 25, 2.2f);
         Assert.Equal(1, Value("Parameter.CountVictimLast"));
         Engine.Run(0.5f);
-        Assert.Equal(sardines + 10, Value(Sardines));
+        Assert.Equal(sardines + 25, Value(Sardines));
 
         Scenes.Press("Button.Win.NextLevel");
-        Assert.Equal(sardines + 10 * standing.Length, Value(Sardines));
+        Assert.Equal(sardines + 25 * standing.Length, Value(Sardines));
         Assert.Equal(2, Value("Parameter.Gameplay.Level"));
         Assert.Equal(2, Value("Parameter.BestLevel"));
         Assert.True(Shown("Menu.Market"));

@@ -42,6 +42,9 @@ public class EngineTests
         Assert.Same(first, pool.GetObjectByHash("CageSeal"));
         Assert.Equal(count + 2, pool.Pools.Sum(p => p.Objects.Count));
         Assert.Null(pool.GetObjectByHash("NoSuchHash"));
+        // A pool with no prefabs and no free instance has nothing to hand out.
+        pool.Pools.First(p => p.Hash == "CageSeal").Prefabs = new GameObject[0];
+        Assert.Null(pool.GetObjectByHash("CageSeal"));
     }
 
     [Fact]
@@ -54,6 +57,8 @@ public class EngineTests
         BotHunter hunter = BotHunter.GetHunters()[0];
         Rigidbody body = hunter.GetComponent<Rigidbody>();
         body.velocity = new Vector3(0, 0, 0.5f);
+        Rigidbody still = BotHunter.GetHunters()[1].GetComponent<Rigidbody>();
+        still.isKinematic = true;
 
         Timer.Instance.SetPause(true);
         float clock = Timer.Instance.time;
@@ -68,6 +73,8 @@ public class EngineTests
 
         Timer.Instance.SetPause(false);
         Assert.Equal(0.5f, body.velocity.z);
+        Assert.False(body.isKinematic);
+        Assert.True(still.isKinematic);
         Assert.Equal(GameStatus.Start, LevelGenerator.Instance.StatusGame);
         Engine.Run(1.1f);
         Assert.Equal(1, calls);

@@ -141,10 +141,10 @@ public class PerkTests
         if (node.IsNormalState()) node.DestroyArea();
     }
 
-    /// <summary>A victim that fell through the ice left a trap.</summary>
+    /// <summary>The victim farthest from the hunters fell through the ice and left a trap.</summary>
     static Trap FallenVictim()
     {
-        BreakUnder(BotVictim.GetVictims()[0]);
+        BreakUnder(BotVictim.GetVictims().OrderBy(v => -BotHunter.GetHunters().Min(h => Vector3.Distance(h.transform.position, v.transform.position))).First());
         Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<Trap>() != null, 3f));
         return Object.FindObjectOfType<Trap>();
     }

@@ -66,6 +66,10 @@ public class StartTests
         Assert.InRange(surface.NodesCountX * surface.NodesCountZ, 170, 190);
         Assert.Contains(surface.NodesMapFront.Cast<NodeFront>(), n => n.mNodeState == NodeStates.Obstacle);
         Assert.Contains(surface.NodesMapFront.Cast<NodeFront>(), n => n.IsDestroyed);
+        // The side faults (two to four here) are spread over the four borders, one on each at most.
+        int[] borders = new[] { 0, surface.NodesCountX - 1 }.Select(i => Enumerable.Range(0, surface.NodesCountZ).Count(j => surface.NodesMapFront[i, j].IsDestroyed))
+            .Concat(new[] { 0, surface.NodesCountZ - 1 }.Select(j => Enumerable.Range(0, surface.NodesCountX).Count(i => surface.NodesMapFront[i, j].IsDestroyed))).ToArray();
+        Assert.All(borders, n => Assert.InRange(n, 0, 1));
         Assert.Equal(4, Object.FindObjectsOfType<EdgeGeneric>().Length);
         Assert.Equal(4, BotVictim.GetVictims().Count);
         Assert.InRange(BotHunter.GetHunters().Count, 4, 5);
@@ -76,6 +80,15 @@ public class StartTests
         Engine.Run(0.1f);
         Assert.Equal(pooled, PoolManagerVictim.Instance.Pools.Sum(p => p.Objects.Count));
         Assert.Equal(4, BotVictim.GetVictims().Count);
+
+        // Tiles twice as large: positions still map to their nodes, obstacles stand on their tiles, and past the last column is off the grid.
+        foreach (GameObject prefab in surface.NodesFrontPrefabsDark.Concat(surface.NodesFrontPrefabsLight)) prefab.GetComponent<BoxCollider>().size = new Vector3(2, 1, 2);
+        LevelGenerator.Instance.LoadLevel(3);
+        Assert.Equal(2, surface.NodeSize);
+        Assert.All(surface.NodesMapFront.Cast<NodeFront>(), n => Assert.Equal(n.Index, surface.GetNodeIndexByPosition(n.transform.position)));
+        Assert.All(Object.FindObjectsOfType<Obstacle>().Where(o => o.gameObject.activeSelf), o =>
+            Assert.Equal(NodeStates.Obstacle, surface.NodesMapFront[surface.GetNodeIndexByPosition(o.transform.position).i, surface.GetNodeIndexByPosition(o.transform.position).j].mNodeState));
+        Assert.Null(surface.GetNodeIndexByPosition(surface.NodesMapFront[surface.NodesCountX - 1, 0].transform.position + new Vector3(surface.NodeSize, 0, 0)));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -157,8 +157,12 @@ namespace UnityEngine
 
     public sealed class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
+        Vector3 mVelocity;
+        bool mKinematic;
+
+        /// <summary>A kinematic body has no velocity, as in PhysX: going kinematic stops it, and a velocity set then is ignored.</summary>
+        public Vector3 velocity { get { return mVelocity; } set { if (!mKinematic) mVelocity = value; } }
+        public bool isKinematic { get { return mKinematic; } set { if (value) mVelocity = Vector3.zero; mKinematic = value; } }
         public float mass { get; set; } = 1f;
 
         /// <summary>ForceMode.Force: the change of velocity is force / mass over one fixed step.</summary>
