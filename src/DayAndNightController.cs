@@ -41,13 +41,14 @@ public class DayAndNightController : MonoBehaviour {
 
         if (res % 2 ==1)
         {
-            
+            CancelInvoke("OnNight");
             OnDay();
             GUIWrapper.Instance.MusicGP_1.Play();
             
         }
         else 
         {
+            CancelInvoke("OnDay");
             OnNight();
             GUIWrapper.Instance.MusicGP_2.Play();
             
@@ -86,8 +87,7 @@ public class DayAndNightController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The mirror of OnDay. If OnDay is still running, the two scheduled loops fight each other,
-    /// because neither cancels the other.
+    /// The mirror of OnDay. ChangeTimesOfDay cancels the other loop first, so the two never fight.
     /// </summary>
     private void OnNight()
     {

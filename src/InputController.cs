@@ -87,11 +87,14 @@ public class InputController : MonoBehaviour
 
     private void GetPressedPosition()
     {
-        // With the mouse only, CursorPosition keeps its last value, so desktop clicks ray from the
-        // last touch point.
+        // A touch wins over the mouse; with neither pressed, CursorPosition keeps its last value.
         if (Input.touchCount > 0)
         {
             CursorPosition = Input.touches[0].position;
+        }
+        else if (Input.GetMouseButton(0))
+        {
+            CursorPosition = Input.mousePosition;
         }
     }
 

@@ -54,12 +54,15 @@ public class SplitController : MonoBehaviour{
     }
 
     void OnTouchDown () {
-        // Remembered so that the next OnTouchStay draws its line from this node.
+        // Remembered so that the next OnTouchStay draws its line from this node; a rejected node
+        // is dropped, so the drag starts at the next valid node.
         mLastObject = GetNodeObject(InputController.ActiveObjects);
         
         //Если не задето активных объектов то я вызодим
-        if(!IsCanIDoSomething(mLastObject))
+        if(!IsCanIDoSomething(mLastObject)) {
+            mLastObject = null;
             return;
+        }
         
         DestroyNode(mLastObject);
     }
