@@ -23,9 +23,9 @@ public class Data
 		// Current returning an empty string.
 		do
 		{
-			// A table line is checked first, so a line holding both "table" and "=;" becomes a
-			// table. AsTable moves the interpreter to the table's closing line, and MoveNext then
-			// steps past it.
+			// A table line is checked first; a line holding both "table" and "=;" is a parameter.
+			// AsTable moves the interpreter to the table's closing line, and MoveNext then steps
+			// past it.
 			if (interpreter.IsTable()) {
 				mTables.Add(interpreter.AsTable());
 			}
@@ -67,9 +67,10 @@ public class Data
 		}
 		
 		WWW download = new WWW(url);
-		// The download is checked at once without waiting, so unless it is already finished this
-		// logs an error and returns empty Data.
-		if (download.isDone) {
+		// The download is waited for; a failed one logs an error and returns empty Data.
+		while (!download.isDone) {
+		}
+		if (string.IsNullOrEmpty(download.error)) {
 			return new Data(download.text);
 		}
 		else {
@@ -87,9 +88,9 @@ public class Data
 			return new Data();
 		}
 	
-		// Only the part before the first dot is passed to the loader, so "texts.txt" loads "texts"
-		// and "a.b.txt" loads "a".
-		TextAsset asset = (file.Contains(".")) ? UTLoader.Load<TextAsset>(file.Split(new string[] { "." }, StringSplitOptions.RemoveEmptyEntries).First()) :  UTLoader.Load<TextAsset>(file); 
+		// Only the extension after the last dot is dropped for the loader, so "texts.txt" loads
+		// "texts" and "a.b.txt" loads "a.b".
+		TextAsset asset = (file.Contains(".")) ? UTLoader.Load<TextAsset>(file.Substring(0, file.LastIndexOf('.'))) :  UTLoader.Load<TextAsset>(file); 
 		if (asset != null) {
 			return new Data(asset.text);
 		}
@@ -224,9 +225,9 @@ public class Data
 		//
 		public bool IsTable()
 		{
-			// A case-insensitive substring test, so any line containing "table" anywhere, such as
-			// a value, starts a table.
-			return Current.Contains("table", StringComparison.OrdinalIgnoreCase);
+			// A case-insensitive substring test on a line that is not a parameter, so "table" in a
+			// parameter's name or value does not start a table.
+			return Current.Contains("table", StringComparison.OrdinalIgnoreCase) && !IsParameter();
 		}
 		
 		// IsParameter.
@@ -251,10 +252,10 @@ public class Data
 		//
 		public IParameter AsParameter()
 		{
-			// "a=b;" gives "a" and "b"; with no text between the separators, First and Last are
-			// the same piece.
-			string[] result = Current.Split(new char[] { '=', ';' }, StringSplitOptions.RemoveEmptyEntries);
-			return new ParameterBase(result.First(), result.Last());
+			// "a=b;" gives "a" and "b", and "a=;" gives "a" and an empty value; text after the ';',
+			// such as a trailing '\r', is not part of the value.
+			string[] result = Current.Split(new char[] { '=', ';' }, StringSplitOptions.None);
+			return new ParameterBase(result.First(), result[1]);
 		}
 		
 		//--------------------------
@@ -672,9 +673,11 @@ public class Data
 		//
 		public override void Update()
 		{
-			// Same immediate isDone check as GetFromUrl; if the download is not already finished,
-			// no texture is stored and an error is logged.
+			// The download is waited for as in GetFromUrl; if it fails, no texture is stored and an
+			// error is logged.
 			WWW download = new WWW(Value);
+			while (!download.isDone) {
+			}
 			if (download.isDone) {
 				mTexture = download.texture;
 			}

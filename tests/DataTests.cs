@@ -18,5 +18,25 @@ public class DataTests
         Assert.Equal("version", parameter.Name);
         Assert.Equal("3", parameter.ValueAsString);
         Assert.Contains(Debug.Messages, m => m.StartsWith("Error: Data.Row - amount of properties"));
+        Assert.Equal(new[] { "Top table", "3" }, Data.GetFromString("title=Top table;\r\nversion=3;\r\n").Parameters.Select(p => p.ValueAsString));
+
+        // A local server answering every request with a table of one texture row at its own address.
+        string url;
+        Scenes.Server(out url).Close();
+        var server = new System.Net.HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        byte[] body = System.Text.Encoding.UTF8.GetBytes("table Top(texture Picture)\n{\n" + url + "picture.png;\n};\n");
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            try { while (true) { var response = (await server.GetContextAsync()).Response; response.OutputStream.Write(body, 0, body.Length); response.Close(); } }
+            catch (System.Exception) { }
+        });
+        Data.Row row = Data.GetFromUrl(url).Tables.Single().Rows.Single();
+        row.Update();
+        UITexture picture = new GameObject("Picture").AddComponent<UITexture>();
+        row.Set(picture.gameObject);
+        Assert.Equal(url + "picture.png", picture.mainTexture.name);
+        server.Close();
     }
 }
