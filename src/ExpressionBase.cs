@@ -66,8 +66,8 @@ public class ExpressionBase : MonoBehaviour, IExpression
 
     public override string ToString()
     {
-        // Reading each child's Result here executes it, so logging a tree can trigger commands.
-        string result = string.Format("{0}({1})", GetType().Name, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).Join(","));
+        // Each child's last result is shown without executing it, so logging a tree runs no commands.
+        string result = string.Format("{0}({1})", GetType().Name, Children.Select(c => c.Parameter == null ? string.Empty : c.Parameter.Value == null ? string.Empty : c.Parameter.Value.ToString()).Join(","));
         return result;
     }
 

@@ -29,7 +29,7 @@ public class ExpressionBaseParameter : ExpressionBase
 
     public override string ToString()
     {
-        // Only this node overrides ToString without executing children, so it has no side effects.
+        // Shows the bound parameter's current value rather than the last result.
         string result = string.Format("{0}({1})", GetType().Name, mParameter.Value ?? string.Empty);
         return result;
     }

@@ -6,10 +6,9 @@ using UnityEngine;
 public class ExpressionCommandHideBackground : ExpressionCommand
 {
 	/// <summary>
-	/// A static cache shared by every instance: once set, later calls hide this same background
-	/// whatever name they pass.
+	/// Cached per instance: once set, later calls hide this same background whatever name they pass.
 	/// </summary>
-	static TemplateBackground mCurrentBackground = null;
+	TemplateBackground mCurrentBackground = null;
 
 	/// <summary>
 	/// When expression executing

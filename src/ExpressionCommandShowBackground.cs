@@ -10,10 +10,9 @@ public class ExpressionCommandShowBackground : ExpressionCommand
     public ExpressionCommandShowBackground() { }
 
     /// <summary>
-    /// This field is static, so every ShowBackground command shares the first background found. The
-    /// name on all later calls, from any instance, is ignored.
+    /// Cached per instance after the first lookup; later calls of the same command reuse it.
     /// </summary>
-    private static TemplateBackground mCurrentBackground = null;
+    private TemplateBackground mCurrentBackground = null;
 
     //////////////////////////////////////////////////////////////////////////////
     // Protected Function

@@ -109,7 +109,7 @@ public class ParameterLiteral : IParameter
 		mBindings.ForEach(b => { b.ApplyPrimary(); });
 		mParameters.ForEach(p => { p.OnChange += OnParametersChanged; });
 		
-		mOutputValue = string.Format(mOutputValueFormat, mParameters);
+		mOutputValue = string.Format(mOutputValueFormat, mParameters.Select(p => p.Value).ToArray());
 		
 		mUpdateRequiredFull = false;
 		mUpdateRequiredBindings = false;
@@ -127,7 +127,7 @@ public class ParameterLiteral : IParameter
 	
 	private void UpdateBindings()
 	{
-		mOutputValue = string.Format(mOutputValueFormat, mParameters);
+		mOutputValue = string.Format(mOutputValueFormat, mParameters.Select(p => p.Value).ToArray());
 	}
 	
 	private IEnumerable<IParameter> ExtractParameters(string literal)
@@ -166,11 +166,10 @@ public class ParameterLiteral : IParameter
 			if(symbol == "{")
 			{
 				format.Append(symbol);
-				// Placeholders are numbered from 1: "Hi {name}" becomes "Hi {1name".
-				format.Append(++formatIndex);
+				// Placeholders are numbered from 0 and the name is dropped: "Hi {name}" becomes "Hi {0".
+				format.Append(formatIndex++);
 				
 				string parameter = spliters[++i];
-				format.Append(parameter);
 			}
 			else
 			{

@@ -150,17 +150,17 @@ public class TemplateTimer : TemplateBase
 	public void Run()
 	{
 		DateTime now = DateTime.UtcNow;
-        // Once more than the reset interval has passed since the stored time, the sequence
-        // restarts from the first action.
+        // The stored time is the next firing time. Once more than the reset interval has passed
+        // since it, the sequence restarts from the first action.
         if (mReset != null && now > mTime + mReset)
         {
             mCurrentAction = mActions.FirstOrDefault();
-            SetTime(now);
+            SetTime(now + mPeriod);
             RunNextAction();
         }
-        else if (now > mTime + mPeriod)
+        else if (now > mTime)
 		{
-			SetTime(now);
+			SetTime(now + mPeriod);
 			RunNextAction();
 		}
 	}
@@ -368,9 +368,9 @@ public class TemplateTimer : TemplateBase
 			{
 				var timeDiff = now - mTime;
 				var iterationCount = MAX_AUTO_ITERATION_COUNT;
-				// One action per whole period elapsed offline; with a period of 1h and 3.5h gone,
-				// three actions run and 0.5h remains.
-				while (timeDiff > mPeriod)
+				// One action per firing time passed offline; with a period of 1h and the firing 3.5h
+				// gone, four actions run and the next firing is 0.5h away.
+				while (timeDiff >= TimeSpan.Zero)
 				{
 					RunNextAction();
 					timeDiff -= mPeriod;
@@ -382,11 +382,11 @@ public class TemplateTimer : TemplateBase
 						break;
 					}
 				}
-				// The remainder is added to now as the next firing time, and the same interval is
-				// used for the invoke delay.
-				var nextTime = now + timeDiff;
+				// The remainder is now zero or negative; its negation is added to now as the next
+				// firing time and used for the invoke delay.
+				var nextTime = now - timeDiff;
 				SetTime(nextTime);
-				Invoke("AutoRun", (float)timeDiff.TotalSeconds);
+				Invoke("AutoRun", (float)-timeDiff.TotalSeconds);
 			}
 			else
 			{

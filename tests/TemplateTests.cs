@@ -115,6 +115,15 @@ public class TemplateTests
         Run("HideBackground(Background,AnimMenuHide)");
         Engine.Run(0.1f);
         Assert.False(background.gameObject.activeSelf);
+        TemplateBackground other = new GameObject("Background.Other").AddComponent<TemplateBackground>();
+        UIPanel otherPanel = other.gameObject.AddComponent<UIPanel>();
+        other.OnSetup(null);
+        TemplateRoot.Instance.AddTemplate(other);
+        Run("HideBackground(Background.Other)");
+        Assert.Equal(0f, otherPanel.alpha);
+        Run("ShowBackground(Background.Other)");
+        Assert.Equal(1f, otherPanel.alpha);
+        Assert.False(background.gameObject.activeSelf);
 
         Run("PlayAnimation(AnimMenuShow)", "Menu.Top");
         Assert.Equal("AnimMenuShow", Scenes.Template<TemplateBase>("Menu.Top").GetComponent<Animation>().clip.name);
@@ -167,6 +176,7 @@ public class TemplateTests
         Run("TimerRun(Timer.Test)");
         Assert.Equal(8, best.Value);
         Assert.Equal("Down", PlayerPrefs.GetString("Timer.Timer.Test.Action"));
+        Assert.True(Scenes.Template<TemplateTimer>("Timer.Test").Time > DateTime.UtcNow.AddMinutes(9));
 
         Run("Quit(1.0)");
         Engine.Run(0.5f);
@@ -217,6 +227,8 @@ public class TemplateTests
         level.Value = 7;
         Assert.Equal(1, changes);
         Assert.Equal(7, PlayerPrefs.GetInt("Parameter.Gameplay.Level", 0));
+        ParameterLiteral literal = new ParameterLiteral { Value = "Level {Parameter.Gameplay.Level} of {Parameter.BestLevel}" };
+        Assert.Equal("Level 7 of 0", literal.Value);
 
         Scenes.Template<TemplateLabel>("Label.Sardines").Value = 55;
         Assert.Equal("55", Node<UILabel>("Label.Sardines").text);
@@ -285,6 +297,8 @@ public class TemplateTests
         Scenes.Template<TemplateNotifier>("ShowMenuMarket").OnNotify += p => received = p;
         Run("Notify(ShowMenuMarket,[[Parameter.Gameplay.Level]])");
         Assert.Equal(4, received.Value);
+        Expression.Create(Scenes.Template<TemplateBase>("Menu.Main"), "Math(Parameter.Gameplay.Level++)").Log();
+        Assert.Equal(4, level.Value);
     }
 
     [Fact]
@@ -323,13 +337,13 @@ public class TemplateTests
     [Fact]
     public void LivesTimerReplaysMissedPeriodsAndHeartsShowTheRefillCountdown()
     {
-        Assert.Equal(2, StartWithLivesTimerDue(null, 25));
+        Assert.Equal(3, StartWithLivesTimerDue(null, 22));
         IParameter lives = P("Parameter.Gameplay.Lives");
-        Assert.Equal(0.5f, lives.Value);
+        Assert.Equal(0.75f, lives.Value);
         HeartManager hearts = UnityEngine.Object.FindObjectOfType<HeartManager>();
         Assert.True(hearts.TimerPanel.gameObject.activeSelf);
         Engine.Run(1.1f);
-        Assert.Matches("^0(4:5[89]|5:00)$", hearts.OutputLabel.text);
+        Assert.Matches("^0(7:5[89]|8:00)$", hearts.OutputLabel.text);
 
         lives.Value = 1f;
         Assert.False(hearts.TimerPanel.gameObject.activeSelf);
