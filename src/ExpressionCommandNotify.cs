@@ -38,16 +38,22 @@ public class ExpressionCommandNotify : ExpressionCommand
     public void Notify(string notifierName)
     {
         // The notifier is looked up only on the first call. After that, a different name has no
-        // effect, and a lookup that finds nothing throws on the next line.
+        // effect, and a lookup that finds nothing is logged.
         if(mCurrentNotifier == null)
             mCurrentNotifier = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(notifierName);
-        mCurrentNotifier.Notify();
+        if(mCurrentNotifier != null)
+            mCurrentNotifier.Notify();
+        else
+            Debug.LogError(string.Format("ExpressionCommandNotify '{0}' can't find notifier: {1}", name, notifierName));
     }
 
     public void Notify(string notifierName, IParameter paramter)
     {
         if(mCurrentNotifier == null)
             mCurrentNotifier = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(notifierName);
-        mCurrentNotifier.Notify(paramter);
+        if(mCurrentNotifier != null)
+            mCurrentNotifier.Notify(paramter);
+        else
+            Debug.LogError(string.Format("ExpressionCommandNotify '{0}' can't find notifier: {1}", name, notifierName));
     }
 }

@@ -84,6 +84,10 @@ public abstract class TemplateBase : MonoBehaviour
 			if (attributeName != null && attributeBind != null)
 			{
                 GameObject source = FindNode(attributeBind.Value);
+                if (source == null)
+                {
+                    continue;
+                }
                 // The source is deactivated so it acts as a hidden prototype. The clone also
                 // starts inactive, so ShownAfter must activate it.
                 source.SetActive(false);
@@ -102,6 +106,10 @@ public abstract class TemplateBase : MonoBehaviour
 			else if (attributeBind != null)
 			{
 				GameObject source = FindNode(attributeBind.Value);
+				if (source == null)
+				{
+					continue;
+				}
 
 				TemplateBase template = InstantiateTemplate(source, child.Name);
 				AddTemplate(template);

@@ -57,9 +57,11 @@ public class TemplateRoute : TemplateBase
 	public void Set(string name)
 	{
 		// The chosen route is persisted under "Route.<object name>" so it is restored by
-		// SetCurrent on the next launch.
-		if (mRoutes.TryGetValue(name, out mCurrent) == true)
+		// SetCurrent on the next launch; an unknown name keeps the current route.
+		Route route;
+		if (mRoutes.TryGetValue(name, out route) == true)
 		{
+			mCurrent = route;
 			mStorage.SetValue(StorageName, name);
 		}
 		else

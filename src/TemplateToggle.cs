@@ -233,10 +233,12 @@ public class TemplateToggle : TemplateBase, IParameter
         mParameterTrue.Value = CreateTrueValue(mParameter);
         mParameterFalse.Value = CreateFalseValue(mParameter);
 
-        // Setting the toggle raises UIToggleValueChanged, which writes mParameter again and runs
-        // the matching expression.
+        // Setting the toggle raises UIToggleValueChanged, which writes mParameter again, runs
+        // the matching expression and raises OnChange; only an unflipped toggle raises it here.
+        bool wasChecked = mToggle.value;
         mToggle.value = mInverted ? !IsParameterTrue(mParameter) : IsParameterTrue(mParameter);
 
-        SentOnChange();
+        if (mToggle.value == wasChecked)
+            SentOnChange();
     }
 }
