@@ -23,15 +23,7 @@ public class DataTests
         // A local server answering every request with a table of one texture row at its own address.
         string url;
         Scenes.Server(out url).Close();
-        var server = new System.Net.HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
-        byte[] body = System.Text.Encoding.UTF8.GetBytes("table Top(texture Picture)\n{\n" + url + "picture.png;\n};\n");
-        System.Threading.Tasks.Task.Run(async () =>
-        {
-            try { while (true) { var response = (await server.GetContextAsync()).Response; response.OutputStream.Write(body, 0, body.Length); response.Close(); } }
-            catch (System.Exception) { }
-        });
+        System.Net.HttpListener server = Scenes.Server(url, "table Top(texture Picture)\n{\n" + url + "picture.png;\n};\n");
         Data.Row row = Data.GetFromUrl(url).Tables.Single().Rows.Single();
         row.Update();
         UITexture picture = new GameObject("Picture").AddComponent<UITexture>();

@@ -128,8 +128,8 @@ public static class Scenes
         return Server(url);
     }
 
-    /// <summary>A local web server answering every request at once, at the url given.</summary>
-    public static System.Net.HttpListener Server(string url)
+    /// <summary>A local web server answering every request at once, at the url given, with the body given or none.</summary>
+    public static System.Net.HttpListener Server(string url, string body = "")
     {
         // A test's frame loop holds a pool thread: the server's and the requests' work is not left
         // waiting for the pool to grow, which takes up to a second of real time, many game seconds.
@@ -139,7 +139,7 @@ public static class Scenes
         server.Start();
         System.Threading.Tasks.Task.Run(async () =>
         {
-            try { while (true) (await server.GetContextAsync()).Response.Close(); }
+            try { while (true) (await server.GetContextAsync()).Response.Close(System.Text.Encoding.UTF8.GetBytes(body), false); }
             catch (Exception) { }
         });
         return server;
