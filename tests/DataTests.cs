@@ -18,5 +18,17 @@ public class DataTests
         Assert.Equal("version", parameter.Name);
         Assert.Equal("3", parameter.ValueAsString);
         Assert.Contains(Debug.Messages, m => m.StartsWith("Error: Data.Row - amount of properties"));
+        Assert.Equal(new[] { "Top table", "3" }, Data.GetFromString("title=Top table;\r\nversion=3;\r\n").Parameters.Select(p => p.ValueAsString));
+
+        // A local server answering every request with a table of one texture row at its own address.
+        string url;
+        Scenes.Server(out url).Close();
+        System.Net.HttpListener server = Scenes.Server(url, "table Top(texture Picture)\n{\n" + url + "picture.png;\n};\n");
+        Data.Row row = Data.GetFromUrl(url).Tables.Single().Rows.Single();
+        row.Update();
+        UITexture picture = new GameObject("Picture").AddComponent<UITexture>();
+        row.Set(picture.gameObject);
+        Assert.Equal(url + "picture.png", picture.mainTexture.name);
+        server.Close();
     }
 }
