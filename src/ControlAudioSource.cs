@@ -69,6 +69,7 @@ public class ControlAudioSource : MonoBehaviour
 				break;
 
 			case "Music.Panic":
+				audio = Trevoga;
 				break;
         }
 

@@ -39,6 +39,7 @@ public class ControllerButtonMoreSardines : MonoBehaviour {
 		AnimButton.speed=1.0f;
 		ButtonFlag=true;
 		Button.isEnabled=true;
+		CancelInvoke("OffMusic");
 		TurnOffMusicForAdvertising.Instance.OnMusic();
 	}
 
@@ -47,7 +48,7 @@ public class ControllerButtonMoreSardines : MonoBehaviour {
 		AnimButton.speed=0.0f;
 		ButtonFlag=false;
 		Button.isEnabled=false;
-		// Music is stopped one second after disabling, while OnButton restores it at once.
+		// Music is stopped one second after disabling, while OnButton cancels that and restores it at once.
 		Invoke("OffMusic", 1f);
 	}
 	

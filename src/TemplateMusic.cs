@@ -104,7 +104,7 @@ public class TemplateMusic : TemplateBase
 
         // When nothing is playing, this starts at once at zero volume, and Update fades it up to
         // mVolume.
-        if (mCurrentTemplateMusic == null)
+        if (mCurrentTemplateMusic != this)
         {
             mAudioSource.volume = mCurrentVolume = 0f;
             mAudioSource.Play();
@@ -134,7 +134,7 @@ public class TemplateMusic : TemplateBase
 
     void Update()
     {
-        if (mCurrentTemplateMusic == null)
+        if (mCurrentTemplateMusic != this)
         {
             if (mCurrentVolume == 0)
             {

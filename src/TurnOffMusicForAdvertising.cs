@@ -39,8 +39,12 @@ public class TurnOffMusicForAdvertising : MonoBehaviour
 		// Without a connection no advert loads, so volume is left untouched.
 		if (InternetConnection.Instance.IsConnection)
 		{
-			// Saves the current volume before muting so OnMusic can restore it.
-			mCurrentVolumeMusic = mVolumeMusic.ValueAsFloat;
+			// Saves the current volume before muting so OnMusic can restore it; while muted, the
+			// first saved volume is kept.
+			if (!mCurrentVolumeMusic.HasValue)
+			{
+				mCurrentVolumeMusic = mVolumeMusic.ValueAsFloat;
+			}
 			mVolumeMusic.Value = 0;
 		}
 	}
@@ -48,12 +52,13 @@ public class TurnOffMusicForAdvertising : MonoBehaviour
 	{
 		if (InternetConnection.Instance.IsConnection)
 		{
-			// With nothing saved yet, restore falls back to half volume.
+			// With nothing saved, restore keeps the current volume.
 			if (!mCurrentVolumeMusic.HasValue)
 			{
-				mCurrentVolumeMusic = 0.5f;
+				mCurrentVolumeMusic = mVolumeMusic.ValueAsFloat;
 			}
 			mVolumeMusic.Value = mCurrentVolumeMusic;
+			mCurrentVolumeMusic = null;
 		}
 	}
 

@@ -88,8 +88,8 @@ public class EngineTests
             connection = InternetConnection.Instance;
             button = ControllerButtonMoreSardines.Instance;
             music = Scenes.Parameter("Parameter.System.Volume.Music");
-            // Online, the music is muted a second after the start until an offer loads.
-            Assert.True(Scenes.RunUntil(() => music.ValueAsFloat == 0f, 2f));
+            // Online, the button is on within the second after which it would mute the music: the music stays.
+            Assert.False(Scenes.RunUntil(() => music.ValueAsFloat == 0f, 1.5f));
             Assert.True(connection.IsConnection);
             Assert.True(button.ButtonFlag);
         }
@@ -98,7 +98,7 @@ public class EngineTests
         Assert.True(Scenes.RunUntil(() => !connection.IsConnection, connection.TimeCheckConnection));
         Assert.False(button.ButtonFlag);
         Assert.False(Scenes.RunUntil(() => button.ButtonFlag, 2 * NativeXCore.NetworkSeconds));
-        Assert.Equal(0f, music.ValueAsFloat);
+        Assert.Equal(0.8f, music.ValueAsFloat);
 
         using (Scenes.Server(connection.TestUrl))
         {

@@ -212,6 +212,12 @@ public class GameFlowTests
         Engine.Run(1.2f);
         Assert.Equal(0f, day.volume);
         Assert.Equal(0.5f, menu.volume);
+
+        ControlAudioSource control = new GameObject("ControlAudioSource").AddComponent<ControlAudioSource>();
+        control.Trevoga = day.clip;
+        control.Play("Music.Panic");
+        Assert.Same(day.clip, control.GetComponent<AudioSource>().clip);
+        Assert.True(control.GetComponent<AudioSource>().isPlaying);
     }
 
     // Day and night

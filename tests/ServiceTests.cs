@@ -121,6 +121,8 @@ public class ServiceTests
             Assert.True(Scenes.RunUntil(() => NativeXCore.ShownAds.Any(), 12f));
             Assert.Equal(new[] { (string)NativeXAdPlacement.PLAYERGENERATED }, NativeXCore.ShownAds);
             Assert.Equal(0f, Music.ValueAsFloat);
+            // Another fetch starting while the music is off keeps the volume to restore.
+            TurnOffMusicForAdvertising.Instance.OffMusic();
             // Closed after AdSeconds, the next ad loads NetworkSeconds later.
             Engine.Run(NativeXCore.AdSeconds + NativeXCore.NetworkSeconds - 0.1f);
             Assert.Equal(0f, Music.ValueAsFloat);

@@ -441,6 +441,12 @@ public class TemplateTests
         Assert.True(two.isPlaying);
         Assert.Equal(0f, one.volume);
         Assert.Equal(0.5f, two.volume, 3);
+        // Stopped, then another track before the fade ends: the stopped one still fades out.
+        second.Stop();
+        Engine.Run(0.2f);
+        first.Play();
+        Engine.Run(0.5f);
+        Assert.Equal(0f, two.volume);
     }
 
     [Fact]
