@@ -233,12 +233,15 @@ public class TemplateAdvertiserInitialize : TemplateBase
     }
 
     /// <summary>
-    /// Runs again through Invoke after a failed SDK initialization, and each run creates a new
-    /// NativeXHandler object. Both platform templates must exist in the tree, or the lookups fail.
+    /// Runs again through Invoke after a failed SDK initialization; the NativeXHandler object is
+    /// created by the first run and found by the later ones. Both platform templates must exist in
+    /// the tree, or the lookups fail.
     /// </summary>
     private void Initialize()
     {
-        GameObject handler = new GameObject("NativeXHandler", typeof(NativeXHandler));
+        GameObject handler = GameObject.Find("NativeXHandler");
+        if (handler == null)
+            handler = new GameObject("NativeXHandler", typeof(NativeXHandler));
         handler.SetActive(true);
 		
         NativeXAndroid nativeXAndroid = TemplateRoot.Instance.FindTemplate<TemplateAdvertiserAndroid>().NativeXAndroid;

@@ -90,9 +90,10 @@ public class TemplateMusic : TemplateBase
         if (mAudioSource == null)
         {
             Debug.LogError(string.Format("TemplateMusic: couldn't initialize audiosource '{0}'", name));
+            return;
         }
 
-        if (mAudioSource.GetComponent<AudioSource>() == null)
+        if (mAudioSource.clip == null)
         {
             Debug.LogError(string.Format("TemplateMusic: couldn't found audioclip '{0}'", Tag.FindAttribute("audioclip").Value));
         }
@@ -100,11 +101,12 @@ public class TemplateMusic : TemplateBase
         if (mVolume == null)
         {
             Debug.LogError(string.Format("TemplateMusic: volume parameter is invalid '{0}'", name));
+            return;
         }
 
         // When nothing is playing, this starts at once at zero volume, and Update fades it up to
         // mVolume.
-        if (mCurrentTemplateMusic != this)
+        if (mCurrentTemplateMusic == null)
         {
             mAudioSource.volume = mCurrentVolume = 0f;
             mAudioSource.Play();

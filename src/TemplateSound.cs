@@ -70,7 +70,8 @@ public class TemplateSound : TemplateBase
         if (mAudioClip == null)
         {
             // Playback still proceeds after this log with a null clip.
-            Debug.LogError(string.Format("TemplateSound: couldn't found audioclip '{0}'", Tag.FindAttribute("audioclip").Value));
+            var audioclip = Tag.FindAttribute("audioclip");
+            Debug.LogError(string.Format("TemplateSound: couldn't found audioclip '{0}'", audioclip != null ? audioclip.Value : name));
         }
 
 		// Integer volumes are passed as is, so 1 means full volume and 2 exceeds it.

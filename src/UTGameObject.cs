@@ -16,10 +16,11 @@ public static class UTGameObject
             gameObject.AddComponent<Animation>();
         }
 
-        // A null clip is only logged; the next line still reads clip.name.
+        // A null clip is logged and nothing is played.
         if (clip == null)
         {
             Debug.LogError(string.Format("Couldn't play animation clip on GameObject '{0}' because 'clip==null'.", gameObject.name));
+            return clip;
         }
 
         // Adds the clip and makes it the default every time before playing.
