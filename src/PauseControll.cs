@@ -42,8 +42,13 @@ public class PauseControll : MonoBehaviour
         while (temp != null)
         {
             LinkedListNode<InvokeObject> node = temp;
-            // Next is read before the callback, which may add or remove entries.
+            // Next is read before the callback, which may add or remove entries; an entry removed
+            // by an earlier callback is no longer in the list and ends this step's scan.
             temp = temp.Next;
+            if (node.List == null)
+            {
+                break;
+            }
             // The list is sorted by time, so the first entry not yet due ends the scan.
             if (node.Value.timer > Timer.Instance.time) 
 			{

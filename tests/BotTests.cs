@@ -270,7 +270,7 @@ public class BotTests
     [Fact]
     public void AirWavesComeWhenFewBotsAreLeftAndLandHuntersBesideVictimsAndTheLastFallWins()
     {
-        Play(14, 0);
+        Play(12, 0);
         // More bots on the field than the wave allows (one) hold it back.
         Assert.False(Scenes.RunUntil(() => Banner == "NextWave", 4f));
         while (Hunters.Any(h => h.mState != HunterStates.Fall)) { Assert.True(Time.time < 60 && Status == GameStatus.Start); SinkHunter(); }
@@ -356,7 +356,7 @@ public class BotTests
     [Fact]
     public void RescueHelicopterBringsATrapsVictimBackToAMarkedTileAndTheLossWaitsForIt()
     {
-        Play(5, 0, Sardines, 1000, "Parameter.Perk.Help", 2);
+        Play(24, 0, Sardines, 1000, "Parameter.Perk.Help", 2);
         while (Victims.Count > 1) SinkVictim(true);
         Engine.Run(1.5f);
         Trap trap = Find<Trap>().First(t => t.BotHash != "");
