@@ -242,8 +242,7 @@ public class BotHunter : BotGeneric, IDrown, IInit
 		BotBehavior = WinBehavior;
 		IsAbleToCatch = false;
 		LevelGenerator.Instance.StatusGame = GameStatus.Loose;
-		int a = Random.Range(0,2);
-		if(a == 0){
+		if(Random.Range(0,2) == 0){
 			ChangeAnimation("Win");
 		}
 		else{
@@ -366,40 +365,40 @@ public class BotHunter : BotGeneric, IDrown, IInit
         
         mBotsHunters = BotsGenerator.GetActiveObjects<BotHunter>(mBotsHunters);
         
-		List<BotHunter> list = new List<BotHunter>();
+		List<BotHunter> huntersInState = new List<BotHunter>();
 		for (int i = 0; i < mBotsHunters.Count; i++) 
 		{
 			if (mBotsHunters[i].GetState () != state) continue; 
-			list.Add (mBotsHunters [i]);
+			huntersInState.Add (mBotsHunters [i]);
 		}
-		return list;
+		return huntersInState;
 	}
 	public static List<BotHunter> GetHunters(List<HunterStates> states)
 	{
 		mBotsHunters = BotsGenerator.GetActiveObjects<BotHunter>(mBotsHunters);
 		
-		List<BotHunter> list = new List<BotHunter>();
+		List<BotHunter> huntersInStates = new List<BotHunter>();
 		for (int i = 0; i < mBotsHunters.Count; i++) 
 		{
 			if (!states.Contains(mBotsHunters [i].GetState ())) continue; 
-			list.Add (mBotsHunters [i]);
+			huntersInStates.Add (mBotsHunters [i]);
 		}
-		return list;
+		return huntersInStates;
 	}
 	public static List<BotHunter> GetHuntersAbleToCatch()
 	{
         List<BotHunter> hunters = GetHunters();
 
-		List<BotHunter> list = new List<BotHunter>();
+		List<BotHunter> ableHunters = new List<BotHunter>();
 
 		foreach (BotHunter hunter in hunters) 
 		{
 			if (hunter.IsAbleToCatch) 
 			{
-				list.Add (hunter);
+				ableHunters.Add (hunter);
 			}
 		}
-		return list;
+		return ableHunters;
 	}
 	public static void AddHunter(BotHunter hunter)
 	{
@@ -415,18 +414,18 @@ public class BotHunter : BotGeneric, IDrown, IInit
 	}
 	public static List<HunterStates> GetAwailableStates()
 	{
-		List<HunterStates> list = new List<HunterStates>();
-		list.Add(HunterStates.Normal);
-		list.Add(HunterStates.Slow);
-		return list;
+		List<HunterStates> states = new List<HunterStates>();
+		states.Add(HunterStates.Normal);
+		states.Add(HunterStates.Slow);
+		return states;
 	}
 	public static List<HunterStates> GetCatchStates()
 	{
-		List<HunterStates> list = new List<HunterStates>();
-        list.Add(HunterStates.PreCatch);
-		list.Add(HunterStates.Catching);
-		list.Add(HunterStates.Catch);
-		return list;
+		List<HunterStates> states = new List<HunterStates>();
+        states.Add(HunterStates.PreCatch);
+		states.Add(HunterStates.Catching);
+		states.Add(HunterStates.Catch);
+		return states;
 	}
 	// движуха
 	void FixedUpdate()
@@ -487,23 +486,23 @@ public class BotHunter : BotGeneric, IDrown, IInit
 	{
         if (victims.Count == 0) return null;
         List<BotVictim> victimsMinFollowers = new List<BotVictim>();
-	    int[] array = new int[victims.Count];
+	    int[] followersCounts = new int[victims.Count];
 		for (int i = 0; i < victims.Count; i++)
 		{
-			array[i] = victims [i].GetBotsFollowers (GetAwailableStates ()).Count;
+			followersCounts[i] = victims [i].GetBotsFollowers (GetAwailableStates ()).Count;
 		}
 		// поиск коэф = минимуму
-		int coef = array[0];
-		for (int i = 0; i < array.Length; i++)
+		int minFollowers = followersCounts[0];
+		for (int i = 0; i < followersCounts.Length; i++)
 		{
-			if(coef > array[i])
+			if(minFollowers > followersCounts[i])
 			{
-				coef = array[i];
+				minFollowers = followersCounts[i];
 			}
 		}
 		for (int i = 0; i < victims.Count; i++)
 		{
-			if(array[i] == coef && victims[i].IsTargetable )
+			if(followersCounts[i] == minFollowers && victims[i].IsTargetable )
 			{
 				victimsMinFollowers.Add(victims[i]);
 			}
@@ -520,18 +519,18 @@ public class BotHunter : BotGeneric, IDrown, IInit
     BotVictim GetBotsMinDistance(List<BotVictim> victimsMinFollowers)
 	{
 	    if (victimsMinFollowers.Count == 0) return null;
-		int coef = 0;
-		float delta = Lib.GetDistance(this, victimsMinFollowers[0]);
+		int nearestIndex = 0;
+		float minDistance = Lib.GetDistance(this, victimsMinFollowers[0]);
 		for (int i = 1; i < victimsMinFollowers.Count; i++)
 		{
-			float delta2 = Lib.GetDistance(this, victimsMinFollowers[i]);
-			if(delta > delta2)
+			float distance = Lib.GetDistance(this, victimsMinFollowers[i]);
+			if(minDistance > distance)
 			{
-				coef = i;
-				delta = delta2;
+				nearestIndex = i;
+				minDistance = distance;
 			}
 		}
-		return victimsMinFollowers[coef];
+		return victimsMinFollowers[nearestIndex];
 	}
 	void CheckFall()
 	{
@@ -579,23 +578,23 @@ public class BotHunter : BotGeneric, IDrown, IInit
 	}
 	NodeFront GetNearestNodePath(NodeIndex index)
 	{
-        List<NodeIndex> array = SurfaceGenerator.Instance.NodesMapFront[index.i, index.j].GetNeigbourNodesPath();
-        if (array.Count == 0) return null;
+        List<NodeIndex> neighbours = SurfaceGenerator.Instance.NodesMapFront[index.i, index.j].GetNeigbourNodesPath();
+        if (neighbours.Count == 0) return null;
 
         // The nearest neighbour is chosen by straight distance. On ties the earlier index wins.
-        float mDistance = Vector3.Distance(transform.position, SurfaceGenerator.Instance.NodesMapFront[array[0].i, array[0].j].transform.position);
-		int mCoefficient = 0;
+        float minDistance = Vector3.Distance(transform.position, SurfaceGenerator.Instance.NodesMapFront[neighbours[0].i, neighbours[0].j].transform.position);
+		int nearestIndex = 0;
 		
-		for (int i = 1; i < array.Count; i++) 
+		for (int i = 1; i < neighbours.Count; i++) 
 		{
-            float distance = Vector3.Distance(transform.position, SurfaceGenerator.Instance.NodesMapFront[array[i].i, array[i].j].transform.position);
-			if(mDistance > distance)
+            float distance = Vector3.Distance(transform.position, SurfaceGenerator.Instance.NodesMapFront[neighbours[i].i, neighbours[i].j].transform.position);
+			if(minDistance > distance)
 			{
-				mDistance = distance;
-				mCoefficient = i;
+				minDistance = distance;
+				nearestIndex = i;
 			}
 		}
-        return SurfaceGenerator.Instance.NodesMapFront[array[mCoefficient].i, array[mCoefficient].j];
+        return SurfaceGenerator.Instance.NodesMapFront[neighbours[nearestIndex].i, neighbours[nearestIndex].j];
 		
 	}
 	void DestroyMe()
@@ -625,8 +624,8 @@ public class BotHunter : BotGeneric, IDrown, IInit
 	{
         // The delay is randomised by up to ±20%. For example, 0.3 becomes a value from 0.24 to
         // 0.36, which keeps the hunters from polling in lockstep.
-        float out1 = timer / 5f;
-		return timer + Random.Range (-out1, out1);
+        float spread = timer / 5f;
+		return timer + Random.Range (-spread, spread);
 
 	}
 	void RandomizeAnimation()
@@ -676,21 +675,21 @@ public class BotHunter : BotGeneric, IDrown, IInit
 	/// </summary>
 	void CreateTrap()
 	{
-		TrapPoacher obj = PoolManagerTrap.Instance.GetObjectByHash(HashIceBlock) as TrapPoacher;
+		TrapPoacher trap = PoolManagerTrap.Instance.GetObjectByHash(HashIceBlock) as TrapPoacher;
 		if (mNodeSink != null) 
 		{
 			Vector2 pos = mNodeSink.GetSinkPosition();
-			obj.gameObject.transform.position = new Vector3(pos.x, 
+			trap.gameObject.transform.position = new Vector3(pos.x, 
 			                                                transform.position.y, 
 			                                                pos.y);
-			obj.gameObject.transform.rotation = transform.rotation;
-			obj.Node = mNodeSink;
+			trap.gameObject.transform.rotation = transform.rotation;
+			trap.Node = mNodeSink;
 		}
 		else
 		{
-			obj.gameObject.transform.position = transform.position;
-			obj.gameObject.transform.rotation = transform.rotation;
-			obj.Node = null;
+			trap.gameObject.transform.position = transform.position;
+			trap.gameObject.transform.rotation = transform.rotation;
+			trap.Node = null;
 		}
 		AddSardines();
 		OnDestroy();
@@ -735,8 +734,7 @@ public class BotHunter : BotGeneric, IDrown, IInit
     }
     void OnTouchDown()
     {
-        bool isPressesd = IsPressed(InputController.ActiveObjects);
-        if (isPressesd)
+        if (IsPressed(InputController.ActiveObjects))
         {
             // A tap on this hunter slows it for 1 s. The slow timer restores Normal afterwards.
             SetPerkSlow(1.0f);

@@ -71,8 +71,7 @@ public class BotVictim : BotGeneric, IDrown, IInit
         IsTargetable = false;
         InputController.Instance.OnTouchDown -= OnTouchDown;
         // The disabled victim is already inactive, so it is filtered out of this count.
-        int count = GetVictims().Count;
-        GUIWrapper.Instance.ParameterCountVictimLast.Value = count;
+        GUIWrapper.Instance.ParameterCountVictimLast.Value = GetVictims().Count;
     }
 
     protected void OnEnable()
@@ -80,8 +79,7 @@ public class BotVictim : BotGeneric, IDrown, IInit
         mAnimation.enabled = true;
         SetInitState();
         InputController.Instance.OnTouchDown += OnTouchDown;
-        int count = GetVictims().Count;
-        GUIWrapper.Instance.ParameterCountVictimLast.Value = count;
+        GUIWrapper.Instance.ParameterCountVictimLast.Value = GetVictims().Count;
         InitWinSounds();
     }
     protected virtual void InitWinSounds()
@@ -379,12 +377,12 @@ public class BotVictim : BotGeneric, IDrown, IInit
     protected void GetFollower()
     {
         RemoveBotFollower(null);
-        BotVictim maxBots = GetVictimMaxHunters();
-        if (maxBots == null)
+        BotVictim busiestVictim = GetVictimMaxHunters();
+        if (busiestVictim == null)
         {
             return;
         }
-        List<BotHunter> maxFollowers = maxBots.GetBotsFollowers(BotHunter.GetAwailableStates());
+        List<BotHunter> maxFollowers = busiestVictim.GetBotsFollowers(BotHunter.GetAwailableStates());
         // Example: the busiest victim has 3 and this one has 1, so 3 - 1 = 2 > 1 and one hunter
         // switches over; a gap of 1 is left unchanged.
         if ( (maxFollowers.Count - GetBotsFollowers().Count) <= 1 )
@@ -512,9 +510,9 @@ public class BotVictim : BotGeneric, IDrown, IInit
 
     static public List<BotVictim> GetVictimsTargetable()
     {
-        List<BotVictim> list = GetVictims();
+        List<BotVictim> victims = GetVictims();
         List<BotVictim> result = new List<BotVictim>();
-        foreach (BotVictim victim in list)
+        foreach (BotVictim victim in victims)
         {
             if (victim.IsTargetable)
             {
@@ -526,9 +524,9 @@ public class BotVictim : BotGeneric, IDrown, IInit
 
     static public List<BotVictim> GetVictimsCatcheable()
     {
-        List<BotVictim> list = GetVictims();
+        List<BotVictim> victims = GetVictims();
         List<BotVictim> result = new List<BotVictim>();
-        foreach (BotVictim victim in list)
+        foreach (BotVictim victim in victims)
         {
             if (victim.IsCatcheable)
             {
@@ -840,12 +838,12 @@ public class BotVictim : BotGeneric, IDrown, IInit
         NodeIndex index = SurfaceGenerator.Instance.GetNodeIndexByPosition(transform.position);
         if (!NodeFront.IsNodeValid(index))
         {
-            NodeFront nodeNull = NodeFront.GetNearestNodeDestroyed(transform.position);
-            if (nodeNull != null)
+            NodeFront nodeDestroyed = NodeFront.GetNearestNodeDestroyed(transform.position);
+            if (nodeDestroyed != null)
             {
-                transform.position = new Vector3(nodeNull.transform.position.x, transform.position.y,
-                    nodeNull.transform.position.z);
-                mNodeSink = nodeNull;
+                transform.position = new Vector3(nodeDestroyed.transform.position.x, transform.position.y,
+                    nodeDestroyed.transform.position.z);
+                mNodeSink = nodeDestroyed;
             }
             SetFallState();
             return;
@@ -905,8 +903,7 @@ public class BotVictim : BotGeneric, IDrown, IInit
     /// </summary>
     private void OnTouchDown()
     {
-        bool result = IsPressed(InputController.ActiveObjects);
-        if (result)
+        if (IsPressed(InputController.ActiveObjects))
         {
             SetRunState();
         }
