@@ -52,9 +52,7 @@ public class Bonus : MonoBehaviour {
 
 
     public void SetPosition (Vector3 offset) {
-        Vector3 result = new Vector3(offset.x, offset.y + HeightAppearance, offset.z);
-
-        transform.position = result;
+        transform.position = new Vector3(offset.x, offset.y + HeightAppearance, offset.z);
     }
 
     public void SetInitState () {
@@ -120,13 +118,13 @@ public class Bonus : MonoBehaviour {
 
 
     public void SetObtainingState () {
-        bool isTrap = false;
+        bool isTouched = false;
         // Every tap reaches every live bonus; only the one among the touched objects reacts.
-        foreach (GameObject ob in InputController.ActiveObjects) {
-            if (ob == gameObject)
-                isTrap = true;
+        foreach (GameObject touchedObject in InputController.ActiveObjects) {
+            if (touchedObject == gameObject)
+                isTouched = true;
         }
-        if (!isTrap)
+        if (!isTouched)
             return;
 
         if (IsObtaining)
@@ -181,11 +179,10 @@ public class Bonus : MonoBehaviour {
     /// camera's height above the bonus.
     /// </summary>
     private Vector3 SlotPosition () {
-        Vector3 vecResult = mSlot.gameObject.transform.position;
-        Vector3 vecTmp = new Vector3(vecResult.x, vecResult.y, (Camera.main.transform.position.y-transform.position.y)/2);
-        Vector3 camPoint = mPerkManager.Camera2D.WorldToScreenPoint(vecTmp);
-        Vector3 vecResult2 = Camera.main.ScreenToWorldPoint(camPoint);
-        return vecResult2;
+        Vector3 slotPosition = mSlot.gameObject.transform.position;
+        Vector3 slotAtDepth = new Vector3(slotPosition.x, slotPosition.y, (Camera.main.transform.position.y-transform.position.y)/2);
+        Vector3 camPoint = mPerkManager.Camera2D.WorldToScreenPoint(slotAtDepth);
+        return Camera.main.ScreenToWorldPoint(camPoint);
     }
 
     void Stay () { }
@@ -254,18 +251,18 @@ public class Bonus : MonoBehaviour {
         // A heart is taken only when lives are below 1; otherwise the error sound plays.
         if(GUIController.Instance.GetLives() < 1) {
 
-            LivesPosition localPositionOfHeart= FindObjectOfType<LivesPosition>();
-            Vector3 localPositionOfHeart_vec = localPositionOfHeart.transform.position;
-            Vector3 vecTmp = new Vector3(localPositionOfHeart_vec.x, localPositionOfHeart_vec.y, (Camera.main.transform.position.y-transform.position.y)/2);
-            Vector3 camPoint = mPerkManager.Camera2D.WorldToScreenPoint(vecTmp);
-            Vector3 vecResult2 = Camera.main.ScreenToWorldPoint(camPoint);
+            LivesPosition livesPosition= FindObjectOfType<LivesPosition>();
+            Vector3 heartPosition = livesPosition.transform.position;
+            Vector3 heartAtDepth = new Vector3(heartPosition.x, heartPosition.y, (Camera.main.transform.position.y-transform.position.y)/2);
+            Vector3 camPoint = mPerkManager.Camera2D.WorldToScreenPoint(heartAtDepth);
+            Vector3 heartWorldPosition = Camera.main.ScreenToWorldPoint(camPoint);
 
-            NeedPosition = vecResult2;
+            NeedPosition = heartWorldPosition;
 
             Direction = NeedPosition - transform.position;
             NeedPosition = NeedPosition + Direction.normalized * 2;
 
-            mDistantionFromSlot = Vector3.Distance(transform.position, vecResult2);
+            mDistantionFromSlot = Vector3.Distance(transform.position, heartWorldPosition);
 
             BonusBehaviour = MoveUp;
         } else {

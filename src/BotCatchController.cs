@@ -127,7 +127,7 @@ public class BotCatchController : MonoBehaviour {
 
 		//keep victims with the longest lifetime
 
-		List<BotVictim> victimsSecond = new List<BotVictim>();
+		List<BotVictim> victimsLongestLived = new List<BotVictim>();
 
 		// Starting from zero means victims with LifeTime zero or below are kept only if no one is
 		// higher.
@@ -142,7 +142,7 @@ public class BotCatchController : MonoBehaviour {
 			
 			// Exact float equality keeps every victim tied at the maximum.
 			if(victim.LifeTime == maxTime){
-				victimsSecond.Add(victim);
+				victimsLongestLived.Add(victim);
 			}
 			
 		}
@@ -155,18 +155,18 @@ public class BotCatchController : MonoBehaviour {
 
 		// Among the longest-lived victims, chooses the one closest to any able hunter; when
 		// nothing is closer than the first pair, index zero is kept.
-		float minDistance = Lib.GetDistance(awailableHunters[0],victimsSecond[0]);
+		float minDistance = Lib.GetDistance(awailableHunters[0],victimsLongestLived[0]);
 		int indexVictimWithMinDistance = 0;
-		for (int i = 0; i < victimsSecond.Count; i++) {
+		for (int i = 0; i < victimsLongestLived.Count; i++) {
 			for (int j = 0; j < awailableHunters.Count; j++) {
-				if(minDistance > Lib.GetDistance(awailableHunters[j],victimsSecond[i])){
-					minDistance = Lib.GetDistance(awailableHunters[j],victimsSecond[i]);
+				if(minDistance > Lib.GetDistance(awailableHunters[j],victimsLongestLived[i])){
+					minDistance = Lib.GetDistance(awailableHunters[j],victimsLongestLived[i]);
 					indexVictimWithMinDistance = i;
 				}
 			}
 		}
 
-		return victimsSecond[indexVictimWithMinDistance];
+		return victimsLongestLived[indexVictimWithMinDistance];
 
 	}
 

@@ -72,8 +72,7 @@ public class BotsGenerator : MonoBehaviour
 
     private BotVictim GenerateVictim(string hash)
     {
-        BotVictim victimBuf = (BotVictim)PoolManagerVictim.Instance.GetObjectByHash(hash);
-        return victimBuf;
+        return (BotVictim)PoolManagerVictim.Instance.GetObjectByHash(hash);
     }
 
     private BotHunter GenerateHunter()
@@ -82,8 +81,7 @@ public class BotsGenerator : MonoBehaviour
         hunters.Add(HashPoacherPool);
         // Only one hunter type is listed, so number is always 1.
         int number = Random.Range(1, hunters.Count + 1);
-        BotHunter hunter = (BotHunter)PoolManagerHunter.Instance.GetObjectByHash(hunters[number-1]);
-        return hunter;
+        return (BotHunter)PoolManagerHunter.Instance.GetObjectByHash(hunters[number-1]);
     }
 
     /// <summary>
