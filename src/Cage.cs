@@ -47,18 +47,18 @@ public class Cage : MonoBehaviour, IDrown, IInit
 
     public void SetStateNormal()
     {
-        // Only a cage in the Init state (value 0) moves to Normal. This keeps the node
+        // Only a cage in the Init state moves to Normal. This keeps the node
         // registration and the fall-check timer from being added twice.
-        if (this.mState != 0)
+        if (this.mState != CageStates.Init)
         {
             return;
         }
-        NodeIndex nodeIndexByPosition = SurfaceGenerator.Instance.GetNodeIndexByPosition(base.gameObject.transform.position);
-        if (NodeFront.IsNodeValid(nodeIndexByPosition))
+        NodeIndex nodeIndex = SurfaceGenerator.Instance.GetNodeIndexByPosition(base.gameObject.transform.position);
+        if (NodeFront.IsNodeValid(nodeIndex))
         {
             // Registers with the node underneath, so that the node's destruction reaches this cage
             // through IDrown.Drown.
-            SurfaceGenerator.Instance.NodesMapFront[nodeIndexByPosition.i, nodeIndexByPosition.j].AddInsideObject(base.gameObject);
+            SurfaceGenerator.Instance.NodesMapFront[nodeIndex.i, nodeIndex.j].AddInsideObject(base.gameObject);
         }
         OtherPauseController.Instance.CancelInvokeTimer(base.gameObject);
         this.mState = CageStates.Normal;
@@ -167,9 +167,9 @@ public class Cage : MonoBehaviour, IDrown, IInit
     private void AddSardines(BotVictim bot)
     {
         bot.SetSardin(bot.ForfeitBonus);
-        GUICountControllerSardines gUICountControllerSardines = (GUICountControllerSardines)PoolManagerGUICouneSardines.Instance.GetObjectByHash("CountAddSardines");
-        gUICountControllerSardines.transform.position = new Vector3(bot.transform.position.x, gUICountControllerSardines.transform.position.y, bot.transform.position.z);
-        gUICountControllerSardines.text.text = bot.ForfeitBonus.ToString();
+        GUICountControllerSardines sardinesCount = (GUICountControllerSardines)PoolManagerGUICouneSardines.Instance.GetObjectByHash("CountAddSardines");
+        sardinesCount.transform.position = new Vector3(bot.transform.position.x, sardinesCount.transform.position.y, bot.transform.position.z);
+        sardinesCount.text.text = bot.ForfeitBonus.ToString();
         AudioController.Instance.PlayAudio("Scores");
     }
 
@@ -206,16 +206,16 @@ public class Cage : MonoBehaviour, IDrown, IInit
 
     private void CheckFall()
     {
-        NodeIndex nodeIndexByPosition = SurfaceGenerator.Instance.GetNodeIndexByPosition(base.gameObject.transform.position);
+        NodeIndex nodeIndex = SurfaceGenerator.Instance.GetNodeIndexByPosition(base.gameObject.transform.position);
         // A position outside the grid counts as water, and the cage sinks without a node.
-        if (!NodeFront.IsNodeValid(nodeIndexByPosition))
+        if (!NodeFront.IsNodeValid(nodeIndex))
         {
             this.SetStateSink();
         }
-        else if (SurfaceGenerator.Instance.NodesMapFront[nodeIndexByPosition.i, nodeIndexByPosition.j].IsDestroyed)
+        else if (SurfaceGenerator.Instance.NodesMapFront[nodeIndex.i, nodeIndex.j].IsDestroyed)
         {
             // The node is remembered so a later trap can be placed at that node's sink point.
-            this.mNodeSink = SurfaceGenerator.Instance.NodesMapFront[nodeIndexByPosition.i, nodeIndexByPosition.j];
+            this.mNodeSink = SurfaceGenerator.Instance.NodesMapFront[nodeIndex.i, nodeIndex.j];
             this.SetStateSink();
         }
     }

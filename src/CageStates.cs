@@ -1,5 +1,5 @@
 /// <summary>
-/// Init must stay 0: Cage.SetStateNormal tests the state against 0.
+/// Cage.SetStateNormal proceeds only from Init.
 /// </summary>
 public enum CageStates
 {

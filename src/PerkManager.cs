@@ -195,7 +195,7 @@ public class PerkManager : MonoBehaviour
 	{
 		// State 0 is the enum default, so a fresh component can enter Init as well as a hidden
 		// one.
-		if (State != 0 && State != PerkManagerState.Hide)
+		if (State != PerkManagerState.Init && State != PerkManagerState.Hide)
 			return;
 		State = PerkManagerState.Init;
 		// Slots are built only once; later re-enables reuse the same grid.
@@ -425,8 +425,7 @@ public class PerkManager : MonoBehaviour
 		SizeY = SlotsCountY * (Slot.transform.localScale.y * Slot.GetComponent<BoxCollider>().size.y) + (SlotsCountY - 1) * SlotsPaddingY + mMarginY;
 		float posX = borderPos.x + HorDictionary[HorizontalPos] * (SizeX * transform.localScale.x / 2);
 		float posY = borderPos.y + VerDictionary[VerticalPos] * (SizeY * transform.localScale.y / 2);
-		Vector3 originPosition = new Vector3(posX, posY, 0);
-		return originPosition;
+		return new Vector3(posX, posY, 0);
 	}
 
 	void GenerateSlots()
@@ -481,30 +480,29 @@ public class PerkManager : MonoBehaviour
 
 	/// <summary>
 	/// Scales the grid to the smaller of two values: the view height / 100 * mHeight and the view
-	/// width / 100 * mWidth. The names are swapped: wiLast measures height and heLast measures
-	/// width.
+	/// width / 100 * mWidth.
 	/// </summary>
 	private void FindProportion()
 	{
 		int heightPixels = Camera2D.pixelHeight;
 		int widthPixels = Camera2D.pixelWidth;
-		Vector3 widthHeight = new Vector3(widthPixels, heightPixels, 0);
-		Vector3 widthDeltaHeight = new Vector3(widthPixels, 0, 0);
-		Vector3 lastWidthAndHeight = new Vector3(0, 0, 0);
-		Vector3 rt = Camera2D.ScreenToWorldPoint(widthHeight);
-		Vector3 rb = Camera2D.ScreenToWorldPoint(widthDeltaHeight);
-		Vector3 lb = Camera2D.ScreenToWorldPoint(lastWidthAndHeight);
+		Vector3 screenTopRight = new Vector3(widthPixels, heightPixels, 0);
+		Vector3 screenBottomRight = new Vector3(widthPixels, 0, 0);
+		Vector3 screenBottomLeft = new Vector3(0, 0, 0);
+		Vector3 rt = Camera2D.ScreenToWorldPoint(screenTopRight);
+		Vector3 rb = Camera2D.ScreenToWorldPoint(screenBottomRight);
+		Vector3 lb = Camera2D.ScreenToWorldPoint(screenBottomLeft);
 		
-		float wiLast = Vector3.Distance(rt, rb);
-		float heLast = Vector3.Distance(rb, lb);
-		float rx = wiLast / 100 * mHeight;
-		float wdx = heLast / 100 * mWidth;
-		float ry;
-		if (rx > wdx)
-			ry = wdx;
+		float viewHeight = Vector3.Distance(rt, rb);
+		float viewWidth = Vector3.Distance(rb, lb);
+		float scaleByHeight = viewHeight / 100 * mHeight;
+		float scaleByWidth = viewWidth / 100 * mWidth;
+		float scale;
+		if (scaleByHeight > scaleByWidth)
+			scale = scaleByWidth;
 		else
-			ry = rx;
-		transform.localScale = new Vector3(ry, ry, transform.localScale.z);
+			scale = scaleByHeight;
+		transform.localScale = new Vector3(scale, scale, transform.localScale.z);
 	}
 }
 
