@@ -28,12 +28,12 @@ public class ParatrooperGeherator : MonoBehaviour,IWaveGenerator
 			return;
 		}
 
-        // Assumes at least one victim; an empty list makes victims[rand1] throw.
-        int rand1 = Random.Range(0, victims.Count);
-		int rand2 = Random.Range(0, ParatrooperHash.Length);
-		Paratrooper obj = PoolManagerParatrooper.Instance.GetObjectByHash(ParatrooperHash[rand2]) as Paratrooper;
-		obj.transform.position = victims[rand1].transform.position;
-        obj.Init();
+        // Assumes at least one victim; an empty list makes victims[victimIndex] throw.
+        int victimIndex = Random.Range(0, victims.Count);
+		int hashIndex = Random.Range(0, ParatrooperHash.Length);
+		Paratrooper paratrooper = PoolManagerParatrooper.Instance.GetObjectByHash(ParatrooperHash[hashIndex]) as Paratrooper;
+		paratrooper.transform.position = victims[victimIndex].transform.position;
+        paratrooper.Init();
 		mCount -- ;
         OtherPauseController.Instance.InvokeTimer(gameObject, Create, Lib.RandomizeTimer(IntervalCreate));
 	}

@@ -64,11 +64,11 @@ public class PerkExemption : PerkGeneric
 		{
 			// Only the first MonoBehaviour on each object is checked, so the Cage must be its
 			// first script.
-			MonoBehaviour obj = InputController.ActiveObjects [i].GetComponent<Collider> ().gameObject.GetComponent<MonoBehaviour> ();
+			MonoBehaviour behaviour = InputController.ActiveObjects [i].GetComponent<Collider> ().gameObject.GetComponent<MonoBehaviour> ();
 
-			if (obj is Cage) 
+			if (behaviour is Cage) 
 			{
-				return obj as Cage;
+				return behaviour as Cage;
 			}
 		}
 		return null;

@@ -66,9 +66,9 @@ public class PerkHelicopterDropDown : PerkGeneric {
 
     NodeFront GetNodeObject(GameObject[] objectsArray)
     {
-        foreach (GameObject obj in objectsArray)
+        foreach (GameObject touchedObject in objectsArray)
         {
-            NodeFront node = obj.GetComponent<Collider>().gameObject.GetComponent<NodeFront>();
+            NodeFront node = touchedObject.GetComponent<Collider>().gameObject.GetComponent<NodeFront>();
             if (node != null)
             {
                 return node;

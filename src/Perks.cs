@@ -43,8 +43,8 @@ public class Perks : MonoBehaviour
 
     private void SlowdownPerk ()
     {
-        PerkGeneric obj = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("SlowDown");
-        obj.Init (new PerkSlot ());
+        PerkGeneric perk = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("SlowDown");
+        perk.Init (new PerkSlot ());
     }
 
     public void ExemptionPerk ()
@@ -53,30 +53,30 @@ public class Perks : MonoBehaviour
         // ResetPerks is the only place that forces it off.
         IsPerksActive = !IsPerksActive;
 
-        PerkGeneric obj = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("Exemption");
-        obj.Init (new PerkSlot ());
+        PerkGeneric perk = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("Exemption");
+        perk.Init (new PerkSlot ());
     }
 
     private void PhonePerk ()
     {
-        PerkGeneric obj = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("Phone");
-        obj.Init (new PerkSlot ());
+        PerkGeneric perk = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("Phone");
+        perk.Init (new PerkSlot ());
     }
 
     private void RescuePerk ()
     {
         IsPerksActive = !IsPerksActive;
 
-        PerkGeneric obj = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("Rescue");
-        obj.Init (new PerkSlot ());
+        PerkGeneric perk = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("Rescue");
+        perk.Init (new PerkSlot ());
     }
 
     private void HelicopterDropDownPerk ()
     {
         IsPerksActive = !IsPerksActive;
 
-        PerkGeneric obj = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("HelicopterDropDown");
-        obj.Init (new PerkSlot ());
+        PerkGeneric perk = (PerkGeneric)PoolManagerPerk.Instance.GetObjectByHash ("HelicopterDropDown");
+        perk.Init (new PerkSlot ());
     }
 
     private void ResetPerks ()
