@@ -55,7 +55,7 @@ public class HelicopterController : MonoBehaviour, IWaveGenerator
         mSpeed = 30f;
         // A new shadow is created on every enable and destroyed on disable, so they stay one per
         // active helicopter.
-        mShadow = (GameObject)Instantiate(Shadow);
+        mShadow = Instantiate(Shadow);
         transform.position = StartPoint;
         SetInitState();
         // mAnimator is read here before SetInitState assigns it, so it is only set from the second
@@ -205,8 +205,7 @@ public class HelicopterController : MonoBehaviour, IWaveGenerator
 
     void Down()
     {
-        var vec = DropPointHelicopter - transform.position;
-        var rotationAngle = Quaternion.LookRotation(vec);
+        var rotationAngle = Quaternion.LookRotation(DropPointHelicopter - transform.position);
         transform.rotation = Quaternion.Lerp(transform.rotation, rotationAngle, Time.deltaTime * 2);
         // With t = dt·speed/startDistance, each step covers about speed·dt divided by the initial
         // distance of the remaining gap, so the approach slows exponentially.
@@ -215,8 +214,7 @@ public class HelicopterController : MonoBehaviour, IWaveGenerator
 
     void Up()
     {
-        var vec = EndPoint - transform.position;
-        var rotationAngle = Quaternion.LookRotation(vec);
+        var rotationAngle = Quaternion.LookRotation(EndPoint - transform.position);
         transform.rotation = Quaternion.Lerp(transform.rotation, rotationAngle, Time.deltaTime * 2);
 
         mSpeed = mSpeed + mAcceleration * Time.deltaTime;

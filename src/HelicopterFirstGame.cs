@@ -26,7 +26,7 @@ public class HelicopterFirstGame : MonoBehaviour
 
     public void Init()
     {
-        mShadow = (GameObject)Instantiate(Shadow);
+        mShadow = Instantiate(Shadow);
         var width = SurfaceGenerator.Instance.NodeSize * SurfaceGenerator.Instance.NodesCountX;
         var StartX = width / 2 + width / 2;
         EndPoint = new Vector3(StartX, 9, 0);
@@ -48,8 +48,7 @@ public class HelicopterFirstGame : MonoBehaviour
         }
 
         mAnimator.enabled = true;
-        var vec = EndPoint - transform.position;
-        var rotationAngle = Quaternion.LookRotation(vec);
+        var rotationAngle = Quaternion.LookRotation(EndPoint - transform.position);
         transform.rotation = Quaternion.Lerp(transform.rotation, rotationAngle, Time.deltaTime * 2);
         mSpeed = mSpeed + mAcceleration * Time.deltaTime;
         transform.position = transform.position + mDirection * mSpeed * Time.deltaTime;

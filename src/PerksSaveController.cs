@@ -22,11 +22,11 @@ public class PerksSaveController : MonoBehaviour
 	{
 		// Each saved count is mapped to its perk hash; the hashes must match those used by
 		// RecordPerkInMemory and RemoveFromMemoryPerk.
-		InitPerk((int)(GUIWrapper.Instance.ParameterPerkDivert.ValueAsInteger), "Phone");
-		InitPerk((int)(GUIWrapper.Instance.ParameterPerkHit.ValueAsInteger), "HelicopterDropDown");
-		InitPerk((int)(GUIWrapper.Instance.ParameterPerkHelp.ValueAsInteger), "Rescue");
-		InitPerk((int)(GUIWrapper.Instance.ParameterPerkBlizzard.ValueAsInteger), "SlowDown");
-		InitPerk((int)(GUIWrapper.Instance.ParameterPerkKey.ValueAsInteger), "Exemption");
+		InitPerk(GUIWrapper.Instance.ParameterPerkDivert.ValueAsInteger, "Phone");
+		InitPerk(GUIWrapper.Instance.ParameterPerkHit.ValueAsInteger, "HelicopterDropDown");
+		InitPerk(GUIWrapper.Instance.ParameterPerkHelp.ValueAsInteger, "Rescue");
+		InitPerk(GUIWrapper.Instance.ParameterPerkBlizzard.ValueAsInteger, "SlowDown");
+		InitPerk(GUIWrapper.Instance.ParameterPerkKey.ValueAsInteger, "Exemption");
 	}
 	
 	/// <summary>

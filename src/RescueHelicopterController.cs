@@ -55,7 +55,7 @@ public class RescueHelicopterController : MonoBehaviour
 
     void OnEnable()
     {
-        mShadow = (GameObject)Instantiate(Shadow);
+        mShadow = Instantiate(Shadow);
     }
 
     protected void OnDisable()
