@@ -110,26 +110,26 @@ public class WaveGenerator : MonoBehaviour
 	{
 		CheckCurrentLevelWave();
 		
-		int MaxBotCount;
+		int maxBotCount;
 		
 		if (mLevel != 0)
 		{
 			// Bot total scales with level: level 4 with BotsNumberK 2.5 gives 10, truncated toward
 			// zero.
-			MaxBotCount = (int)(mLevel * LevelWave[CurentLevelWave].BotsNumberK);
+			maxBotCount = (int)(mLevel * LevelWave[CurentLevelWave].BotsNumberK);
 		}
 		else
 		{
-			MaxBotCount = (int)LevelWave[CurentLevelWave].BotsNumberK;
+			maxBotCount = (int)LevelWave[CurentLevelWave].BotsNumberK;
 		}
 		
 		// A total of zero or less marks the level as having no bots to land.
-		if (MaxBotCount <= 0)
+		if (maxBotCount <= 0)
 		{
 			AllBotWasLanding = true;	
 		}
 		
-		return MaxBotCount;
+		return maxBotCount;
 	}
 	
 	private void CheckCurrentLevelWave()
