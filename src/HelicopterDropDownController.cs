@@ -157,9 +157,9 @@ public class HelicopterDropDownController : MonoBehaviour
         mPressedNode.DestroyDelay(delay);
         CameraCatchingController.Instance.RotateCamera();
 
-        foreach(var item in mNodeDirection)
+        foreach(var offset in mNodeDirection)
         {
-            var nodeIndex = mPressedNode.Index + item;
+            var nodeIndex = mPressedNode.Index + offset;
 
             // Skips neighbours off the grid edge.
             if (!NodeFront.IsNodeValid(nodeIndex))

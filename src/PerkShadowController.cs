@@ -11,9 +11,9 @@ public class PerkShadowController : MonoBehaviour {
 
 	public void ShowLayerInMarket()
 	{
-		PerkSlot[] slotManagers = FindObjectsOfType<PerkSlot>();
-		for (int i = 0; i < slotManagers.Length; i++)
-			slotManagers[i].ShowInMarket();
+		PerkSlot[] slots = FindObjectsOfType<PerkSlot>();
+		for (int i = 0; i < slots.Length; i++)
+			slots[i].ShowInMarket();
 	}
 
 	void OnPress(bool press)
@@ -35,9 +35,9 @@ public class PerkShadowController : MonoBehaviour {
 	}
 	void HideLayerInMarket()
 	{
-		PerkSlot[] slotManagers = FindObjectsOfType<PerkSlot>();
-		for (int i = 0; i < slotManagers.Length; i++)
-			slotManagers[i].HideLayerInMarket();
+		PerkSlot[] slots = FindObjectsOfType<PerkSlot>();
+		for (int i = 0; i < slots.Length; i++)
+			slots[i].HideLayerInMarket();
 	}
 
 	/// <summary>
