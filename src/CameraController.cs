@@ -117,14 +117,12 @@ public class CameraController : MonoBehaviour
     {
         // The field is centred on the origin. For example, 10 nodes of size 1 give corners at x =
         // ±5.
-        float num = (float)SurfaceGenerator.Instance.GetNodeCountX * SurfaceGenerator.Instance.NodeSize / 2f;
-        float num2 = -((float)SurfaceGenerator.Instance.GetNodeCountZ * SurfaceGenerator.Instance.NodeSize / 2f);
-        float num3 = -num;
-        float num4 = num2;
-        this.RightDownSurfacePosition = new Vector3(num, this.mSurfaceHeight, num2);
-        this.LeftDownSurfacePosition = new Vector3(num3, this.mSurfaceHeight, num4);
+        float halfWidth = SurfaceGenerator.Instance.GetNodeCountX * SurfaceGenerator.Instance.NodeSize / 2f;
+        float bottomZ = -(SurfaceGenerator.Instance.GetNodeCountZ * SurfaceGenerator.Instance.NodeSize / 2f);
+        this.RightDownSurfacePosition = new Vector3(halfWidth, this.mSurfaceHeight, bottomZ);
+        this.LeftDownSurfacePosition = new Vector3(-halfWidth, this.mSurfaceHeight, bottomZ);
         // The camera starts at a fixed height of 10, BottomMargin in front of the near edge.
-        this.RemoveCameraTo(new Vector3(0f, 10f, num4 - this.BottomMargin));
+        this.RemoveCameraTo(new Vector3(0f, 10f, bottomZ - this.BottomMargin));
     }
 
     private void RemoveCameraTo(Vector3 newPosition)
@@ -136,21 +134,21 @@ public class CameraController : MonoBehaviour
     {
         // The angle of the camera's axis from vertical, minus half the field of view, gives the
         // angle of the lowest visible ray.
-        float num = 90f - this.mCamera.transform.eulerAngles.x;
-        float num2 = this.mCamera.fieldOfView / 2f;
-        float num3 = num - num2;
-        float num4 = Vector3.Distance(this.mCamera.transform.position, new Vector3(0f, this.mSurfaceHeight, this.mCamera.transform.position.z));
-        float num5 = num4 * Mathf.Tan(num3 * ((float)Math.PI / 180f));
-        this.DistantionFromCameraToCameraBottomView = Mathf.Sqrt(num5 * 2f + num4 * 2f);
+        float axisAngleFromVertical = 90f - this.mCamera.transform.eulerAngles.x;
+        float halfFieldOfView = this.mCamera.fieldOfView / 2f;
+        float bottomRayAngle = axisAngleFromVertical - halfFieldOfView;
+        float cameraHeight = Vector3.Distance(this.mCamera.transform.position, new Vector3(0f, this.mSurfaceHeight, this.mCamera.transform.position.z));
+        float groundDistance = cameraHeight * Mathf.Tan(bottomRayAngle * Mathf.Deg2Rad);
+        this.DistantionFromCameraToCameraBottomView = Mathf.Sqrt(groundDistance * 2f + cameraHeight * 2f);
         this.FindWidthOfView(this.DistantionFromCameraToCameraBottomView);
-        return num5;
+        return groundDistance;
     }
 
     private void FindWidthOfView(float DistantionFromCameraToBottomScreen)
     {
-        float num = this.mCamera.fieldOfView * this.mCamera.aspect;
+        float horizontalFieldOfView = this.mCamera.fieldOfView * this.mCamera.aspect;
         // The horizontal angle is approximated as vertical FOV times aspect.
-        this.WidthOfView = 2f * (DistantionFromCameraToBottomScreen * Mathf.Tan(num / 2f * ((float)Math.PI / 180f)));
+        this.WidthOfView = 2f * (DistantionFromCameraToBottomScreen * Mathf.Tan(horizontalFieldOfView / 2f * Mathf.Deg2Rad));
     }
 
     private void FindCoef()
@@ -174,7 +172,6 @@ public class CameraController : MonoBehaviour
     {
         // Distance that fits the field width plus SidesMargin, minus the distance already covered.
         // A negative value moves the camera closer.
-        float num = (this.WidthOfSurface + this.SidesMargin) * this.KoefOfCameraSize;
-        this.LengthForRemovingCamera = num - this.DistantionFromCameraToCameraBottomView;
+        this.LengthForRemovingCamera = (this.WidthOfSurface + this.SidesMargin) * this.KoefOfCameraSize - this.DistantionFromCameraToCameraBottomView;
     }
 }

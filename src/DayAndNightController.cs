@@ -37,9 +37,9 @@ public class DayAndNightController : MonoBehaviour {
     public void ChangeTimesOfDay()
     {
         
-        var res = GUIWrapper.Instance.ParameterLevel.ValueAsInteger;
+        var level = GUIWrapper.Instance.ParameterLevel.ValueAsInteger;
 
-        if (res % 2 ==1)
+        if (level % 2 ==1)
         {
             CancelInvoke("OnNight");
             OnDay();
