@@ -68,9 +68,9 @@ public class NodeFront : NodeGeneric
         this.mSizeY = 0.5f;
     }
 
-    public void AddInsideObject(GameObject obj)
+    public void AddInsideObject(GameObject insideObject)
     {
-        this.InsideObjects.Add(obj);
+        this.InsideObjects.Add(insideObject);
     }
 
     public int GetInsideObjetsCount()
@@ -115,15 +115,15 @@ public class NodeFront : NodeGeneric
         this.MeshObjects[1].gameObject.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z);
         this.MeshObjects[1].transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
         // A random quarter turn (0, 90, 180 or 270 degrees) varies the look of the tiles.
-        short num = (short)UnityEngine.Random.Range(0, 4);
-        base.transform.rotation = Quaternion.Euler(0f, 90f * (float)num, 0f);
+        short quarterTurns = (short)UnityEngine.Random.Range(0, 4);
+        base.transform.rotation = Quaternion.Euler(0f, 90f * quarterTurns, 0f);
     }
 
     public void SetNormalState()
     {
         // Normal can be entered only from Init (value 0), Obstacle or Emersion. Other states
         // return without changes.
-        if (this.mNodeState != 0 && this.mNodeState != NodeStates.Obstacle && this.mNodeState != NodeStates.Emersion)
+        if (this.mNodeState != NodeStates.Init && this.mNodeState != NodeStates.Obstacle && this.mNodeState != NodeStates.Emersion)
         {
             return;
         }
@@ -206,14 +206,13 @@ public class NodeFront : NodeGeneric
 
     private string GetRandomAnimationsDestroying()
     {
-        string[] array = new string[3]
+        string[] destroyingTriggers = new string[3]
         {
             "Destroing",
             "Destroing_2",
             "Destroing_3"
         };
-        int num = UnityEngine.Random.Range(0, array.Length);
-        return array[num];
+        return destroyingTriggers[UnityEngine.Random.Range(0, destroyingTriggers.Length)];
     }
 
     public void SetDestroyedState()
@@ -235,12 +234,12 @@ public class NodeFront : NodeGeneric
         this.DecorateToEmpty();
         this.ChangeAnimation("Destroyed");
         // A specific timer is used once and then cleared, after which EmersionTimer applies again.
-        float num = (this.EmersionTimerSpecific <= 0f) ? this.EmersionTimer : this.EmersionTimerSpecific;
+        float emersionDelay = (this.EmersionTimerSpecific <= 0f) ? this.EmersionTimer : this.EmersionTimerSpecific;
         this.EmersionTimerSpecific = 0f;
-        num = this.Randomizer(num);
+        emersionDelay = this.Randomizer(emersionDelay);
         // With the default of 5, the randomizer gives 4 to 6 seconds, plus 4, so resurfacing comes
         // after 8 to 10 seconds.
-        NodePauseController.Instance.InvokeTimer(base.gameObject, new Action(this.SetEmersionState), num + 4f);
+        NodePauseController.Instance.InvokeTimer(base.gameObject, new Action(this.SetEmersionState), emersionDelay + 4f);
     }
 
     public void SetEmersionState()
@@ -285,10 +284,10 @@ public class NodeFront : NodeGeneric
     {
         for (int i = 0; i < this.InsideObjects.Count; i++)
         {
-            NodeIndex nodeIndexByPosition = SurfaceGenerator.Instance.GetNodeIndexByPosition(this.InsideObjects[i].transform.position);
+            NodeIndex occupantIndex = SurfaceGenerator.Instance.GetNodeIndexByPosition(this.InsideObjects[i].transform.position);
             // Any occupant still standing on this node's index blocks destruction and returns
             // false.
-            if (nodeIndexByPosition == Index)
+            if (occupantIndex == Index)
             {
                 return false;
             }
@@ -389,17 +388,17 @@ public class NodeFront : NodeGeneric
 
     private void OnTriggerEnter(Collider collider)
     {
-        GameObject gameObject = collider.gameObject;
-        if (gameObject != null)
+        GameObject enteredObject = collider.gameObject;
+        if (enteredObject != null)
         {
-            this.InsideObjects.Add(gameObject);
+            this.InsideObjects.Add(enteredObject);
         }
     }
 
     private void OnTriggerExit(Collider collider)
     {
         // Removes every entry of the leaving object, including duplicates.
-        this.InsideObjects.RemoveAll((GameObject var) => var == collider.gameObject);
+        this.InsideObjects.RemoveAll((GameObject insideObject) => insideObject == collider.gameObject);
     }
 
     private void ColliderPositionUp()
@@ -437,38 +436,38 @@ public class NodeFront : NodeGeneric
     private float Randomizer(float value)
     {
         // Gives a value within ±20%, for example 5 becomes 4 to 6.
-        float num = value / 5f;
-        return UnityEngine.Random.Range(value - num, value + num);
+        float spread = value / 5f;
+        return UnityEngine.Random.Range(value - spread, value + spread);
     }
 
     public Vector2 GetSinkPosition()
     {
-        Vector2 vector = new Vector2(base.transform.position.x, base.transform.position.z);
+        Vector2 sinkPosition = new Vector2(base.transform.position.x, base.transform.position.z);
         // Offsets a quarter of the tile toward the current direction, then adds jitter of up to an
         // eighth of the tile. Each call moves on to the next direction.
-        vector += new Vector2((float)NodeFront.mDirection[this.mCurrentSinkDirection].i * this.mCollider.size.x / 4f, (float)NodeFront.mDirection[this.mCurrentSinkDirection].j * this.mCollider.size.z / 4f);
-        vector += new Vector2(UnityEngine.Random.Range(-this.mCollider.size.x / 8f, this.mCollider.size.x / 8f), UnityEngine.Random.Range(-this.mCollider.size.z / 8f, this.mCollider.size.z / 8f));
+        sinkPosition += new Vector2(NodeFront.mDirection[this.mCurrentSinkDirection].i * this.mCollider.size.x / 4f, NodeFront.mDirection[this.mCurrentSinkDirection].j * this.mCollider.size.z / 4f);
+        sinkPosition += new Vector2(UnityEngine.Random.Range(-this.mCollider.size.x / 8f, this.mCollider.size.x / 8f), UnityEngine.Random.Range(-this.mCollider.size.z / 8f, this.mCollider.size.z / 8f));
         this.mCurrentSinkDirection++;
         if (this.mCurrentSinkDirection >= NodeFront.mDirection.Length)
         {
             this.mCurrentSinkDirection = 0;
         }
-        return vector;
+        return sinkPosition;
     }
 
     public static NodeFront GetNearestNodeDestroyed(Vector3 position)
     {
         // Returns null when no node is destroyed.
         NodeFront result = null;
-        float num = float.PositiveInfinity;
+        float nearestDistance = float.PositiveInfinity;
         for (int i = 0; i < SurfaceGenerator.Instance.NodesMapFront.GetLength(0); i++)
         {
             for (int j = 0; j < SurfaceGenerator.Instance.NodesMapFront.GetLength(1); j++)
             {
-                float num2 = Vector3.Distance(position, SurfaceGenerator.Instance.NodesMapFront[i, j].transform.position);
-                if (SurfaceGenerator.Instance.NodesMapFront[i, j].IsDestroyed && num > num2)
+                float distance = Vector3.Distance(position, SurfaceGenerator.Instance.NodesMapFront[i, j].transform.position);
+                if (SurfaceGenerator.Instance.NodesMapFront[i, j].IsDestroyed && nearestDistance > distance)
                 {
-                    num = num2;
+                    nearestDistance = distance;
                     result = SurfaceGenerator.Instance.NodesMapFront[i, j];
                 }
             }
@@ -478,17 +477,17 @@ public class NodeFront : NodeGeneric
 
     public List<NodeIndex> GetNeigbourNodesPath()
     {
-        List<NodeIndex> list = new List<NodeIndex>();
+        List<NodeIndex> neighbours = new List<NodeIndex>();
         for (int i = 0; i < NodeFront.mDirection.Length; i++)
         {
             NodeIndex nodeIndex = Index + NodeFront.mDirection[i];
             // Only in-grid neighbours that are still walkable are returned.
             if (NodeFront.IsNodeValid(nodeIndex) && SurfaceGenerator.Instance.NodesMapFront[nodeIndex.i, nodeIndex.j].IsPath)
             {
-                list.Add(nodeIndex);
+                neighbours.Add(nodeIndex);
             }
         }
-        return list;
+        return neighbours;
     }
 
     private void SetAnimatorActive(bool enabled)

@@ -1,5 +1,5 @@
 /// <summary>
-/// Init must stay 0: NodeFront.SetNormalState tests the state against 0.
+/// Init is the set-up state; NodeFront.SetNormalState moves a node from it, Obstacle or Emersion to Normal.
 /// </summary>
 public enum NodeStates
 {
