@@ -32,17 +32,17 @@ public class LevelGenerator : MonoBehaviour
         BotCatchController.Instance.ResetProces();
 	}
 
-	public void LoadLevel(int i)
+	public void LoadLevel(int level)
 	{
 		CancelInvoke();
 
 		OnNextLevel();
 		// Negative indices are clamped to 0; there is no upper clamp here.
-		if (i < 0) 
+		if (level < 0) 
 		{
-			i = 0;
+			level = 0;
 		}
-		GUIController.Instance.SetLevel(i);
+		GUIController.Instance.SetLevel(level);
 		Init();
 		StatusGame = GameStatus.Start;
         BotCatchController.Instance.ResetProces();
@@ -71,8 +71,7 @@ public class LevelGenerator : MonoBehaviour
 
 	public int GetPrefabsPoolCount(string hash)
 	{
-		LevelGenerationData data = GetLevelObjectData();
-		return GetPrefabsPoolCountByHash(hash, data);
+		return GetPrefabsPoolCountByHash(hash, GetLevelObjectData());
 	}
 
 	public int GetPrefabsRandomCount(string hash)
@@ -142,8 +141,7 @@ public class LevelGenerator : MonoBehaviour
             {
                 if (BotHunter.GetHunters().Count > 0)
                 {
-                    int rand = Random.Range(0, 2);
-                    if (rand == 0)
+                    if (Random.Range(0, 2) == 0)
                     {
                         AudioController.Instance.PlayAudio("PoacherHappy");
                     }
@@ -310,9 +308,7 @@ public class LevelGenerator : MonoBehaviour
 				int max = levelData.Objects [i].CountMax;
 				// Integer Random.Range excludes the upper bound, so +1 makes CountMax reachable:
 				// min 2, max 4 gives 2, 3 or 4.
-				int count = Random.Range (min, max + 1);
-
-				return count;
+				return Random.Range (min, max + 1);
 			}
 		}
 		return 0;

@@ -132,9 +132,9 @@ public class Obstacle : MonoBehaviour
 		
 		ScoresController.Instance.AddSardinesForObstacles(CountSardinesForDestroy);
 		
-		GUICountControllerSardines go = (GUICountControllerSardines)PoolManagerGUICouneSardines.Instance.GetObjectByHash("CountAddSardines");
-		go.transform.position = new Vector3(transform.position.x, go.transform.position.y, transform.position.z);
-		go.text.text = CountSardinesForDestroy.ToString();		
+		GUICountControllerSardines sardinesCounter = (GUICountControllerSardines)PoolManagerGUICouneSardines.Instance.GetObjectByHash("CountAddSardines");
+		sardinesCounter.transform.position = new Vector3(transform.position.x, sardinesCounter.transform.position.y, transform.position.z);
+		sardinesCounter.text.text = CountSardinesForDestroy.ToString();		
 	}
 	
 	/// <summary>

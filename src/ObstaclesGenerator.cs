@@ -63,8 +63,8 @@ public class ObstaclesGenerator : MonoBehaviour
 			int zoneIndex = UnityEngine.Random.Range(0, zonesIndexes.Count);	
             int hashIndex = UnityEngine.Random.Range(0, mHashes.Count);
             
-			Obstacle obs = PoolManagerObstacle.Instance.GetObjectByHash(mHashes[hashIndex]) as Obstacle;
-			obs.Init(zonesIndexes[zoneIndex].Index);
+			Obstacle obstacle = PoolManagerObstacle.Instance.GetObjectByHash(mHashes[hashIndex]) as Obstacle;
+			obstacle.Init(zonesIndexes[zoneIndex].Index);
 
 			zonesIndexes.RemoveAt(zoneIndex);
             mHashes.RemoveAt(hashIndex);
@@ -100,18 +100,18 @@ public class ObstaclesGenerator : MonoBehaviour
             // Spreads the remaining budget evenly over the sides still to go. Example: 10 faults
             // over 4 sides gives 2, then 8/3 = 2, then 3, then 3.
             int ownNumber = counter / (startingNodes.Count - i);
-            int newCount = CreateFaultSingleSide(startingNodes[i], faultsDirection[i], counter, ownNumber);
+            int unusedNumber = CreateFaultSingleSide(startingNodes[i], faultsDirection[i], counter, ownNumber);
             // Adds back what a side could not place because of the border or a non-destroyable
             // node, so later sides pick up the leftover.
-            counter = counter - ownNumber + newCount;
+            counter = counter - ownNumber + unusedNumber;
         }
     }
 
-    private int CreateFaultSingleSide(NodeIndex startNode, NodeIndex direction, int number, int totalNumberLeft)
+    private int CreateFaultSingleSide(NodeIndex startNode, NodeIndex direction, int totalNumberLeft, int ownNumberLeft)
     {
         // Runs while both counters are positive, so a side places at most its share; it stops
         // early at the border or at a non-destroyable node.
-        while ((number > 0) && (totalNumberLeft > 0))
+        while ((totalNumberLeft > 0) && (ownNumberLeft > 0))
         {
             if (!NodeFront.IsNodeValid(startNode))
             {
@@ -126,12 +126,12 @@ public class ObstaclesGenerator : MonoBehaviour
             SurfaceGenerator.Instance.NodesMapFront[startNode.i, startNode.j].SetDestroingState();
             startNode += direction;
 
-            number--;
             totalNumberLeft--;
+            ownNumberLeft--;
         }
 
         // The return value is the unused part of the side's share.
-        return totalNumberLeft;
+        return ownNumberLeft;
     }
 
     private void CreateFaultsInternal()
