@@ -38,13 +38,13 @@ public class PauseControll : MonoBehaviour
 		{
 			return;
 		}
-        LinkedListNode<InvokeObject> temp = invokeObj.First;
-        while (temp != null)
+        LinkedListNode<InvokeObject> nextNode = invokeObj.First;
+        while (nextNode != null)
         {
-            LinkedListNode<InvokeObject> node = temp;
+            LinkedListNode<InvokeObject> node = nextNode;
             // Next is read before the callback, which may add or remove entries; an entry removed
             // by an earlier callback is no longer in the list and ends this step's scan.
-            temp = temp.Next;
+            nextNode = nextNode.Next;
             if (node.List == null)
             {
                 break;
@@ -104,11 +104,11 @@ public class PauseControll : MonoBehaviour
 
     public void CancelInvokeTimer(MonoBehaviour mono)
     {
-        LinkedListNode<InvokeObject> temp = invokeObj.First;
-        while (temp != null)
+        LinkedListNode<InvokeObject> nextNode = invokeObj.First;
+        while (nextNode != null)
         {
-            LinkedListNode<InvokeObject> node = temp;
-            temp = temp.Next;
+            LinkedListNode<InvokeObject> node = nextNode;
+            nextNode = nextNode.Next;
             // Only entries registered with the MonoBehaviour overload carry Mono, so this never
             // removes GameObject-keyed entries, and vice versa.
             if (node.Value.Mono == mono)
@@ -120,11 +120,11 @@ public class PauseControll : MonoBehaviour
 
     public void CancelInvokeTimer(GameObject gameObj)
     {
-        LinkedListNode<InvokeObject> temp = invokeObj.First;
-        while (temp != null)
+        LinkedListNode<InvokeObject> nextNode = invokeObj.First;
+        while (nextNode != null)
         {
-            LinkedListNode<InvokeObject> node = temp;
-            temp = temp.Next;
+            LinkedListNode<InvokeObject> node = nextNode;
+            nextNode = nextNode.Next;
             if (node.Value.GameObj == gameObj)
             {
                 invokeObj.Remove(node);

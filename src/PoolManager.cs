@@ -146,32 +146,32 @@ public class PoolManager : MonoBehaviour
 	/// </summary>
 	protected MonoBehaviour GetActiveObject (Pool pool) 
 	{
-		List<MonoBehaviour> objects = new List<MonoBehaviour>();
+		List<MonoBehaviour> freeObjects = new List<MonoBehaviour>();
 		
 		for (int i = 0; i < pool.Objects.Count; i++)
         {
 			if (!pool.Objects[i].gameObject.activeSelf)
             {
-                objects.Add(pool.Objects[i]);
+                freeObjects.Add(pool.Objects[i]);
 			}
 		}
 
-		MonoBehaviour obj;
+		MonoBehaviour pooledObject;
 		
-		if (objects.Count > 0)
+		if (freeObjects.Count > 0)
         {
-			obj = objects[UnityEngine.Random.Range (0, objects.Count)];
-			obj.gameObject.SetActive(true);
-			return obj;
+			pooledObject = freeObjects[UnityEngine.Random.Range (0, freeObjects.Count)];
+			pooledObject.gameObject.SetActive(true);
+			return pooledObject;
 		}
 
-		obj = (MonoBehaviour)AddObjectToPool (pool);
-		if (obj != null)
+		pooledObject = AddObjectToPool (pool);
+		if (pooledObject != null)
 		{
-			obj.gameObject.SetActive (true);
+			pooledObject.gameObject.SetActive (true);
 		}
 		
-		return obj;
+		return pooledObject;
 	}
 	
     /// <summary>
@@ -190,18 +190,17 @@ public class PoolManager : MonoBehaviour
 
         GameObject newObject = Instantiate(pool.Prefabs[prefabIndex]);
 
-		MonoBehaviour mBehaviour = newObject.GetComponent<MonoBehaviour>();
+		MonoBehaviour behaviour = newObject.GetComponent<MonoBehaviour>();
 
-		pool.Objects.Add(mBehaviour);
-        mBehaviour.gameObject.SetActive(false);
-        mBehaviour.transform.parent = transform;
+		pool.Objects.Add(behaviour);
+        behaviour.gameObject.SetActive(false);
+        behaviour.transform.parent = transform;
 
-        if (mBehaviour is IInit)
+        if (behaviour is IInit)
         {
-            IInit iInit = (IInit)mBehaviour;
-            iInit.Init();
+            ((IInit)behaviour).Init();
         }
 
-		return (MonoBehaviour)mBehaviour;
+		return behaviour;
 	}
 }
