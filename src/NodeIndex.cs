@@ -27,8 +27,8 @@ public class NodeIndex  {
     /// </summary>
     public override bool Equals (System.Object target) {
         if (target != null) {
-            var tar = target as NodeIndex;
-            return this.i == tar.i && j == tar.j;
+            var other = target as NodeIndex;
+            return this.i == other.i && j == other.j;
         } else {
             return target == null && this == (NodeIndex)null;
         }

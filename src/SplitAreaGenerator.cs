@@ -73,16 +73,16 @@ public class SplitAreaGenerator : MonoBehaviour
         // to that area.
         for (int i = 0; i < mDirection.Length; i++ ) 
 		{
-            NodeIndex ind = SplitNode + mDirection[i];
-            if (IsNodeValid(ind)) 
+            NodeIndex neighbourIndex = SplitNode + mDirection[i];
+            if (IsNodeValid(neighbourIndex)) 
 			{
-                if (AreaMap[ind.i, ind.j] == -1) 
+                if (AreaMap[neighbourIndex.i, neighbourIndex.j] == -1) 
 				{
                     mAreaNumberOf++;
                     mAreaList.Add(new Area());
                     IsExit = false;
                     mRecursionExitCounter = 0;
-                    CheckNode(ind);
+                    CheckNode(neighbourIndex);
                 }
             } 
 		}

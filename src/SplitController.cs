@@ -168,8 +168,8 @@ public class SplitController : MonoBehaviour{
     /// empty or holds none.
     /// </summary>
     NodeFront GetNodeObject (GameObject[] objectsArray) {
-        foreach (GameObject obj in objectsArray) {
-            NodeFront node = obj.GetComponent<NodeFront>();
+        foreach (GameObject hitObject in objectsArray) {
+            NodeFront node = hitObject.GetComponent<NodeFront>();
 
             if(node != null && !node.IsDestroyed)
                 return node;

@@ -84,7 +84,7 @@ public partial class SurfaceGenerator : MonoBehaviour
 
     public List<NodeFront> GetNodesByDestroyable(bool isDestroyable)
     {
-        List<NodeFront> tempList = new List<NodeFront>();
+        List<NodeFront> nodes = new List<NodeFront>();
 
         for (int i = 0; i < NodesCountX; i++)
         {
@@ -96,16 +96,16 @@ public partial class SurfaceGenerator : MonoBehaviour
                     continue;
                 }
 
-                tempList.Add(NodesMapFront[i, j]);
+                nodes.Add(NodesMapFront[i, j]);
             }
         }
 
-        return tempList;
+        return nodes;
     }
 
     public List<NodeFront> GetNodesByPath(bool isPath)
     {
-        List<NodeFront> tempList = new List<NodeFront>();
+        List<NodeFront> nodes = new List<NodeFront>();
 
         for (int i = 0; i < NodesCountX; i++)
         {
@@ -116,11 +116,11 @@ public partial class SurfaceGenerator : MonoBehaviour
                     continue;
                 }
 
-                tempList.Add(NodesMapFront[i, j]);
+                nodes.Add(NodesMapFront[i, j]);
             }
         }
 
-        return tempList;
+        return nodes;
     }
 
     public NodeIndex GetRandomNodeIndex()
@@ -140,19 +140,18 @@ public partial class SurfaceGenerator : MonoBehaviour
 
     public NodeIndex GetNodeIndexByPosition(Vector3 pos)
     {
-        Vector2 tempPos = new Vector2(pos.x, pos.z);
-        return (GetNodeIndexByPosition(tempPos));
+        return (GetNodeIndexByPosition(new Vector2(pos.x, pos.z)));
     }
 
     public NodeIndex GetNodeIndexByPosition(Vector2 pos)
     {
-        Vector2 tempPos = pos - new Vector2(NodesStartPosition.x, NodesStartPosition.z);
-        tempPos /= NodeSize;
+        Vector2 gridPosition = pos - new Vector2(NodesStartPosition.x, NodesStartPosition.z);
+        gridPosition /= NodeSize;
         // Adds half a node after dividing by node size, so a position rounds to the nearest node.
-        tempPos = new Vector2(tempPos.x + 0.5f, tempPos.y + 0.5f);
+        gridPosition = new Vector2(gridPosition.x + 0.5f, gridPosition.y + 0.5f);
 
-        int i = (int)tempPos.x;
-        int j = (int)tempPos.y;
+        int i = (int)gridPosition.x;
+        int j = (int)gridPosition.y;
 
         // Returns null for indices outside the grid; callers must check for null.
         if ((i >= NodesCountX) || (i < 0) || (j >= NodesCountZ) || (j < 0))
@@ -164,8 +163,7 @@ public partial class SurfaceGenerator : MonoBehaviour
 
     public NodeIndex GetNodeIndexByPosition(float x, float z)
     {
-        Vector2 vec = new Vector2(x, z);
-        return (GetNodeIndexByPosition(vec));
+        return (GetNodeIndexByPosition(new Vector2(x, z)));
     }
 
     #endregion

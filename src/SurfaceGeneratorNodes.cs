@@ -19,7 +19,7 @@ public partial class SurfaceGenerator
             for (int j = 0; j < NodesCountZ; j++)
             {
                 GameObject[] prefabs = (i + j) % 2 == 0 ? dark : light;
-                GameObject node = (GameObject)Instantiate(prefabs[UnityEngine.Random.Range(0, prefabs.Length)]);
+                GameObject node = Instantiate(prefabs[UnityEngine.Random.Range(0, prefabs.Length)]);
 
                 nodes[i, j] = node.GetComponent<T>();
                 nodes[i, j].Init(new NodeIndex(i, j));

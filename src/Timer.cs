@@ -11,7 +11,7 @@ public class Timer : MonoBehaviour
 	public float time;
     public GameObject Init;
 	private Rigidbody[] mRigidbody;
-	private Vector3[] mVector3;
+	private Vector3[] mVelocities;
 	private bool[] mKinematic;
 	private Animator[] AnimComponents;
     private Animator[] ActiveAnimComponents;
@@ -34,7 +34,7 @@ public class Timer : MonoBehaviour
             // pause throws.
             AnimComponents = Init.GetComponentsInChildren<Animator>();
 			mRigidbody = Init.GetComponentsInChildren<Rigidbody>();
-			mVector3 = new Vector3[mRigidbody.Length];
+			mVelocities = new Vector3[mRigidbody.Length];
 			mKinematic = new bool[mRigidbody.Length];
             int count = 0;
             for (int i = 0; i < AnimComponents.Length; i++)
@@ -76,11 +76,11 @@ public class Timer : MonoBehaviour
 			{
 				// Velocities and kinematic flags are saved before going kinematic and restored on
 				// resume, the flag first, as a kinematic body ignores a velocity.
-				mVector3[i] = mRigidbody[i].velocity;
+				mVelocities[i] = mRigidbody[i].velocity;
 				mKinematic[i] = mRigidbody[i].isKinematic;
 			} else {
 				mRigidbody[i].isKinematic = mKinematic[i];
-				mRigidbody[i].velocity = mVector3[i];
+				mRigidbody[i].velocity = mVelocities[i];
 			}
             if (state)
             {

@@ -24,13 +24,10 @@ public class TimerAnimator : MonoBehaviour
     {
         if (mTimer != null && mLabel != null)
         {
-            DateTime now = DateTime.UtcNow;
-            TimeSpan timer = now - mTimer.Time;
+            TimeSpan difference = DateTime.UtcNow - mTimer.Time;
             // Absolute values print both past and future times without a sign, e.g. 125 seconds
             // shows "02:05".
-            var text = string.Format("{0:D2}:{1:D2}", Math.Abs((int)timer.TotalMinutes), Math.Abs(timer.Seconds));
-
-            mLabel.text = text;
+            mLabel.text = string.Format("{0:D2}:{1:D2}", Math.Abs((int)difference.TotalMinutes), Math.Abs(difference.Seconds));
         }
 
         // Reschedules itself, so a single Initialize starts the one-second loop.
