@@ -25,7 +25,7 @@ public class TemplateRoute : TemplateBase
 		var storage = Tag.FindAttribute("storage");
 		if (storage != null)
 		{
-			mStorage = (TemplateStorage)TemplateRoot.Instance.FindTemplate<TemplateStorage>(storage.Value);
+			mStorage = TemplateRoot.Instance.FindTemplate<TemplateStorage>(storage.Value);
 			if (mStorage == null)
 			{
 				UnityEngine.Debug.LogError("TemplateRoute - please specify correct parameter: storage");

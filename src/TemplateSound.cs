@@ -48,7 +48,7 @@ public class TemplateSound : TemplateBase
             }
             else // volume is parameter
             {
-                mVolume = (TemplateParameter)TemplateRoot.Instance.FindTemplate<TemplateParameter>(parameterOrValue.Value);
+                mVolume = TemplateRoot.Instance.FindTemplate<TemplateParameter>(parameterOrValue.Value);
             }
         }
 
@@ -58,7 +58,7 @@ public class TemplateSound : TemplateBase
         if (parameter != null)
         {
 			// find parameter
-            mVolume = (TemplateParameter)TemplateRoot.Instance.FindTemplate<TemplateParameter>(parameter.Value);
+            mVolume = TemplateRoot.Instance.FindTemplate<TemplateParameter>(parameter.Value);
         }
     }
 

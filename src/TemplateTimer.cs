@@ -60,7 +60,7 @@ public class TemplateTimer : TemplateBase
 		var storage = Tag.FindAttribute("storage");
 		if (storage != null)
 		{
-			mStorage = (TemplateStorage)TemplateRoot.Instance.FindTemplate<TemplateStorage>(storage.Value);
+			mStorage = TemplateRoot.Instance.FindTemplate<TemplateStorage>(storage.Value);
 			if (mStorage == null)
 			{
 				Debug.LogError("TemplateTimer - please specify correct parameter: storage");
@@ -378,14 +378,13 @@ public class TemplateTimer : TemplateBase
 					// cannot flood actions.
 					if (--iterationCount < 0)
 					{
-						timeDiff = new TimeSpan(0);
+						timeDiff = TimeSpan.Zero;
 						break;
 					}
 				}
 				// The remainder is now zero or negative; its negation is added to now as the next
 				// firing time and used for the invoke delay.
-				var nextTime = now - timeDiff;
-				SetTime(nextTime);
+				SetTime(now - timeDiff);
 				Invoke("AutoRun", (float)-timeDiff.TotalSeconds);
 			}
 			else

@@ -29,7 +29,7 @@ public class TemplateToggle : TemplateBase, IParameter
         mToggle = gameObject.GetComponent<UIToggle>();
         // Subscribed before the binding is applied, so the binding's initial push already drives
         // the toggle's change handler.
-        mToggle.onChange.Add(new EventDelegate(new EventDelegate.Callback(UIToggleValueChanged)));
+        mToggle.onChange.Add(new EventDelegate(UIToggleValueChanged));
         mParameter.Name = name;
         var paramInverted = tag.FindAttribute("inverted");
         if (paramInverted != null)
