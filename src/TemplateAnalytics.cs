@@ -10,10 +10,10 @@ public class TemplateAnalytics : TemplateBase
     public override void OnSetup(UTXmlParser.Tag tag)
     {
         // Without an account attribute, Settings is never called.
-        UTXmlParser.Attribute attrMaxSeconds = tag.FindAttribute("account");
-        if (attrMaxSeconds != null)
+        UTXmlParser.Attribute attrAccount = tag.FindAttribute("account");
+        if (attrAccount != null)
         {
-            GoogleAnalytics.Settings(attrMaxSeconds.Value, "https://studio.example", string.Empty, string.Empty);
+            GoogleAnalytics.Settings(attrAccount.Value, "https://studio.example", string.Empty, string.Empty);
         }
     }
 

@@ -151,9 +151,9 @@ public abstract class TemplateBase : MonoBehaviour
 			OnSetup(Tag);
 		}
 		
-		foreach (TemplateBase children in Children)
+		foreach (TemplateBase child in Children)
 		{
-			children.SetupChildren();
+			child.SetupChildren();
 		}
 	}
 	
@@ -161,9 +161,9 @@ public abstract class TemplateBase : MonoBehaviour
 	{
 		OnStart();
 		
-		foreach (TemplateBase children in Children)
+		foreach (TemplateBase child in Children)
 		{
-			children.StartChildren();
+			child.StartChildren();
 		}
 	}
 	

@@ -54,11 +54,11 @@ public class TemplateIdentity : TemplateBase
         if (!string.IsNullOrEmpty(source))
         {
             StringBuilder builder = new StringBuilder();
-            foreach (char content in source)
+            foreach (char character in source)
             {
-                if (char.IsLetterOrDigit(content))
+                if (char.IsLetterOrDigit(character))
                 {
-                    builder.Append(content);
+                    builder.Append(character);
                 }
             }
 

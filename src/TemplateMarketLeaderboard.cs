@@ -17,10 +17,10 @@ public class TemplateMarketLeaderboard : TemplateBase
         var identity = new TemplateMarket.Identity();
 
         // заполняем название товара
-        var market = tag.FindAttribute("gamecenter");
-        if (market != null)
+        var gamecenter = tag.FindAttribute("gamecenter");
+        if (gamecenter != null)
         {
-            identity.GameCenter = market.Value;
+            identity.GameCenter = gamecenter.Value;
         }
 
         var playmarket = tag.FindAttribute("playmarket");

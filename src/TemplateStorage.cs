@@ -25,8 +25,8 @@ public class TemplateStorage : TemplateBase, IStorage
 		{
 			// The type attribute names a component class with the "Storage" prefix; an unknown
 			// name yields a null type.
-			Type storage = Type.GetType(string.Concat("Storage", type.Value));
-			mStorage = gameObject.AddComponent(storage) as IStorage;
+			Type storageType = Type.GetType(string.Concat("Storage", type.Value));
+			mStorage = gameObject.AddComponent(storageType) as IStorage;
 		}
 		else
 		{
