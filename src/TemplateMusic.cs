@@ -168,12 +168,12 @@ public class TemplateMusic : TemplateBase
                 // never overlap.
                 if (mCurrentVolume == 0)
                 {
-                    var s = mNextTemplateMusic;
+                    var nextMusic = mNextTemplateMusic;
 
                     mCurrentTemplateMusic = null;
                     mNextTemplateMusic = null;
 
-                    s.Play();
+                    nextMusic.Play();
                 }
             }
         }
@@ -183,29 +183,29 @@ public class TemplateMusic : TemplateBase
     // Static methods
     /////////////////////
 
-    private static float FadeVolume(float deltaTime, float fade, float currentVolume, float realVolume)
+    private static float FadeVolume(float deltaTime, float fade, float currentVolume, float targetVolume)
     {
         float newVolume = currentVolume;
         // Step per frame is deltaTime divided by fade. For example, a frame of 0.02 s with a fade
         // of 2 gives a step of 0.01, and going from 1 to 0 takes 100 frames.
-        float time = deltaTime / fade;
-        float realTime = currentVolume - realVolume;
+        float step = deltaTime / fade;
+        float distance = currentVolume - targetVolume;
 
         // If the remaining distance is smaller than one step, this snaps to the target instead of
         // overshooting it.
-        if (Mathf.Abs(realTime) < time)
+        if (Mathf.Abs(distance) < step)
         {
-            newVolume = realVolume;
+            newVolume = targetVolume;
         }
         else
         {
-            if (realTime > 0)
+            if (distance > 0)
             {
-                newVolume -= time;
+                newVolume -= step;
             }
             else
             {
-                newVolume += time;
+                newVolume += step;
             }
         }
 

@@ -56,11 +56,11 @@ public class TemplateOptions : TemplateMenu
         // генерим промежуточные значения
         foreach (var localParameter in mLocalParameters)
         {
-            var generalParameter = new ParameterBase() { Name = localParameter.Name };
-            mCacheParameters.Add(generalParameter);
+            var cacheParameter = new ParameterBase() { Name = localParameter.Name };
+            mCacheParameters.Add(cacheParameter);
 
             // Делаем декларативный байдинг
-            var binding = new BindingManual(localParameter, generalParameter);
+            var binding = new BindingManual(localParameter, cacheParameter);
             mChacheBindings.Add(binding);
 
             // Сразу же применяем значения между основным и кеширующим параметром

@@ -76,10 +76,10 @@ public class TemplateRate : TemplateBase
         var span = Tag.FindAttribute("span");
         if (span != null)
         {
-            System.TimeSpan s = new System.TimeSpan();
-            if (System.TimeSpan.TryParse(span.Value, out s))
+            System.TimeSpan parsedSpan = new System.TimeSpan();
+            if (System.TimeSpan.TryParse(span.Value, out parsedSpan))
             {
-                mSpan = s;
+                mSpan = parsedSpan;
             }
             else
             {

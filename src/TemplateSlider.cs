@@ -48,10 +48,10 @@ public class TemplateSlider : TemplateBase, IParameter
         if (parameter != null)
         {
         	// find parameter
-            var textParameter = this.ResolveTemplate<TemplateParameter>(parameter.Value);
+            var boundParameter = this.ResolveTemplate<TemplateParameter>(parameter.Value);
 			
             // bind parameter
-			mBinding = new BindingAuto(textParameter, this);
+			mBinding = new BindingAuto(boundParameter, this);
 			// ApplyPrimary pushes the bound parameter's value into the slider at setup.
 			mBinding.ApplyPrimary();
         }
