@@ -25,8 +25,7 @@ public static class Expression
 	//
 	public static IExpression Create(TemplateBase template)
 	{
-		ExpressionBase result = template.gameObject.AddComponent<ExpressionBase>();
-		return result;
+		return template.gameObject.AddComponent<ExpressionBase>();
 	}
 	
 	//-------------------------
@@ -290,45 +289,35 @@ public static class Expression
 		//
 		public ExpressionBase CreateBoolean()
 		{
-			ExpressionBase result = mOwner.gameObject.AddComponent<ExpressionBaseConstant>();
-			
-			return result;
+			return mOwner.gameObject.AddComponent<ExpressionBaseConstant>();
 		}
 		
 		// CreateInteger.
 		//
 		public ExpressionBase CreateInteger()
 		{
-			ExpressionBase result = mOwner.gameObject.AddComponent<ExpressionBaseConstant>();
-			
-			return result;
+			return mOwner.gameObject.AddComponent<ExpressionBaseConstant>();
 		}
 		
 		// CreateFloat.
 		//
 		public ExpressionBase CreateFloat()
 		{
-			ExpressionBase result = mOwner.gameObject.AddComponent<ExpressionBaseConstant>();
-			
-			return result;
+			return mOwner.gameObject.AddComponent<ExpressionBaseConstant>();
 		}
 		
 		// CreateString.
 		//
 		public ExpressionBase CreateString()
 		{
-			ExpressionBase result = mOwner.gameObject.AddComponent<ExpressionBaseString>();
-			
-			return result;
+			return mOwner.gameObject.AddComponent<ExpressionBaseString>();
 		}
 		
 		// CreateParameter.
 		//
 		public ExpressionBase CreateParameter()
 		{
-			ExpressionBase result = mOwner.gameObject.AddComponent<ExpressionBaseParameter>();
-			
-			return result;
+			return mOwner.gameObject.AddComponent<ExpressionBaseParameter>();
 		}
 		
 		// CreateCommand
@@ -338,18 +327,14 @@ public static class Expression
 			// Type.GetType with an unqualified name looks in the calling assembly and mscorlib; a
 			// null result makes AddComponent fail.
 			Type type = Type.GetType("ExpressionCommand" + Current.Trim());
-			ExpressionBase result = mOwner.gameObject.AddComponent(type) as ExpressionBase;
-			
-			return result;
+			return mOwner.gameObject.AddComponent(type) as ExpressionBase;
 		}
 
 		// CreateArray.
 		//
 		public ExpressionBase CreateArray()
 		{
-			ExpressionBase result = mOwner.gameObject.AddComponent<ExpressionBaseArray>();
-			
-			return result;
+			return mOwner.gameObject.AddComponent<ExpressionBaseArray>();
 		}
 		
 		//--------------------------

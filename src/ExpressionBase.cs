@@ -67,8 +67,7 @@ public class ExpressionBase : MonoBehaviour, IExpression
     public override string ToString()
     {
         // Each child's last result is shown without executing it, so logging a tree runs no commands.
-        string result = string.Format("{0}({1})", GetType().Name, Children.Select(c => c.Parameter == null ? string.Empty : c.Parameter.Value == null ? string.Empty : c.Parameter.Value.ToString()).Join(","));
-        return result;
+        return string.Format("{0}({1})", GetType().Name, Children.Select(c => c.Parameter == null ? string.Empty : c.Parameter.Value == null ? string.Empty : c.Parameter.Value.ToString()).Join(","));
     }
 
     public void Log()
@@ -83,7 +82,6 @@ public class ExpressionBase : MonoBehaviour, IExpression
     /// </summary>
     protected virtual void OnParse(Expression.Interpreter interpreter)
     {
-        string current = GetType().Name;
         // A do-while, so the token the interpreter is already on is handled before the first
         // MoveNext.
         do
@@ -169,11 +167,10 @@ public class ExpressionBase : MonoBehaviour, IExpression
 
     protected void AddExpression(Expression.Interpreter interpreter, ExpressionBase expression)
     {
-        ExpressionBase e = expression as ExpressionBase;
-        Children.Add(e);
+        Children.Add(expression);
         // The child is added before it parses, so nested string nodes see the right child count
         // for their placeholders.
-        e.Initialize(Owner, this, interpreter);
+        expression.Initialize(Owner, this, interpreter);
     }
 
     IParameter Parameter

@@ -30,7 +30,6 @@ public class ExpressionBaseParameter : ExpressionBase
     public override string ToString()
     {
         // Shows the bound parameter's current value rather than the last result.
-        string result = string.Format("{0}({1})", GetType().Name, mParameter.Value ?? string.Empty);
-        return result;
+        return string.Format("{0}({1})", GetType().Name, mParameter.Value ?? string.Empty);
     }
 }

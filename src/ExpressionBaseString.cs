@@ -97,8 +97,7 @@ public class ExpressionBaseString : ExpressionBase
     public override string ToString()
     {
         // Executes every child in order to format the text.
-        string result = string.Format("{0}({1})", GetType().Name, string.Format(mString, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).ToArray()));
-        return result;
+        return string.Format("{0}({1})", GetType().Name, string.Format(mString, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).ToArray()));
     }
 
 	string mString;
