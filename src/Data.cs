@@ -530,7 +530,7 @@ public class Data
 		
 		// OnSet.
 		//
-		public override void OnSet(GameObject cell)
+		public override void OnSet(GameObject current)
 		{
 		}
 	}

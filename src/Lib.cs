@@ -13,11 +13,11 @@ public static class Lib {
     /// Distance on the ground plane. Returns 0 for a null or inactive victim, the same as when
     /// standing on it.
     /// </summary>
-    public static float GetDistanceToVictimIgnorY (GameObject obj, BotVictim victim) {
+    public static float GetDistanceToVictimIgnorY (GameObject hunter, BotVictim victim) {
         if(victim == null || !victim.gameObject.activeSelf)
             return 0;
 
-        Vector3 posHunter = new Vector3(obj.transform.position.x, 0, obj.transform.position.z);
+        Vector3 posHunter = new Vector3(hunter.transform.position.x, 0, hunter.transform.position.z);
         Vector3 posVactim = new Vector3(victim.transform.position.x, 0, victim.transform.position.z);
 
         return Vector3.Distance(posHunter, posVactim);
@@ -26,11 +26,11 @@ public static class Lib {
     /// <summary>
     /// Same as the overload above, but takes a plain GameObject victim.
     /// </summary>
-    public static float GetDistanceToVictimIgnorY (GameObject obj, GameObject victim) {
+    public static float GetDistanceToVictimIgnorY (GameObject hunter, GameObject victim) {
         if(victim == null || !victim.gameObject.activeSelf)
             return 0;
 
-        Vector3 posHunter = new Vector3(obj.transform.position.x, 0, obj.transform.position.z);
+        Vector3 posHunter = new Vector3(hunter.transform.position.x, 0, hunter.transform.position.z);
         Vector3 posVactim = new Vector3(victim.transform.position.x, 0, victim.transform.position.z);
         
         return Vector3.Distance(posHunter, posVactim);

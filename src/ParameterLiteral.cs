@@ -96,12 +96,12 @@ public class ParameterLiteral : IParameter
 
 		foreach(IParameter parameter in mParameters)
 		{
-			var templBackground = TemplateRoot.Instance.FindTemplate<TemplateParameter>(parameter.Name);
-			if(templBackground != null)
+			var templParameter = TemplateRoot.Instance.FindTemplate<TemplateParameter>(parameter.Name);
+			if(templParameter != null)
 			{
 				// Only placeholders naming an existing parameter template get a binding; the rest
 				// keep no value.
-				mBindings.Add(new BindingAuto(templBackground, parameter));
+				mBindings.Add(new BindingAuto(templParameter, parameter));
 			}
 		}
 		// Initial values are pulled before handlers are attached, so this first fill raises no

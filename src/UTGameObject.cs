@@ -42,8 +42,8 @@ public static class UTGameObject
         }
 
         // test if animation exists
-        AnimationClip animExists = gameObject.GetComponent<Animation>().GetClip(clip.name);
-        if (animExists == null)
+        AnimationClip existingClip = gameObject.GetComponent<Animation>().GetClip(clip.name);
+        if (existingClip == null)
         {
             gameObject.GetComponent<Animation>().AddClip(clip, clip.name);
             gameObject.GetComponent<Animation>().clip = clip;

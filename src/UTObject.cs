@@ -17,9 +17,9 @@ public static class UTObject
         {
             // String parsing goes to string overloads; without a parsed value it falls through to
             // false.
-            var bv = (obj.ToString()).AsBoolean();
-            if (bv.HasValue)
-                return bv.Value;
+            var parsed = (obj.ToString()).AsBoolean();
+            if (parsed.HasValue)
+                return parsed.Value;
         }
         return false;
     }
@@ -33,9 +33,9 @@ public static class UTObject
             return (int)obj;
         if (obj is System.String)
         {
-            var bv = (obj.ToString()).AsInteger();
-            if (bv.HasValue)
-                return bv.Value;
+            var parsed = (obj.ToString()).AsInteger();
+            if (parsed.HasValue)
+                return parsed.Value;
         }
         return 0;
     }
@@ -49,9 +49,9 @@ public static class UTObject
             return (float)obj;
         if (obj is System.String)
         {
-            var bv = (obj.ToString()).AsFloat();
-            if (bv.HasValue)
-                return bv.Value;
+            var parsed = (obj.ToString()).AsFloat();
+            if (parsed.HasValue)
+                return parsed.Value;
         }
         return 0;
     }
