@@ -88,8 +88,7 @@ public class UTAnimator
     public float Animate()
     {
         // Interpolator has to be set first; the two constructors without one leave it null.
-        var v = Interpolator.Interpolatate(LocalTime);
-        return v;
+        return Interpolator.Interpolatate(LocalTime);
     }
 
     public bool IsPlaing { get; private set; }
