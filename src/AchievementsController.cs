@@ -212,13 +212,13 @@ public class AchievementsController : MonoBehaviour
     /// Reports only on an exact match, not on reaching or passing the condition. For example, with
     /// a condition of 10, a counter that jumps from 9 to 11 never reports.
     /// </summary>
-    private void CheckAchievement(int parameter, string URL, int count)
+    private void CheckAchievement(int value, string URL, int condition)
     {
         // The market template is looked up on every call, once per level, so five lookups run per
         // counter change.
         var market = TemplateRoot.Instance.FindTemplate<TemplateMarketAchievements>();
         // A value of 100 reports the achievement as fully complete.
-        if (parameter == count) market.Report(URL, 100f);
+        if (value == condition) market.Report(URL, 100f);
     }
 
     /// <summary>

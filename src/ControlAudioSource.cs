@@ -122,17 +122,17 @@ public class ControlAudioSource : MonoBehaviour
         }
     }
 
-    private float FadeVolume(float currentVolume, float realVolume)
+    private float FadeVolume(float currentVolume, float targetVolume)
     {
         float result = currentVolume;
         // Fades at one volume unit per second, e.g. about 0.017 per frame at 60 fps, so 1 to 0
         // takes about one second.
         float fPerFrame = Time.deltaTime / 1f;
-        float difference = currentVolume - realVolume;
+        float difference = currentVolume - targetVolume;
         // Snaps to the target when within one step, so the volume never overshoots.
         if (Mathf.Abs(difference) < fPerFrame)
         {
-            result = realVolume;
+            result = targetVolume;
         }
         else if (difference > 0)
         {

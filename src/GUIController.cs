@@ -512,31 +512,31 @@ public class GUIController : MonoBehaviour
 
     private void PerkShowAnimation()
     {
-        PerkManager[] array = GameObject.FindObjectsOfType<PerkManager>();
+        PerkManager[] perkManagers = GameObject.FindObjectsOfType<PerkManager>();
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < perkManagers.Length; i++)
         {
-            array[i].SetShowState();
+            perkManagers[i].SetShowState();
         }
     }
 
     private void PerkShowAnimationInMarket()
     {
-        PerkManager[] array = GameObject.FindObjectsOfType<PerkManager>();
-        for (int i = 0; i < array.Length; i++)
+        PerkManager[] perkManagers = GameObject.FindObjectsOfType<PerkManager>();
+        for (int i = 0; i < perkManagers.Length; i++)
         {
-            array[i].SetShowInMarketState();
-            array[i].ChangeLayerToMax();
+            perkManagers[i].SetShowInMarketState();
+            perkManagers[i].ChangeLayerToMax();
         }
     }
 
     private void PerkHideAnimation()
     {
-        PerkManager[] array = GameObject.FindObjectsOfType<PerkManager>();
+        PerkManager[] perkManagers = GameObject.FindObjectsOfType<PerkManager>();
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < perkManagers.Length; i++)
         {
-            array[i].SetHideState();
+            perkManagers[i].SetHideState();
         }
     }
 

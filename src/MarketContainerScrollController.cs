@@ -38,9 +38,9 @@ public class MarketContainerScrollController : MonoBehaviour {
     {
         bool victimBear = GUIWrapper.Instance.ParameterVictimBear.ValueAsBoolean;
 		bool victimFox = GUIWrapper.Instance.ParameterVictimFox.ValueAsBoolean;
-		bool victimOffADS = GUIWrapper.Instance.ParameterOffADS.ValueAsBoolean;
+		bool offADS = GUIWrapper.Instance.ParameterOffADS.ValueAsBoolean;
 
-		if(victimOffADS)
+		if(offADS)
 		{
 			ContainerButtonOffADS.SetActive(false);
 		}

@@ -71,7 +71,7 @@ public class ScoresController : MonoBehaviour
 	/// </summary>
 	public void CollectInformation()
 	{
-		int tmpSardines = 0;
+		int bonusSardines = 0;
 		InitCounter();        
 		for (int i = 0; i < BotVictim.GetVictims().Count; i++)
 		{
@@ -80,10 +80,10 @@ public class ScoresController : MonoBehaviour
 
 		for (int i = 0; i < mCountsSardines.Count; i++)
 		{
-			tmpSardines += mCountsSardines[i];
+			bonusSardines += mCountsSardines[i];
 		}
 
-		mFullBonusScores = GetTotalSardins() + tmpSardines;
+		mFullBonusScores = GetTotalSardins() + bonusSardines;
 	}
 	
 	public void Counter()
@@ -118,15 +118,15 @@ public class ScoresController : MonoBehaviour
 			// Steps by MaxCountForСalculation when the bonus exceeds it, otherwise by 1; with
 			// bonus 35 and limit 10 that is 10 per tick up to 150, then the last step sets the
 			// target, 155.
-			int temp = GetTotalSardins() + PartitionOf(mCurrentBonus);
-			if(temp > mFullSardines)
+			int nextTotal = GetTotalSardins() + PartitionOf(mCurrentBonus);
+			if(nextTotal > mFullSardines)
 			{
 				SetTotalSardins(mFullSardines);
 				mIsCounter = false;
 			}
 			else
 			{
-				SetTotalSardins((temp));
+				SetTotalSardins(nextTotal);
 			}
 		}
 	}
