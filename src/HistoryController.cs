@@ -7,25 +7,25 @@ public class HistoryController : MonoBehaviour {
 
     public static HistoryController Instance;
     public Animation AnimBackground;
-	private bool mFlagOnPress;
+	private bool mIsPressAllowed;
     
 
 	void Awake()
 	{
 		Instance = this;
-		mFlagOnPress = true;
+		mIsPressAllowed = true;
 	}
 
 	public void OnPressCollider()
 	{
-		if (mFlagOnPress)
+		if (mIsPressAllowed)
 		{
 			AnimBackground.Play("BackgroundAnimationHide");
 			// The one-second delay lets the hide animation play before the scene changes.
 			Invoke ("Load", 1);
 			
 			// This flag makes later presses do nothing, so the load is scheduled only once.
-			mFlagOnPress = false;	
+			mIsPressAllowed = false;	
 		}
 
 	}

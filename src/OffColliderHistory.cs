@@ -6,13 +6,13 @@ using UnityEngine;
 public class OffColliderHistory : MonoBehaviour
 {
     public BoxCollider HistoryCollider;
-    private TemplateNotifier mCollider;
+    private TemplateNotifier mNotifierColliderOff;
     public string NotifireCollider = "Gameplay.Collider.Off";
 
     void Start ()
     {
-        mCollider = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(NotifireCollider);
-        mCollider.OnNotify += new OnNotifyEvent(OffCollider);
+        mNotifierColliderOff = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(NotifireCollider);
+        mNotifierColliderOff.OnNotify += new OnNotifyEvent(OffCollider);
     }
 
     private void OffCollider(IParameter parameter)
@@ -25,7 +25,7 @@ public class OffColliderHistory : MonoBehaviour
     /// </summary>
     public void OnDestroy()
     {
-        if (mCollider != null)
-            mCollider.OnNotify -= new OnNotifyEvent(OffCollider);
+        if (mNotifierColliderOff != null)
+            mNotifierColliderOff.OnNotify -= new OnNotifyEvent(OffCollider);
     }
 }

@@ -8,7 +8,7 @@ public class TurnOffMusicForAdvertising : MonoBehaviour
 
 	private TemplateAdvertiserInitialize mTemplateAdvertiser;
 	private TemplateParameter mVolumeMusic;
-	private float? mCurrentVolumeMusic = null;
+	private float? mSavedVolumeMusic = null;
 
 	public void Init()
 	{
@@ -41,9 +41,9 @@ public class TurnOffMusicForAdvertising : MonoBehaviour
 		{
 			// Saves the current volume before muting so OnMusic can restore it; while muted, the
 			// first saved volume is kept.
-			if (!mCurrentVolumeMusic.HasValue)
+			if (!mSavedVolumeMusic.HasValue)
 			{
-				mCurrentVolumeMusic = mVolumeMusic.ValueAsFloat;
+				mSavedVolumeMusic = mVolumeMusic.ValueAsFloat;
 			}
 			mVolumeMusic.Value = 0;
 		}
@@ -53,12 +53,12 @@ public class TurnOffMusicForAdvertising : MonoBehaviour
 		if (InternetConnection.Instance.IsConnection)
 		{
 			// With nothing saved, restore keeps the current volume.
-			if (!mCurrentVolumeMusic.HasValue)
+			if (!mSavedVolumeMusic.HasValue)
 			{
-				mCurrentVolumeMusic = mVolumeMusic.ValueAsFloat;
+				mSavedVolumeMusic = mVolumeMusic.ValueAsFloat;
 			}
-			mVolumeMusic.Value = mCurrentVolumeMusic;
-			mCurrentVolumeMusic = null;
+			mVolumeMusic.Value = mSavedVolumeMusic;
+			mSavedVolumeMusic = null;
 		}
 	}
 
