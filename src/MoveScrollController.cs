@@ -23,9 +23,9 @@ public class MoveScrollController : MonoBehaviour
 	void Init()
 	{
 		mButtonLeft = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(NotifierButtonLeft);
-		mButtonLeft.OnNotify += new OnNotifyEvent(ChangePositionScrollLeft);
+		mButtonLeft.OnNotify += ChangePositionScrollLeft;
 		mButtonRight = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(NotifierButtonRight);
-		mButtonRight.OnNotify += new OnNotifyEvent(ChangePositionScrollRight);
+		mButtonRight.OnNotify += ChangePositionScrollRight;
 	}
 
 	void ChangePositionScrollLeft(IParameter parameter)
@@ -45,12 +45,12 @@ public class MoveScrollController : MonoBehaviour
 		// Guards against Start never having run, when the notifier fields are still null.
 		if(mButtonLeft != null)
 		{
-			mButtonLeft.OnNotify -= new OnNotifyEvent(ChangePositionScrollLeft);
+			mButtonLeft.OnNotify -= ChangePositionScrollLeft;
 		}
 	
 		if(mButtonRight != null)
 		{
-			mButtonRight.OnNotify -= new OnNotifyEvent(ChangePositionScrollRight);
+			mButtonRight.OnNotify -= ChangePositionScrollRight;
 		}
 	}
 }

@@ -55,11 +55,11 @@ public class NativeXAdvertising : MonoBehaviour
 	private void didSDKInitialize(bool result)
 	{
 		//Start fetching ads after the SDK is initialized
-		NativeXCore.fetchAd((NativeXAdPlacement)NativeXAdPlacement.GAMELAUNCH);
-		NativeXCore.fetchAd((NativeXAdPlacement)NativeXAdPlacement.MAINMENU);
-		NativeXCore.fetchAd((NativeXAdPlacement)NativeXAdPlacement.LEVELFAILED);
-		NativeXCore.fetchAd((NativeXAdPlacement)NativeXAdPlacement.STOREOPEN);
-		NativeXCore.fetchAd((NativeXAdPlacement)NativeXAdPlacement.PLAYERGENERATED);
+		NativeXCore.fetchAd(NativeXAdPlacement.GAMELAUNCH);
+		NativeXCore.fetchAd(NativeXAdPlacement.MAINMENU);
+		NativeXCore.fetchAd(NativeXAdPlacement.LEVELFAILED);
+		NativeXCore.fetchAd(NativeXAdPlacement.STOREOPEN);
+		NativeXCore.fetchAd(NativeXAdPlacement.PLAYERGENERATED);
 	}
 	
     private void rewardTransferred(NativeXRewardData rewardData)

@@ -12,7 +12,7 @@ public class OffColliderHistory : MonoBehaviour
     void Start ()
     {
         mNotifierColliderOff = TemplateRoot.Instance.FindTemplate<TemplateNotifier>(NotifireCollider);
-        mNotifierColliderOff.OnNotify += new OnNotifyEvent(OffCollider);
+        mNotifierColliderOff.OnNotify += OffCollider;
     }
 
     private void OffCollider(IParameter parameter)
@@ -26,6 +26,6 @@ public class OffColliderHistory : MonoBehaviour
     public void OnDestroy()
     {
         if (mNotifierColliderOff != null)
-            mNotifierColliderOff.OnNotify -= new OnNotifyEvent(OffCollider);
+            mNotifierColliderOff.OnNotify -= OffCollider;
     }
 }
