@@ -56,9 +56,7 @@ public class AudioController : MonoBehaviour {
 
 		// Final volume is clip volume times system volume, e.g. 0.8 * 0.5 gives 0.4; system volume
 		// is read once in Init.
-		float realVolume = audio.Volume * SystemVolume;
-
-		audio.Source.volume = realVolume;
+		audio.Source.volume = audio.Volume * SystemVolume;
 
 		audio.Source.loop = audio.Loop;
 

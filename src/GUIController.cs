@@ -438,7 +438,7 @@ public class GUIController : MonoBehaviour
     {
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
         AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        bool result = activity.Call<bool>("moveTaskToBack", true);
+        activity.Call<bool>("moveTaskToBack", true);
     }
 
     public void ButtonCountinueLoose()

@@ -30,7 +30,6 @@ public class ResultController : MonoBehaviour
 	public void SetCountStartVictims()
 	{
 		// Stores how many victims there were at level start, for comparison at the end.
-		int countVictims = BotVictim.GetVictims().Count;
-		GUIWrapper.Instance.ParameterCountVictimStart.Value = countVictims;
+		GUIWrapper.Instance.ParameterCountVictimStart.Value = BotVictim.GetVictims().Count;
 	}
 }

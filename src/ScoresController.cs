@@ -163,8 +163,7 @@ public class ScoresController : MonoBehaviour
 		if(mIsPulsation)
 		{
 			mPulsationValue += SpeedPulsationLabel;
-			Vector3 gg = new Vector3(mPulsationValue, mPulsationValue, 1);
-			LabelSardinesDialogWin.transform.localScale = gg;
+			LabelSardinesDialogWin.transform.localScale = new Vector3(mPulsationValue, mPulsationValue, 1);
 			
 			if(mPulsationValue > SizePulsation)
 			{
@@ -175,8 +174,7 @@ public class ScoresController : MonoBehaviour
 		if(!mIsPulsation)
 		{
 			mPulsationValue -= SpeedPulsationLabel;
-			Vector3 gg = new Vector3(mPulsationValue, mPulsationValue, 1);
-			LabelSardinesDialogWin.transform.localScale = gg;
+			LabelSardinesDialogWin.transform.localScale = new Vector3(mPulsationValue, mPulsationValue, 1);
 			
 			if(mPulsationValue < 1)
 			{
